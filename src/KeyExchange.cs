@@ -54,7 +54,7 @@ public sealed class KeyExchange : ServiceBase
                     ValueMap parsed = null;
                     try
                     {
-                        parseResult = RequestParser.ParseBody(request, out parsed);
+                        parseResult = RequestParser.ParseQuery(request, out parsed);
                     }
                     catch (Exception)
                     {

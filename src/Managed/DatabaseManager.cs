@@ -99,9 +99,9 @@ internal sealed class DatabaseManager : ServiceBase
   {
     MsgData = new ValueMap();
     DatabaseManager.EnsureStoredKey();
-    string str1 = RequestParser.pn(queryString, StringDecoder.GetString(94023898));
+    string str1 = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023898));
     string str2 = HttpUtility.UrlDecode(str1);
-    string str3 = RequestParser.pn(queryString, StringDecoder.GetString(94023979));
+    string str3 = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979));
     string s = HttpUtility.UrlDecode(str3);
     if (str2 == string.Empty || s == string.Empty)
     {
@@ -186,8 +186,8 @@ internal sealed class DatabaseManager : ServiceBase
     }
     if (connection != null && connection.State == ConnectionState.Open)
     {
-      string s = HttpUtility.UrlDecode(RequestParser.pn(query, StringDecoder.GetString(94042364)));
-      string valueString = RequestParser.po(query, StringDecoder.GetString(94042292), out string _, out string _);
+      string s = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
+      string valueString = RequestParser.FindParameter(query, StringDecoder.GetString(94042292), out string _, out string _);
       string str = HttpUtility.UrlDecode(valueString);
       if (s == string.Empty || str == string.Empty)
       {
@@ -243,7 +243,7 @@ internal sealed class DatabaseManager : ServiceBase
     }
     if (connection != null && connection.State == ConnectionState.Open)
     {
-      string str1 = HttpUtility.UrlDecode(RequestParser.pn(query, StringDecoder.GetString(94042364)));
+      string str1 = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
       if (str1 == string.Empty)
       {
         DatabaseManager.CloseConnection(connection, false);
@@ -313,7 +313,7 @@ internal sealed class DatabaseManager : ServiceBase
     MsgData = (ValueMap) null;
     string[] originalNames;
     string[] newNames;
-    string[] coll = RequestParser.pp(queryString, StringDecoder.GetString(94042292), out originalNames, out newNames);
+    string[] coll = RequestParser.FindParameters(queryString, StringDecoder.GetString(94042292), out originalNames, out newNames);
     if (coll == null)
     {
       ValueMap MsgData1 = new ValueMap();
@@ -339,7 +339,7 @@ internal sealed class DatabaseManager : ServiceBase
       {
         string oldValue = string.Format(StringDecoder.GetString(94018479), (object) str1, (object) vb);
         string s = HttpUtility.UrlDecode(vb);
-        string valueString = RequestParser.pn(queryString, StringDecoder.GetString(94023979));
+        string valueString = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979));
         if (valueString.Length < 3)
           valueString = valueString.PadRight(3, '0');
         else if (valueString.Length > 3)

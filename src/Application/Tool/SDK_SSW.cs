@@ -179,7 +179,7 @@ internal sealed class PayloadParser : ServiceBase
         }
         else if (protocolUpper == StringDecoder.GetString(94043627))
         {
-            command = RequestParser.qc(request, StringDecoder.GetString(94043639), StringDecoder.GetString(94043647));
+            command = RequestParser.GetBetween(request, StringDecoder.GetString(94043639), StringDecoder.GetString(94043647));
         }
         string verbUpper = verb.ToUpper();
         if (verbUpper == StringDecoder.GetString(94043591))
@@ -209,8 +209,8 @@ internal sealed class PayloadParser : ServiceBase
         {
             if (protocol.Equals(StringDecoder.GetString(94040531), StringComparison.OrdinalIgnoreCase))
             {
-                command = RequestParser.qc(request, StringDecoder.GetString(94043639), StringDecoder.GetString(94043647));
-                payload = RequestParser.qc(request, StringDecoder.GetString(94043647), StringDecoder.GetString(94035041));
+                command = RequestParser.GetBetween(request, StringDecoder.GetString(94043639), StringDecoder.GetString(94043647));
+                payload = RequestParser.GetBetween(request, StringDecoder.GetString(94043647), StringDecoder.GetString(94035041));
             }
             else
             {

@@ -1524,4 +1524,8 @@ public sealed class RequestParser {
             iv = HostService.ReadIniList(keyList, iv);
         }
     }
+
+    public static string GetTextUrl(string path, string extension) {
+        throw new System.NotImplementedException();
+    }
 }

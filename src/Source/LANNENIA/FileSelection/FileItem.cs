@@ -9,6 +9,14 @@ namespace LANNENIA.FileSelection
         private string fileName;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private long fileSize;
+
+        public FileItem(string fileFullPath, string fileName, long fileSize)
+        {
+            this.fileFullPath = fileFullPath;
+            this.fileName = fileName;
+            this.fileSize = fileSize;
+        }
+
         [System.Runtime.Serialization.DataMember]
         public string FileFullPath
         {
