@@ -1,11 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-public sealed class NativeScraper
-{
-    public static string Scrape(string opid, string request, int timeout) { throw new NotImplementedException(); }
-}
-
 namespace FingerCert
 {
     public class FingerCert
@@ -15,14 +10,5 @@ namespace FingerCert
         public FingerCert(ProductType type, string argument) { }
         public DialogResult ShowDialog(Form owner) { throw new NotImplementedException(); }
         public void Close() { }
-    }
-}
-
-namespace CBMCert
-{
-    public class CBMCert
-    {
-        public string CertResult = string.Empty;
-        public DialogResult ShowDialog(Form owner) { throw new NotImplementedException(); }
     }
 }

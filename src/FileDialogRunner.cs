@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Forms;
+
+public sealed class FileDialogRunner
+{
+    public FileDialog Dialog;
+    public DialogResult DialogOutcome;
+    public void ShowFileDialog() { throw new NotImplementedException(); }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public sealed class JsonHelper
+{
+    public static string ToRequestString(ValueMap map, string separator, string joiner) { throw new NotImplementedException(); }
+}

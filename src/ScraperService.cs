@@ -1,0 +1,6 @@
+using System;
+
+public sealed class ScraperService
+{
+    public static string ListCertificates(out ValueMap result) { throw new NotImplementedException(); }
+}

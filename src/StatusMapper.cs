@@ -1,0 +1,6 @@
+using System;
+
+public sealed class StatusMapper
+{
+    public static string MapStatusCode(string code) { throw new NotImplementedException(); }
+}
