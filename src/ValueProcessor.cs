@@ -1,15 +1,16 @@
 using System;
 
+// AES-128 (ResourceStrings.Text14/Text15) 키 설정 이름: Lannenia.ini [Cipher.Aes128] 의 항목
 public sealed class ValueProcessor
 {
-    public static readonly string CipherSection = string.Empty;
-    public static readonly string CipherKeyName = string.Empty;
-    public static readonly string KeyWithBothMarkers = string.Empty;
-    public static readonly string IvWithBothMarkers = string.Empty;
-    public static readonly string KeyWithMarker = string.Empty;
-    public static readonly string IvWithMarker = string.Empty;
-    public static readonly string KeyWithSecondMarker = string.Empty;
-    public static readonly string IvWithSecondMarker = string.Empty;
-    public static readonly string KeyDefault = string.Empty;
-    public static readonly string IvDefault = string.Empty;
+    public static readonly string CipherSection = "Cipher";
+    public static readonly string CipherKeyName = "Aes128";
+    public static readonly string KeyWithBothMarkers = "KeyBoth";
+    public static readonly string IvWithBothMarkers = "IvBoth";
+    public static readonly string KeyWithMarker = "KeyMarked";
+    public static readonly string IvWithMarker = "IvMarked";
+    public static readonly string KeyWithSecondMarker = "KeySecond";
+    public static readonly string IvWithSecondMarker = "IvSecond";
+    public static readonly string KeyDefault = "Key";
+    public static readonly string IvDefault = "Iv";
 }
