@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Web;
+using Newtonsoft.Json;
+using Xunit;
+
+public class CryptoTests
+{
+    // StringCipher 와 CertFileHelper 는 internal 이라 리플렉션으로 부른다.
+    private static T Call<T>(string type, string method, params object[] args)
+    {
+        return (T)typeof(KeyExchange).Assembly.GetType(type).GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+    }
+
+    [Fact]
+    public void Base64Cipher_RoundTripsAnyLength()
+    {
+        Base64Cipher cipher = new Base64Cipher();
+        cipher.Run("MDEyMzQ1Njc4OWFiY2RlZg==");
+        foreach (string text in new[] { "", "a", "12345678", "세션 키 교환 테스트 텍스트" })
+        {
+            string encrypted = cipher.Encrypt(text);
+            if (text.Length > 0) Assert.NotEqual(text, encrypted);
+            Assert.Equal(text, cipher.Decrypt(encrypted));
+        }
+        Assert.Equal(8, Convert.FromBase64String(cipher.Encrypt("12345678")).Length);
+    }
+
+    [Fact]
+    public void KeyExchange_SessionKeyAndBodyRoundTripThroughBTWCert()
+    {
+        HostService.SessionId = "session-1";
+        HostService.PrimaryTarget = "target-1";
+        ValueMap keyInfo;
+        Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.BeginExchange(out keyInfo));
+        string key = KeyExchange.SessionKey;
+        // 받는 쪽: target 용으로 암호화된 세션 키를 푼다.
+        string sent = HttpUtility.UrlDecode(keyInfo.GetString(StringDecoder.GetString(94013207)));
+        Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.PrimaryTarget));
+
+        string keyId = keyInfo.GetString(StringDecoder.GetString(94013244));
+        KeyExchange.SessionKey = string.Empty;
+        Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.ConsumeKey("keyId=" + keyId));
+        Assert.Equal(key, KeyExchange.SessionKey);
+        Assert.Equal(StringDecoder.GetString(94013346), KeyExchange.ConsumeKey("keyId=" + keyId));
+
+        // 응답 본문: 새 세션 키로 암호화되고, 그 키는 target 용으로 함께 간다.
+        ValueMap values = new ValueMap();
+        values.Add("name", "홍길동");
+        ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, "DATA", string.Empty, values));
+        string sessionKey = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.PrimaryTarget);
+        string body = NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), sessionKey);
+        Assert.Equal("홍길동", JsonConvert.DeserializeObject<ValueMap>(body).GetString("name"));
+        Assert.Equal(1, NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), key).Length);
+    }
+
+    [Fact]
+    public void CertFileHelper_TryDecodeValueDecodesSenderValueAndRejectsBadInput()
+    {
+        string key = StringDecoder.GetString(94012271);
+        string sent = Call<string>("StringCipher", "EncryptAuto", key, HttpUtility.UrlEncode("비밀 번호&=1"));
+        Assert.Equal("비밀 번호&=1", Call<string>("CertFileHelper", "TryDecodeValue", sent, key));
+        Assert.Equal(StringDecoder.GetString(94036811), Call<string>("CertFileHelper", "TryDecodeValue", sent.Substring(1), key));
+    }
+
+    [Fact]
+    public void StringCipher_PairsRoundTrip()
+    {
+        string text = "평문 text 123";
+        string key32 = "0123456789abcdef0123456789abcdef", key16 = "0123456789abcdef", iv = "fedcba9876543210";
+        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithKeyAndIv256", key32, iv, Call<string>("StringCipher", "EncryptWithKeyAndIv256", key32, iv, text)));
+        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithKeyAndIv128", key16, iv, Call<string>("StringCipher", "EncryptWithKeyAndIv128", key16, iv, text)));
+        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithSalt", "pw", Call<string>("StringCipher", "EncryptWithSalt", "pw", text)));
+        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithDerivedKey", "pw", iv, "salt-1234", 1000, Call<string>("StringCipher", "EncryptWithDerivedKey", "pw", iv, "salt-1234", 1000, text)));
+        foreach (string key in new[] { StringDecoder.GetString(94012246), key16 })
+        {
+            Assert.Equal(text, Call<string>("StringCipher", "DecryptAuto", key, Call<string>("StringCipher", "EncryptAuto", key, text)));
+        }
+        string hex = Call<string>("StringCipher", "EncryptAuto", StringDecoder.GetString(94012246), text);
+        Assert.Equal(hex.ToLower(), hex);
+        string file = Path.GetTempFileName();
+        Call<object>("StringCipher", "EncryptToFile", key32, iv, new byte[] { 1, 2, 3 }, file);
+        Assert.Equal(new byte[] { 1, 2, 3 }, Call<byte[]>("StringCipher", "DecryptBytes", key32, iv, File.ReadAllBytes(file)));
+        File.Delete(file);
+    }
+}
