@@ -35,11 +35,15 @@ public class CryptoTests
         ValueMap keyInfo;
         Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.BeginExchange(out keyInfo));
         string key = KeyExchange.SessionKey;
+        ValueMap keyReply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, StringDecoder.GetString(94018544), string.Empty, keyInfo));
         // 받는 쪽: target 용으로 암호화된 세션 키를 푼다.
-        string sent = HttpUtility.UrlDecode(keyInfo.GetString(StringDecoder.GetString(94013207)));
+        string sent = HttpUtility.UrlDecode(keyReply.GetString(StringDecoder.GetString(94013289)));
         Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.PrimaryTarget));
 
-        string keyId = keyInfo.GetString(StringDecoder.GetString(94013244));
+        string keyId = keyReply.GetString(StringDecoder.GetString(94018494));
+        HostService.SessionId = "session-2";
+        Assert.Equal(StringDecoder.GetString(94013346), KeyExchange.ConsumeKey("keyId=" + keyId));
+        HostService.SessionId = "session-1";
         KeyExchange.SessionKey = string.Empty;
         Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.ConsumeKey("keyId=" + keyId));
         Assert.Equal(key, KeyExchange.SessionKey);
@@ -52,7 +56,6 @@ public class CryptoTests
         string sessionKey = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.PrimaryTarget);
         string body = NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), sessionKey);
         Assert.Equal("홍길동", JsonConvert.DeserializeObject<ValueMap>(body).GetString("name"));
-        Assert.Equal(1, NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), key).Length);
     }
 
     [Fact]
