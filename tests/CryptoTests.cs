@@ -41,6 +41,7 @@ public class CryptoTests
         Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.PrimaryTarget));
 
         string keyId = keyReply.GetString(StringDecoder.GetString(94018494));
+        Assert.Equal(StringDecoder.GetString(94013268), KeyExchange.ConsumeKey("keyId=" + StringDecoder.GetString(94013252)));
         HostService.SessionId = "session-2";
         Assert.Equal(StringDecoder.GetString(94013346), KeyExchange.ConsumeKey("keyId=" + keyId));
         HostService.SessionId = "session-1";
