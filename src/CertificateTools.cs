@@ -1,7 +1,56 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
 
+// 인증서 폴더 (현재 폴더 아래 94036860, CertFileHelper/FileLauncher 와 같은 곳) 의 인증서를 읽는다.
 public sealed class CertificateTools
 {
-    public static string GetCertName(string cert) { throw new NotImplementedException(); }
-    public static string GetCertListByIssuer(out ValueMap result) { throw new NotImplementedException(); }
+    private static string CertDirectory
+    {
+        get { return Path.Combine(Directory.GetCurrentDirectory(), StringDecoder.GetString(94036860)); }
+    }
+
+    // 인증서 값(폴더 안의 파일 이름)의 이름(주체 CN)
+    public static string GetCertName(string cert)
+    {
+        try
+        {
+            return new X509Certificate2(Path.Combine(CertDirectory, cert)).GetNameInfo(X509NameType.SimpleName, false);
+        }
+        catch (Exception)
+        {
+            return string.Empty;
+        }
+    }
+
+    // 발급자별 인증서 목록: 발급자 -> List<ValueMap>{이름, 만료일, 값}
+    public static string GetCertListByIssuer(out ValueMap result)
+    {
+        result = new ValueMap();
+        foreach (string path in Directory.Exists(CertDirectory) ? Directory.GetFiles(CertDirectory) : new string[0])
+        {
+            X509Certificate2 cert;
+            try
+            {
+                cert = new X509Certificate2(path);
+            }
+            catch (Exception)
+            {
+                continue;
+            }
+            string issuer = cert.GetNameInfo(X509NameType.SimpleName, true);
+            if (!result.ContainsKey(issuer))
+            {
+                result.Add(issuer, new List<ValueMap>());
+            }
+            ((List<ValueMap>)result[issuer]).Add(new ValueMap
+            {
+                { StringDecoder.GetString(94032092), cert.GetNameInfo(X509NameType.SimpleName, false) },
+                { StringDecoder.GetString(94032171), cert.NotAfter.ToString("yyyy-MM-dd HH:mm:ss") },
+                { StringDecoder.GetString(94032133), Path.GetFileName(path) }
+            });
+        }
+        return StringDecoder.GetString(94032007);
+    }
 }

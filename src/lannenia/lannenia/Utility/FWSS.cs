@@ -250,7 +250,7 @@ public sealed class ActivationHandler : ServiceBase
                 }
                 else
                 {
-                    Int32 res = RequestParser.ParseMultiResponse(UKEupHash, out resObj);
+                    Int32 res = RequestParser.ParseDataResponse(UKEupHash, out resObj);
                     if (resObj != null && res == 0)
                     {
                         resObj.Add(StringDecoder.GetString(94036192), opid);
