@@ -21,7 +21,7 @@ public sealed class ScraperService
                 });
             }
         }
-        PayloadParser.BuildHeaderRecord(out result, StringDecoder.GetString(94040227), string.Empty, list);
+        PayloadParser.BuildHeaderRecord(out result, StringDecoder.GetString(94040227), StringDecoder.GetString(94011776), list);
         return code;
     }
 }
