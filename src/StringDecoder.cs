@@ -584,7 +584,7 @@ public static class StringDecoder
         { 94012686, "msg|{0}^" },
         { 94012715, "visible={0}&info={1}&result={2}" },
         { 94012737, "query|{0}^" },
-        { 94012760, "\"rows\":[" },
+        { 94012760, "\"data\":[" },
         { 94012778, "ho|{0}^" },
         { 94012844, "result={0}" },
         { 94013327, "activation" },

@@ -76,7 +76,7 @@ public class ScrapeTests
         Dictionary<string, string> answer = Run(key, string.Empty, "{\"name\":\"Hong\",\"visible\":\"UERGLTE=\"}");
         JObject result = JObject.Parse(answer["result"]);
         Assert.Equal("000", (string)result["code"]);
-        Assert.Equal("Hong", (string)result["rows"][0]["name"]);
+        Assert.Equal("Hong", (string)result["data"][0]["name"]);
         Assert.Equal("UERGLTE=", answer["visible"]);
         Assert.Equal(string.Empty, answer["info"]);
     }
@@ -87,7 +87,7 @@ public class ScrapeTests
         byte[] key = ExchangeKey();
         JObject result = JObject.Parse(Run(key, "web1", "{\"name\":\"Hong\",\"cert\":{\"certName\":\"Hong Gildong\"}}")["result"]);
         Assert.Equal("web1", (string)result["id"]);
-        Assert.Equal("Hong Gildong", (string)result["rows"][0]["certName"]);
+        Assert.Equal("Hong Gildong", (string)result["data"][0]["certName"]);
         // 아무 것도 묻지 않는 요청은 엔진의 "자료 없음" 답
         string none = ActivationHandler.HandleQuery("Q", "data=" + Enc2(Encrypt(key, "%7B%7D")) + "&id=web1&num=30");
         Assert.Equal(StringDecoder.GetString(94035097), none);
