@@ -1,6 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Newtonsoft.Json;
 
 public sealed class HostService
 {
@@ -11,7 +20,271 @@ public sealed class HostService
     // 설정 파일: 실행 파일 옆의 Lannenia.ini
     public static string IniPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lannenia.ini");
 
-    public static void Main(string[] args) { throw new NotImplementedException(); }
+    private static TcpListener listener;
+
+    // 시작: 자동 업데이트, 무결성 검사, DB 점검, 트레이 아이콘, 로컬 HTTP 서버
+    public static void Main(string[] args)
+    {
+        Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        ScrapManagerNative.L_AutoUpdate();
+        if (!IntegrityChecker.VerifyAllFiles())
+        {
+            WriteLogFile("무결성 검사 실패: 프로그램을 시작하지 않습니다.");
+            return;
+        }
+        string probe = DatabaseManager.ProbeDatabase();
+        if (probe != StringDecoder.GetString(94032007))
+        {
+            WriteLogFile(probe);
+        }
+        Application.EnableVisualStyles();
+        NotifyIcon tray = new NotifyIcon();
+        tray.Icon = Icon.FromHandle(Resources2.GetImage1().GetHicon());
+        tray.Text = StringDecoder.GetString(94013417);
+        tray.ContextMenuStrip = new ContextMenuStrip();
+        tray.ContextMenuStrip.Items.Add(StringDecoder.GetString(94026429), Resources2.GetImage2(), delegate
+        {
+            using (AboutForm about = new AboutForm())
+            {
+                about.ShowDialog();
+            }
+        });
+        tray.ContextMenuStrip.Items.Add("종료", Resources2.GetImage3(), delegate
+        {
+            CertificateDialog.CloseFingerDialog();
+            Application.Exit();
+        });
+        tray.Visible = true;
+        Start(int.Parse(ReadIniValue("Server", "Port")));
+        Application.Run();
+        Stop();
+        tray.Visible = false;
+        tray.Dispose();
+    }
+
+    // 127.0.0.1:port 에서 요청을 받는다 (연결마다 STA 스레드: 처리기가 대화상자를 띄운다)
+    public static void Start(int port)
+    {
+        listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
+        TcpListener server = listener;
+        Thread accept = new Thread(delegate ()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = server.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                Thread worker = new Thread(delegate () { Serve(client); });
+                worker.SetApartmentState(ApartmentState.STA);
+                worker.IsBackground = true;
+                worker.Start();
+            }
+        });
+        accept.IsBackground = true;
+        accept.Start();
+    }
+
+    public static void Stop()
+    {
+        listener.Stop();
+    }
+
+    private static void Serve(TcpClient client)
+    {
+        using (client)
+        {
+            try
+            {
+                client.ReceiveTimeout = 10000;
+                NetworkStream stream = client.GetStream();
+                byte[] response = Encoding.UTF8.GetBytes(HandleRequest(ReadRequest(stream)));
+                stream.Write(response, 0, response.Length);
+            }
+            catch (Exception ex)
+            {
+                WriteLogFile(ex.ToString());
+            }
+        }
+    }
+
+    // 머리(빈 줄까지)와 Content-Length 만큼의 본문
+    private static string ReadRequest(Stream stream)
+    {
+        MemoryStream data = new MemoryStream();
+        byte[] buffer = new byte[8192];
+        int total = int.MaxValue;
+        while (data.Length < total)
+        {
+            int read = stream.Read(buffer, 0, buffer.Length);
+            if (read <= 0)
+            {
+                break;
+            }
+            data.Write(buffer, 0, read);
+            string head = Encoding.ASCII.GetString(data.GetBuffer(), 0, (int)data.Length);
+            int end = head.IndexOf("\r\n\r\n");
+            if (total == int.MaxValue && end >= 0)
+            {
+                Match length = Regex.Match(head.Substring(0, end), @"(?im)^content-length:\s*(\d+)");
+                total = end + 4 + (length.Success ? int.Parse(length.Groups[1].Value) : 0);
+            }
+        }
+        return Encoding.UTF8.GetString(data.GetBuffer(), 0, (int)data.Length);
+    }
+
+    private static string Reply(string status, string body)
+    {
+        string type = body.StartsWith("{") ? "application/json" : "text/plain";
+        return "HTTP/1.1 " + status + "\r\nContent-Type: " + type + "; charset=utf-8\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body)
+            + "\r\nAccess-Control-Allow-Origin: *\r\nConnection: close\r\n\r\n" + body;
+    }
+
+    // 요청 원문 하나를 처리기로 보내고 HTTP 응답 원문을 돌려준다 (서버와 테스트가 함께 쓴다)
+    public static string HandleRequest(string request)
+    {
+        ValueMap parsed;
+        int parseStatus = RequestParser.ParseRequest(request, out parsed);
+        if (parseStatus != 0)
+        {
+            return Reply("400 Bad Request", parseStatus.ToString());
+        }
+        string path = parsed.GetString(StringDecoder.GetString(94041557));
+        string query = parsed.GetString(StringDecoder.GetString(94040687));
+        RequestType = parsed.GetString(StringDecoder.GetString(94014337));
+        SessionId = parsed.GetString(StringDecoder.GetString(94019403));
+        PrimaryTarget = parsed.GetString(StringDecoder.GetString(94019419));
+        string success = StringDecoder.GetString(94032007);
+        string status = success;
+        ValueMap values = null;
+        // keyId 가 붙은 요청: 교환한 세션 키로 풀고, 응답은 BuildRequestBody 로 암호화
+        bool keyed = RequestParser.GetParameter(query, StringDecoder.GetString(94018494)) != string.Empty;
+        if (keyed)
+        {
+            status = KeyExchange.ConsumeKey(query);
+            if (status != success)
+            {
+                return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, null));
+            }
+        }
+        string command = path.ToUpper();
+        if (path == StringDecoder.GetString(94018544) || command == StringDecoder.GetString(94040114))
+        {
+            status = KeyExchange.BeginExchange(out values);
+            return Reply("200 OK", KeyExchange.BuildRequestBody(query, StringDecoder.GetString(94018544), status, values));
+        }
+        if (path == StringDecoder.GetString(94037671))
+        {
+            return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, null));
+        }
+        int itemCount;
+        ValueMap header;
+        ValueMap indexMap;
+        List<ValueMap> items;
+        int payloadStatus = PayloadParser.ParseRequest(request, StringDecoder.GetString(94043548), request.Split(' ')[0], out itemCount, out header, out indexMap, out items);
+        if (payloadStatus == 1 && header == null)
+        {
+            return Reply("404 Not Found", path);
+        }
+        if (payloadStatus != 0)
+        {
+            return Reply("400 Bad Request", header != null ? JsonConvert.SerializeObject(header) : payloadStatus.ToString());
+        }
+        object data = header.GetOrNull(StringDecoder.GetString(94040687));
+        List<List<ValueMap>> groups = data as List<List<ValueMap>>;
+        ValueMap row = groups != null ? groups[0][0] : null;
+        ValueMap flat = data as ValueMap;
+        string flatQuery = flat != null ? RequestParser.JsonToQuery(JsonConvert.SerializeObject(flat)).TrimEnd('&') : query;
+        if (command == StringDecoder.GetString(94040997))
+        {
+            DatabaseManager.ValidatePageRequest(row, out values, RequestType);
+        }
+        else if (command == StringDecoder.GetString(94041016))
+        {
+            DatabaseManager.UpdateEntry(row, out values);
+        }
+        else if (command == StringDecoder.GetString(94040969))
+        {
+            DatabaseManager.BuildEntries((List<object>)row.GetOrNull(StringDecoder.GetString(94042643)), out values);
+        }
+        else if (command == StringDecoder.GetString(94041058))
+        {
+            DatabaseManager.ReadEntry(row, out values);
+        }
+        else if (command == StringDecoder.GetString(94041074))
+        {
+            DatabaseManager.ReadAllEntries(row, out values);
+        }
+        else if (command == StringDecoder.GetString(94040819))
+        {
+            // 알려진 코드: 만든 전문을 스크래퍼에 보내고 응답을 푼다, 목록: 파싱 결과 그대로
+            values = header;
+            if ((bool)header.GetValue(StringDecoder.GetString(94040595)))
+            {
+                string response = NativeScraper.Scrape(flat.GetString(StringDecoder.GetString(94035062)), flat.GetString(StringDecoder.GetString(94035068)), int.Parse(flat.GetString(StringDecoder.GetString(94035018))));
+                values = PayloadParser.ParseDollarSpec(response, header.GetString(StringDecoder.GetString(94040627)), header.GetString(StringDecoder.GetString(94040615)));
+            }
+        }
+        else if (command == StringDecoder.GetString(94040774))
+        {
+            status = DatabaseManager.RequestAuthorization(flatQuery, out values, RequestType);
+        }
+        else if (command == StringDecoder.GetString(94040872))
+        {
+            status = DatabaseManager.SaveEntry(flatQuery, out values);
+        }
+        else if (command == StringDecoder.GetString(94040896))
+        {
+            status = DatabaseManager.LoadEntry(flatQuery, out values);
+        }
+        else if (command == StringDecoder.GetString(94040789))
+        {
+            status = DatabaseManager.ReencryptParameters(flatQuery, out values);
+        }
+        else if (command == StringDecoder.GetString(94040918))
+        {
+            status = FileLauncher.LaunchFile(flatQuery, out values);
+        }
+        else if (command == StringDecoder.GetString(94041030))
+        {
+            status = FileSelector.PickFiles(out values, flat);
+        }
+        else if (command == StringDecoder.GetString(94041044))
+        {
+            status = CertificateDialog.ShowCbmDialog(out values);
+        }
+        else if (command == StringDecoder.GetString(94040074))
+        {
+            status = ScraperService.ListCertificates(out values);
+        }
+        else if (command == StringDecoder.GetString(94040941))
+        {
+            status = CertFileHelper.ExportCertFile(System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(flatQuery, StringDecoder.GetString(94034601))));
+        }
+        else if (command == StringDecoder.GetString(94040894))
+        {
+            string outputPath;
+            status = CertFileHelper.PackCertFile(System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(flatQuery, StringDecoder.GetString(94034601))), System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(flatQuery, StringDecoder.GetString(94042825))), out outputPath);
+            values = new ValueMap();
+            values.Add(StringDecoder.GetString(94035203), status);
+            values.Add(StringDecoder.GetString(94041557), outputPath);
+        }
+        else if (command == StringDecoder.GetString(94040857))
+        {
+            status = ActivationHandler.HandleQuery(header.GetString(StringDecoder.GetString(94040578)), flatQuery);
+        }
+        if (keyed)
+        {
+            return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, values));
+        }
+        return Reply("200 OK", values != null && values.Count > 0 ? JsonConvert.SerializeObject(values) : status);
+    }
     public static bool GetErrorLog() { return ReadIniValue("Log", "Error") == "1"; }
     public static bool GetVerboseLog() { return ReadIniValue("Log", "Verbose") == "1"; }
     public static bool GetLegacyMode() { return ReadIniValue("Mode", "Legacy") == "1"; }
