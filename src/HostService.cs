@@ -157,7 +157,8 @@ public sealed class HostService
         }
         string path = parsed.GetString(StringDecoder.GetString(94041557));
         string query = parsed.GetString(StringDecoder.GetString(94040687));
-        RequestType = parsed.GetString(StringDecoder.GetString(94014337));
+        // 세션 상태: 요청 종류는 쿼리의 type (예: ResourceStrings.Text10), 세션은 Referer, 키 대상은 Origin
+        RequestType = System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(query, "type"));
         SessionId = parsed.GetString(StringDecoder.GetString(94019403));
         PrimaryTarget = parsed.GetString(StringDecoder.GetString(94019419));
         string success = StringDecoder.GetString(94032007);
