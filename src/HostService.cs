@@ -189,9 +189,9 @@ public sealed class HostService
         ValueMap indexMap;
         List<ValueMap> items;
         int payloadStatus = PayloadParser.ParseRequest(request, StringDecoder.GetString(94043548), request.Split(' ')[0], out itemCount, out header, out indexMap, out items);
-        if (payloadStatus == 1 && header == null)
+        if (payloadStatus == 1)
         {
-            return Reply("404 Not Found", path);
+            return Reply("404 Not Found", payloadStatus.ToString());
         }
         if (payloadStatus != 0)
         {

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Xunit;
+
+// HostService: 로컬 HTTP 서버와 요청 처리 (서버와 같은 HandleRequest 를 거친다)
+[Collection("CurrentDirectory")]
+public class HostServiceTests : IDisposable
+{
+    readonly string oldDir = Directory.GetCurrentDirectory();
+    readonly string dir = Path.Combine(Path.GetTempPath(), "hosttest-" + Guid.NewGuid().ToString("N"));
+
+    public HostServiceTests()
+    {
+        Directory.CreateDirectory(dir);
+        Directory.SetCurrentDirectory(dir);
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(oldDir);
+        Directory.Delete(dir, true);
+    }
+
+    static string Post(string command, string json)
+    {
+        return "POST /" + command + " HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Type: application/json\r\nContent-Length: "
+            + Encoding.UTF8.GetByteCount(json) + "\r\n\r\n" + json;
+    }
+
+    static string Body(string response)
+    {
+        return response.Substring(response.IndexOf("\r\n\r\n") + 4);
+    }
+
+    [Fact]
+    public void ServerAnswersARealRequestOnLoopback()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        HostService.Start(port);
+        try
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", port))
+            {
+                client.ReceiveTimeout = 10000;
+                byte[] request = Encoding.UTF8.GetBytes(Post("ACTIVATE", "{\"target\":\"x\"}"));
+                client.GetStream().Write(request, 0, request.Length);
+                string response = new StreamReader(client.GetStream(), Encoding.UTF8).ReadToEnd();
+                Assert.StartsWith("HTTP/1.1 200 OK", response);
+                Assert.Equal(StringDecoder.GetString(94012493), Body(response));
+            }
+        }
+        finally
+        {
+            HostService.Stop();
+        }
+    }
+
+    [Fact]
+    public void MalformedRequestGetsTheParserStatus()
+    {
+        string unknownMethod = HostService.HandleRequest("BREW /READENTRY?a=1 HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n");
+        Assert.StartsWith("HTTP/1.1 400", unknownMethod);
+        Assert.Equal("3", Body(unknownMethod));
+        Assert.Equal("2", Body(HostService.HandleRequest("GET /READENTRY? HTTP/1.1\r\n\r\n")));
+    }
+
+    [Fact]
+    public void DispatchReachesQueryAndValueMapHandlers()
+    {
+        // 쿼리 문자열 처리기 (SaveEntry/LoadEntry) 와 ValueMap 처리기 (ReadEntry)
+        Assert.Contains("\"code\":\"000\"", Body(HostService.HandleRequest(Post("SAVEENTRY", "{\"name\":\"k1\",\"value_ENC\":\"비밀 값\"}"))));
+        Assert.Contains("비밀 값", Body(HostService.HandleRequest(Post("LOADENTRY", "{\"name\":\"k1\"}"))));
+        Assert.Contains("비밀 값", Body(HostService.HandleRequest(Post("READENTRY", "{\"name\":\"k1\"}"))));
+        string unknown = HostService.HandleRequest(Post("NOSUCH", "{\"name\":\"k1\"}"));
+        Assert.StartsWith("HTTP/1.1 404", unknown);
+        Assert.Equal("1", Body(unknown));
+    }
+}
