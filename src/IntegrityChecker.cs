@@ -87,6 +87,19 @@ internal sealed class IntegrityChecker
     }
 
     //======================================================================
+    // 빌드 후 단계: 목록의 파일 체크섬을 암호화된 manifest 로 기록
+    public static void WriteManifest(string[] fileNames)
+    {
+        string[] entries = new string[fileNames.Length];
+        for (int index = 0; index < fileNames.Length; index++)
+        {
+            string path = string.Format(StringDecoder.GetString(94032839), (object)Directory.GetCurrentDirectory(), (object)fileNames[index]);
+            entries[index] = fileNames[index] + "," + ComputeSha512(path);
+        }
+        WriteProtectedFile(string.Join("^", entries));
+    }
+
+    //======================================================================
     // 암호화된 checksum 문자열 복호화 
     public static string[] LoadManifest()
     {
