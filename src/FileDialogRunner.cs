@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Lannenia.Tests")]
+
 /// <summary>
 /// STA 스레드에서 파일 대화상자를 띄우고 결과를 보관
 /// </summary>

@@ -1,0 +1,218 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using LANNENIA.FileSelection;
+using Xunit;
+
+// 파일, 대화상자, 프로세스, 무결성 검사 (CertFileHelper, FileSelector, FileLauncher, CertificateDialog, AboutForm, IntegrityChecker)
+[Collection("files")]
+public class FilesTests : IDisposable
+{
+    private readonly string temp = Path.Combine(Path.GetTempPath(), "files-" + Guid.NewGuid().ToString("N"));
+    private readonly string oldDir = Directory.GetCurrentDirectory();
+    private readonly string oldIni = HostService.IniPath;
+
+    public FilesTests()
+    {
+        Directory.CreateDirectory(temp);
+        Directory.SetCurrentDirectory(temp);
+        HostService.IniPath = Path.Combine(temp, "Lannenia.ini");
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(oldDir);
+        HostService.IniPath = oldIni;
+        Directory.Delete(temp, true);
+    }
+
+    private string CertDir
+    {
+        get { return Directory.CreateDirectory(Path.Combine(temp, StringDecoder.GetString(94036860))).FullName; }
+    }
+
+    // 다른 스레드에서 열린 대화상자를 찾아 조작 (Xvfb 에서 실제 대화상자를 사용)
+    private static Thread Drive(Func<Form, bool> match, Action<Form> act)
+    {
+        Thread thread = new Thread(() =>
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                Thread.Sleep(100);
+                Form form = null;
+                try { form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f)); } catch (InvalidOperationException) { }
+                if (form != null) { form.Invoke(new MethodInvoker(() => act(form))); return; }
+            }
+        });
+        thread.IsBackground = true;
+        thread.Start();
+        return thread;
+    }
+
+    // Mono 의 파일 대화상자: 파일 이름 칸에 경로를 넣고 열기, 또는 취소
+    private static Thread PickInFileDialog(string path)
+    {
+        return Drive(f => f.GetType().FullName.Contains("DialogForm"), f =>
+        {
+            if (path == null) { f.CancelButton.PerformClick(); return; }
+            f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            f.AcceptButton.PerformClick();
+        });
+    }
+
+    private static Thread PickInList(int index)
+    {
+        return Drive(f => f.Controls.OfType<ListBox>().Any(), f =>
+        {
+            f.Controls.OfType<ListBox>().First().SelectedIndex = index;
+            f.AcceptButton.PerformClick();
+        });
+    }
+
+    [Fact]
+    public void PackCertFile_ThenExportCertFile_RoundTripsThroughThePickedFile()
+    {
+        byte[] cert = Encoding.UTF8.GetBytes("certificate-bytes\u0001\u00ff");
+        File.WriteAllBytes(Path.Combine(CertDir, "CERT0001"), cert);
+        string packed;
+        Assert.Equal(StringDecoder.GetString(94032007), CertFileHelper.PackCertFile("CERT0001", "backup", out packed));
+        try
+        {
+            File.Delete(Path.Combine(CertDir, "CERT0001"));
+            PickInFileDialog(packed);
+            Assert.Equal(StringDecoder.GetString(94032007), CertFileHelper.ExportCertFile("CERT0001"));
+            Assert.Equal(cert, File.ReadAllBytes(Path.Combine(CertDir, "CERT0001")));
+
+            PickInFileDialog(packed);
+            Assert.Equal(StringDecoder.GetString(94036903), CertFileHelper.ExportCertFile("OTHER001"));
+        }
+        finally
+        {
+            File.Delete(packed);
+        }
+    }
+
+    [Fact]
+    public void CertFileErrors_MissingCertAndCancelledPick()
+    {
+        string packed;
+        Assert.Equal(StringDecoder.GetString(94036909), CertFileHelper.PackCertFile("NOCERT01", "backup", out packed));
+        Assert.False(File.Exists(packed));
+        PickInFileDialog(null);
+        Assert.Equal(StringDecoder.GetString(94036956), CertFileHelper.ExportCertFile("CERT0001"));
+        Assert.Equal(3, StringDecoder.GetString(94036956).Length);
+        Assert.Equal(3, StringDecoder.GetString(94036811).Length);
+    }
+
+    [Fact]
+    public void PickFiles_ReturnsChosenFilesAsJson_OrErrorWhenNoneChosen()
+    {
+        string file = Path.Combine(temp, "a.txt");
+        File.WriteAllText(file, "12345");
+        ValueMap parms = new ValueMap();
+        parms.SetOrAdd(StringDecoder.GetString(94043501), StringDecoder.GetString(94026616));
+        parms.SetOrAdd(StringDecoder.GetString(94043518), "Text|*.txt");
+        ValueMap record;
+        PickInFileDialog(file);
+        Assert.Equal(StringDecoder.GetString(94032007), FileSelector.PickFiles(out record, parms));
+        string json = Newtonsoft.Json.JsonConvert.SerializeObject(record);
+        Assert.Contains("\"FileName\":\"a.txt\"", json);
+        Assert.Contains("\"FileSize\":5", json);
+        Assert.Contains(Newtonsoft.Json.JsonConvert.ToString(file), json);
+
+        PickInFileDialog(null);
+        Assert.Equal(StringDecoder.GetString(94036205), FileSelector.PickFiles(out record, parms));
+    }
+
+    [Fact]
+    public void LaunchFile_StartsTheProgramWithTheFileUrl_AndReportsAMissingFile()
+    {
+        string marker = Path.Combine(temp, "opened.txt");
+        string browser = Path.Combine(temp, "browser.sh");
+        File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + marker + "'\n");
+        Process.Start("chmod", "+x " + browser).WaitForExit();
+        Environment.SetEnvironmentVariable("BROWSER", browser);
+        File.WriteAllText(Path.Combine(CertDir, "readme.txt"), "text");
+        ValueMap result;
+        try
+        {
+            Assert.Equal(StringDecoder.GetString(94032007), FileLauncher.LaunchFile("readme", out result));
+            for (int i = 0; i < 100 && !File.Exists(marker); i++) Thread.Sleep(100);
+            Assert.Equal(new Uri(Path.Combine(CertDir, "readme.txt")).AbsoluteUri, File.ReadAllText(marker).Trim());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("BROWSER", null);
+        }
+        Assert.Equal(StringDecoder.GetString(94034996), FileLauncher.LaunchFile("missing", out result));
+        Assert.Equal(StringDecoder.GetString(94034996), result[StringDecoder.GetString(94035203)]);
+    }
+
+    [Fact]
+    public void ShowCbmDialog_ReturnsTheChosenCertificateFields()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(temp, "cbm")).FullName;
+        File.WriteAllText(HostService.IniPath, "[CBMCert]\nFolder=" + folder + "\n");
+        File.WriteAllBytes(Path.Combine(folder, "car.png"), new byte[] { 1, 2, 3 });
+        File.WriteAllText(Path.Combine(folder, "car.txt"), "vehicleEngineSerial=E1\nvehicleManufacturerCode=M2\nvehicleModelCode=C3\nvehiclePatent=P4\nvehicleFinalSale=S5\nvehicleVin=VIN6\nvertifyResult=验证两次\nstatus=nokey\nimage=car.png\n");
+        ValueMap values;
+        PickInList(0);
+        Assert.Equal("f100", CertificateDialog.ShowCbmDialog(out values));
+        Assert.Equal("E1", values["vehicleEngineSerial"]);
+        Assert.Equal("VIN6", values["vehicleVin"]);
+        Assert.Equal("1", values["vertifyResult"]);
+        Assert.Equal("違規操作", values[CertificateDialog.GetCaptionText()]);
+        Assert.Equal("AQID", values["imageBase64Str"]);
+    }
+
+    [Fact]
+    public void ShowFingerDialog_ReturnsSubjectCertificateAndSignature_AndCloseCancels()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(temp, "finger")).FullName;
+        File.WriteAllText(HostService.IniPath, "[FingerCert]\nFolder=" + folder + "\n");
+        string pfx = Path.Combine(folder, "me.pfx");
+        Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = temp }).WaitForExit();
+        string first, second, third;
+        PickInList(0);
+        Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04 + "x", "tsa-data"));
+        Assert.Equal("CN=tester", first);
+        X509Certificate2 cert = new X509Certificate2(Convert.FromBase64String(second));
+        Assert.True(((RSA)cert.PublicKey.Key).VerifyData(Encoding.UTF8.GetBytes("tsa-data"), Convert.FromBase64String(third), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+
+        Drive(f => f.Controls.OfType<ListBox>().Any(), f => CertificateDialog.CloseFingerDialog());
+        Assert.Equal("关闭页面", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04, null));
+    }
+
+    [Fact]
+    public void AboutForm_OpensAndClosesWithOk()
+    {
+        bool shown = false;
+        Drive(f => f is AboutForm, f => { shown = f.Controls.OfType<Button>().Any(); f.Controls.OfType<Button>().First().PerformClick(); });
+        using (AboutForm form = new AboutForm())
+        {
+            Assert.Equal(DialogResult.OK, form.ShowDialog());
+        }
+        Assert.True(shown);
+    }
+
+    [Fact]
+    public void IntegrityChecker_PassesOnWrittenManifest_FailsAfterAChange()
+    {
+        File.WriteAllText(Path.Combine(temp, "Lannenia.exe"), "program");
+        File.WriteAllText(Path.Combine(temp, "lib.dll"), "library");
+        Assert.False(IntegrityChecker.VerifyAllFiles());
+        IntegrityChecker.WriteManifest(new[] { "Lannenia.exe", "lib.dll" });
+        Assert.True(IntegrityChecker.VerifyAllFiles());
+        Assert.True(IntegrityChecker.IsIntegrityValid("lib.dll"));
+        File.AppendAllText(Path.Combine(temp, "lib.dll"), "!");
+        Assert.False(IntegrityChecker.VerifyAllFiles());
+        Assert.False(IntegrityChecker.IsIntegrityValid("lib.dll"));
+        Assert.True(IntegrityChecker.IsIntegrityValid("Lannenia.exe"));
+    }
+}
