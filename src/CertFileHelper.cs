@@ -58,7 +58,7 @@ internal sealed class CertFileHelper : ServiceBase
                 if (exists)
                 {
                     data = File.ReadAllBytes(selectedPath);
-                    content = Encoding.Default.GetString(data);
+                    content = Encoding.Default.GetString(data).TrimStart('\uFEFF'); // Mono: Encoding.Default 는 BOM 을 붙임
                     header = Left(content, 8);
                     bool mismatch = header != certName;
                     if (mismatch)

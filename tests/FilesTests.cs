@@ -177,7 +177,7 @@ public class FilesTests : IDisposable
         string folder = Directory.CreateDirectory(Path.Combine(temp, "finger")).FullName;
         File.WriteAllText(HostService.IniPath, "[FingerCert]\nFolder=" + folder + "\n");
         string pfx = Path.Combine(folder, "me.pfx");
-        Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = temp }).WaitForExit();
+        Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = temp }).WaitForExit();
         string first, second, third;
         PickInList(0);
         Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04 + "x", "tsa-data"));
