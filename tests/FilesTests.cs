@@ -11,7 +11,7 @@ using LANNENIA.FileSelection;
 using Xunit;
 
 // 파일, 대화상자, 프로세스, 무결성 검사 (CertFileHelper, FileSelector, FileLauncher, CertificateDialog, AboutForm, IntegrityChecker)
-[Collection("files")]
+[Collection("CurrentDirectory")]
 public class FilesTests : IDisposable
 {
     private readonly string temp = Path.Combine(Path.GetTempPath(), "files-" + Guid.NewGuid().ToString("N"));
