@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -26,6 +27,12 @@ public sealed class HostService
     public static void Main(string[] args)
     {
         Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        // 빌드가 부르는 단계: 나열한 파일의 무결성 목록을 쓴다
+        if (args.Length > 0 && args[0] == "--write-manifest")
+        {
+            IntegrityChecker.WriteManifest(args.Skip(1).ToArray());
+            return;
+        }
         ScrapManagerNative.L_AutoUpdate();
         if (!IntegrityChecker.VerifyAllFiles())
         {
@@ -250,7 +257,7 @@ public sealed class HostService
         }
         else if (command == StringDecoder.GetString(94040918))
         {
-            status = FileLauncher.LaunchFile(flatQuery, out values);
+            status = FileLauncher.LaunchFile(System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(flatQuery, StringDecoder.GetString(94041557))), out values);
         }
         else if (command == StringDecoder.GetString(94041030))
         {

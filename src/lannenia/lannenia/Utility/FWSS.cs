@@ -131,7 +131,7 @@ public sealed class ActivationHandler : ServiceBase
                         WEbData =  Newtonsoft.Json.JsonConvert.DeserializeObject<ValueMap>(UKEupHash);
                         string tsaAddr = WEbData.GetString(ScrapeProcessor.RequestData);
                         OrgStr = CertificateDialog.ShowFingerDialog(out msg, out ho, out sig, QueryOfGONSTART, tsaAddr);
-                        if (OrgStr != StringDecoder.GetString(94032007))
+                        if (OrgStr != "f100")
                         {
                             return OrgStr;
                         }
