@@ -131,7 +131,7 @@ public sealed class ActivationHandler : ServiceBase
                         WEbData =  Newtonsoft.Json.JsonConvert.DeserializeObject<ValueMap>(UKEupHash);
                         string tsaAddr = WEbData.GetString(ScrapeProcessor.RequestData);
                         OrgStr = CertificateDialog.ShowFingerDialog(out msg, out ho, out sig, QueryOfGONSTART, tsaAddr);
-                        if (OrgStr != StringDecoder.GetString(94032007))
+                        if (OrgStr != "f100")
                         {
                             return OrgStr;
                         }
@@ -250,7 +250,7 @@ public sealed class ActivationHandler : ServiceBase
                 }
                 else
                 {
-                    Int32 res = RequestParser.ParseMultiResponse(UKEupHash, out resObj);
+                    Int32 res = RequestParser.ParseDataResponse(UKEupHash, out resObj);
                     if (resObj != null && res == 0)
                     {
                         resObj.Add(StringDecoder.GetString(94036192), opid);
