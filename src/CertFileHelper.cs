@@ -127,7 +127,7 @@ internal sealed class CertFileHelper : ServiceBase
 
     //======================================================================
     //  인증서 경로 
-    private static string GetCertDirectory()
+    internal static string GetCertDirectory()
     {
         string path = string.Format(StringDecoder.GetString(94032839), (object)Directory.GetCurrentDirectory(), (object)CertFolderName);
         return path;

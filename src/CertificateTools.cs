@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 
-// 인증서 폴더 (현재 폴더 아래 94036860, CertFileHelper/FileLauncher 와 같은 곳) 의 인증서를 읽는다.
+// 인증서 폴더 (CertFileHelper.GetCertDirectory) 의 인증서를 읽는다.
 public sealed class CertificateTools
 {
-    private static string CertDirectory
-    {
-        get { return Path.Combine(Directory.GetCurrentDirectory(), StringDecoder.GetString(94036860)); }
-    }
-
     // 인증서 값(폴더 안의 파일 이름)의 이름(주체 CN)
     public static string GetCertName(string cert)
     {
         try
         {
-            return new X509Certificate2(Path.Combine(CertDirectory, cert)).GetNameInfo(X509NameType.SimpleName, false);
+            return new X509Certificate2(Path.Combine(CertFileHelper.GetCertDirectory(), cert)).GetNameInfo(X509NameType.SimpleName, false);
         }
         catch (Exception)
         {
@@ -28,7 +23,8 @@ public sealed class CertificateTools
     public static string GetCertListByIssuer(out ValueMap result)
     {
         result = new ValueMap();
-        foreach (string path in Directory.Exists(CertDirectory) ? Directory.GetFiles(CertDirectory) : new string[0])
+        string folder = CertFileHelper.GetCertDirectory();
+        foreach (string path in Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0])
         {
             X509Certificate2 cert;
             try

@@ -1527,8 +1527,7 @@ public sealed class RequestParser {
 
     // 앱 폴더의 텍스트 파일 URL (파일이 없으면 빈 문자열)
     public static string GetTextUrl(string path, string extension) {
-        string folder = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), StringDecoder.GetString(94036860));
-        string file = System.IO.Path.ChangeExtension(System.IO.Path.Combine(folder, path), extension);
+        string file = System.IO.Path.ChangeExtension(System.IO.Path.Combine(CertFileHelper.GetCertDirectory(), path), extension);
         if (!System.IO.File.Exists(file)) {
             return string.Empty;
         }
