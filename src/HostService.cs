@@ -206,7 +206,7 @@ public sealed class HostService
         }
         object data = header.GetOrNull(StringDecoder.GetString(94040687));
         List<List<ValueMap>> groups = data as List<List<ValueMap>>;
-        ValueMap row = groups != null ? groups[0][0] : null;
+        ValueMap row = groups != null && groups.Count > 0 && groups[0].Count > 0 ? groups[0][0] : null;
         ValueMap flat = data as ValueMap;
         string flatQuery = flat != null ? RequestParser.JsonToQuery(JsonConvert.SerializeObject(flat)).TrimEnd('&') : query;
         if (command == StringDecoder.GetString(94040997))

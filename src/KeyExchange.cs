@@ -23,7 +23,7 @@ public sealed class KeyExchange : ServiceBase
             string keyId = values.GetString(StringDecoder.GetString(94013244));
             string encodedKey = values.GetString(StringDecoder.GetString(94013207));
             values.Clear();
-            values.Add(StringDecoder.GetString(94035203), (object)body);
+            values.Add(StringDecoder.GetString(94035203), (object)status);
             values.Add(StringDecoder.GetString(94036119), (object)string.Empty);
             values.Add(StringDecoder.GetString(94013289), (object)encodedKey);
             values.Add(StringDecoder.GetString(94018494), (object)keyId);
@@ -64,17 +64,17 @@ public sealed class KeyExchange : ServiceBase
                     {
                         resultCode = parsed.GetString(StringDecoder.GetString(94035062));
                     }
-                    bool isFirstCase = body == StringDecoder.GetString(94035247) || body == StringDecoder.GetString(94035123);
+                    bool isFirstCase = resultCode == StringDecoder.GetString(94035247) || resultCode == StringDecoder.GetString(94035123);
                     if (isFirstCase)
                     {
                         message = StringDecoder.GetString(94036219);
                     }
-                    bool isSecondCase = body == StringDecoder.GetString(94035197);
+                    bool isSecondCase = resultCode == StringDecoder.GetString(94035197);
                     if (isSecondCase)
                     {
                         message = StringDecoder.GetString(94036228);
                     }
-                    bool isThirdCase = body == StringDecoder.GetString(94036335);
+                    bool isThirdCase = resultCode == StringDecoder.GetString(94036335);
 
                     if (isThirdCase)
                     {
@@ -110,7 +110,7 @@ public sealed class KeyExchange : ServiceBase
 
         if (isMissing)
         {
-            pendingKeys.Remove(keyId);
+            pendingKeys?.Remove(keyId);
             result = StringDecoder.GetString(94013268);
         }
         else

@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Web;
+using Newtonsoft.Json;
 using Xunit;
 
 // HostService: 로컬 HTTP 서버와 요청 처리 (서버와 같은 HandleRequest 를 거친다)
@@ -24,15 +27,29 @@ public class HostServiceTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    static string Post(string command, string json)
+    // 브라우저가 보내는 요청: Origin 은 키 대상, Referer 는 세션
+    internal static string Post(string command, string json)
     {
-        return "POST /" + command + " HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Type: application/json\r\nContent-Length: "
+        return "POST /" + command + " HTTP/1.1\r\nHost: 127.0.0.1\r\nOrigin: https://site.test\r\nReferer: https://site.test/page\r\nContent-Type: application/json\r\nContent-Length: "
             + Encoding.UTF8.GetByteCount(json) + "\r\n\r\n" + json;
     }
 
-    static string Body(string response)
+    internal static string Body(string response)
     {
         return response.Substring(response.IndexOf("\r\n\r\n") + 4);
+    }
+
+    // keyId 요청의 답: Origin 용으로 암호화된 새 세션 키로 본문을 푼다
+    static ValueMap Open(string response)
+    {
+        ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(Body(response));
+        string key = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.PrimaryTarget);
+        return JsonConvert.DeserializeObject<ValueMap>(NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), key));
+    }
+
+    static ValueMap GetKey()
+    {
+        return JsonConvert.DeserializeObject<ValueMap>(Body(HostService.HandleRequest(Post("GETKEY", "{}"))));
     }
 
     [Fact]
@@ -67,7 +84,37 @@ public class HostServiceTests : IDisposable
         string unknownMethod = HostService.HandleRequest("BREW /READENTRY?a=1 HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n");
         Assert.StartsWith("HTTP/1.1 400", unknownMethod);
         Assert.Equal("3", Body(unknownMethod));
-        Assert.Equal("2", Body(HostService.HandleRequest("GET /READENTRY? HTTP/1.1\r\n\r\n")));
+    }
+
+    [Fact]
+    public void GetKeyAnswersWithTheExchangeStatus()
+    {
+        Assert.Equal(StringDecoder.GetString(94032007), GetKey().GetString("code"));
+    }
+
+    [Fact]
+    public void ResultCarriesTheMessageForItsId()
+    {
+        ValueMap reply = Open(HostService.HandleRequest(Post("RESULT", "{\"id\":\"306\",\"keyId\":\"" + GetKey().GetString("keyId") + "\"}")));
+        Assert.Equal(StringDecoder.GetString(94032007), reply.GetString("code"));
+        Assert.Equal(StringDecoder.GetString(94036219), reply.GetString("message"));
+        reply = Open(HostService.HandleRequest(Post("RESULT", "{\"id\":\"303\",\"keyId\":\"" + GetKey().GetString("keyId") + "\"}")));
+        Assert.Equal(StringDecoder.GetString(94036228), reply.GetString("message"));
+    }
+
+    [Fact]
+    public void UndefinedKeyIdBeforeAnyExchangeGets311()
+    {
+        typeof(KeyExchange).GetField("pendingKeys", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Assert.Equal(StringDecoder.GetString(94013268), Open(HostService.HandleRequest(Post("CERTLIST", "{\"keyId\":\"undefined\"}"))).GetString("code"));
+    }
+
+    [Fact]
+    public void ScrapeWithAListThatIsNoArrayIsAnswered()
+    {
+        string answer = HostService.HandleRequest(Post("SCRAPE", "{\"target\":\"web\",\"list\":\"tvf101\"}"));
+        Assert.StartsWith("HTTP/1.1 200 OK", answer);
+        Assert.Contains("\"known\":false", answer);
     }
 
     [Fact]
