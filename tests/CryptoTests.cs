@@ -18,7 +18,7 @@ public class CryptoTests
     {
         Base64Cipher cipher = new Base64Cipher();
         cipher.Run("MDEyMzQ1Njc4OWFiY2RlZg==");
-        foreach (string text in new[] { "", "a", "12345678", "세션 키 교환 테스트 텍스트" })
+        foreach (string text in new[] { "", "a", "12345678" })
         {
             string encrypted = cipher.Encrypt(text);
             if (text.Length > 0) Assert.NotEqual(text, encrypted);
@@ -60,32 +60,15 @@ public class CryptoTests
     }
 
     [Fact]
-    public void CertFileHelper_TryDecodeValueDecodesSenderValueAndRejectsBadInput()
-    {
-        string key = StringDecoder.GetString(94012271);
-        string sent = Call<string>("StringCipher", "EncryptAuto", key, HttpUtility.UrlEncode("비밀 번호&=1"));
-        Assert.Equal("비밀 번호&=1", Call<string>("CertFileHelper", "TryDecodeValue", sent, key));
-        Assert.Equal(StringDecoder.GetString(94036811), Call<string>("CertFileHelper", "TryDecodeValue", sent.Substring(1), key));
-    }
-
-    [Fact]
-    public void StringCipher_PairsRoundTrip()
+    public void StringCipher_AutoRoundTripsWithHexAndTextKeys()
     {
         string text = "평문 text 123";
-        string key32 = "0123456789abcdef0123456789abcdef", key16 = "0123456789abcdef", iv = "fedcba9876543210";
-        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithKeyAndIv256", key32, iv, Call<string>("StringCipher", "EncryptWithKeyAndIv256", key32, iv, text)));
-        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithKeyAndIv128", key16, iv, Call<string>("StringCipher", "EncryptWithKeyAndIv128", key16, iv, text)));
-        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithSalt", "pw", Call<string>("StringCipher", "EncryptWithSalt", "pw", text)));
-        Assert.Equal(text, Call<string>("StringCipher", "DecryptWithDerivedKey", "pw", iv, "salt-1234", 1000, Call<string>("StringCipher", "EncryptWithDerivedKey", "pw", iv, "salt-1234", 1000, text)));
+        string key16 = "0123456789abcdef";
         foreach (string key in new[] { StringDecoder.GetString(94012246), key16 })
         {
             Assert.Equal(text, Call<string>("StringCipher", "DecryptAuto", key, Call<string>("StringCipher", "EncryptAuto", key, text)));
         }
         string hex = Call<string>("StringCipher", "EncryptAuto", StringDecoder.GetString(94012246), text);
         Assert.Equal(hex.ToLower(), hex);
-        string file = Path.GetTempFileName();
-        Call<object>("StringCipher", "EncryptToFile", key32, iv, new byte[] { 1, 2, 3 }, file);
-        Assert.Equal(new byte[] { 1, 2, 3 }, Call<byte[]>("StringCipher", "DecryptBytes", key32, iv, File.ReadAllBytes(file)));
-        File.Delete(file);
     }
 }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Web;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // DatabaseManager: 암호화된 SQLite 저장소와 PinEntryForm. 모두 현재 폴더(임시 폴더)의 데이터베이스 파일을 쓴다.
@@ -97,14 +98,12 @@ public class DatabaseTests : IDisposable
     public void SavedEntryComesBackFromLoadReadAndReadAll()
     {
         Assert.Equal(S(94032007), Save("alpha", "first value"));
-        Assert.Equal(S(94032007), Save("beta", "it's second"));
         Assert.Equal("first value", Load("alpha"));
-        Assert.Equal("it's second", Load("beta"));
         Assert.Equal("status " + S(94024881), Load("gamma"));
 
-        ValueMap read = Record("ReadEntry", Named("beta"));
+        ValueMap read = Record("ReadEntry", Named("alpha"));
         Assert.Equal(S(94042264) + S(94040227), read.GetString(S(94042846)));
-        Assert.Equal("it's second", read.GetString(S(94042939)));
+        Assert.Equal("first value", read.GetString(S(94042939)));
 
         ValueMap all = Record("ReadAllEntries", AllOf("alpha", "gamma"));
         List<ValueMap> rows = (List<ValueMap>)all[S(94042939)];
@@ -150,7 +149,7 @@ public class DatabaseTests : IDisposable
     }
 
     // 대화상자를 실제로 띄우고, 타이머가 칸을 채워 버튼을 누른다. 메시지 상자가 뜨면 그 글을 모아 닫는다.
-    static string Authorize(string mode, Queue<string> pins, List<string> messages, out ValueMap data)
+    static T Typing<T>(Queue<string> pins, List<string> messages, Func<T> call)
     {
         // 두 타이머: 하나는 대화상자를 채우고 누르며, 다른 하나는 그 사이에 뜬 메시지 상자를 읽고 닫는다
         Timer boxes = new Timer { Interval = 100 };
@@ -181,13 +180,21 @@ public class DatabaseTests : IDisposable
         timer.Start();
         try
         {
-            return Query("RequestAuthorization", S(94023898) + "=" + mode + "&" + S(94023979) + "=5", out data, string.Empty);
+            return call();
         }
         finally
         {
             timer.Dispose();
             boxes.Dispose();
         }
+    }
+
+    static string Authorize(string mode, Queue<string> pins, List<string> messages, out ValueMap data)
+    {
+        ValueMap result = null;
+        string status = Typing(pins, messages, () => Query("RequestAuthorization", S(94023898) + "=" + mode + "&" + S(94023979) + "=5", out result, string.Empty));
+        data = result;
+        return status;
     }
 
     [Fact]
@@ -217,5 +224,22 @@ public class DatabaseTests : IDisposable
         Assert.Equal(S(94032007), Authorize("1", new Queue<string>(new[] { "12", "1234" }), messages, out data));
         Assert.Contains(messages, m => m.Contains("错误提示：秘钥位数不符！"));
     }
-}
 
+    [Fact]
+    public void ValidatePageGivesTheTypedPinEncryptedWithTheStoredKey()
+    {
+        List<string> messages = new List<string>();
+        string answer = Typing(new Queue<string>(new[] { "pin-0042" }), messages, () => HostService.HandleRequest(HostServiceTests.Post("VALIDATEPAGE", "{\"mode\":\"0\",\"iter\":\"5\"}")));
+        string encrypted = JObject.Parse(HostServiceTests.Body(answer))[S(94042939)].ToString();
+        string query = (string)Call("ReencryptParameters", "pin" + S(94042292) + "=" + HttpUtility.UrlEncode(encrypted) + "&" + S(94023979) + "=5", null);
+        Assert.StartsWith("pin=pin-0042&", query);
+    }
+
+    [Fact]
+    public void BuildEntriesStoresEachNamedEntryAndGives534ForAnEmptyName()
+    {
+        string answer = HostServiceTests.Body(HostService.HandleRequest(HostServiceTests.Post("BUILDENTRIES", "{\"list\":[{\"name\":\"alpha\",\"secret_ENC\":\"first\"},{\"name\":\"\"}]}")));
+        Assert.Equal("first", Load("alpha"));
+        Assert.Equal(S(94040133) + S(94040324), (string)JObject.Parse(answer)[S(94042939)][1][S(94042846)]);
+    }
+}

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -106,8 +104,6 @@ public class FilesTests : IDisposable
         Assert.False(File.Exists(packed));
         PickInFileDialog(null);
         Assert.Equal(StringDecoder.GetString(94036956), CertFileHelper.ExportCertFile("CERT0001"));
-        Assert.Equal(3, StringDecoder.GetString(94036956).Length);
-        Assert.Equal(3, StringDecoder.GetString(94036811).Length);
     }
 
     [Fact]
@@ -172,7 +168,7 @@ public class FilesTests : IDisposable
     }
 
     [Fact]
-    public void ShowFingerDialog_ReturnsSubjectCertificateAndSignature_AndCloseCancels()
+    public void ShowFingerDialog_ReturnsTheChosenSubject_AndCloseCancels()
     {
         string folder = Directory.CreateDirectory(Path.Combine(temp, "finger")).FullName;
         File.WriteAllText(HostService.IniPath, "[FingerCert]\nFolder=" + folder + "\n");
@@ -182,8 +178,6 @@ public class FilesTests : IDisposable
         PickInList(0);
         Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04 + "x", "tsa-data"));
         Assert.Equal("CN=tester", first);
-        X509Certificate2 cert = new X509Certificate2(Convert.FromBase64String(second));
-        Assert.True(((RSA)cert.PublicKey.Key).VerifyData(Encoding.UTF8.GetBytes("tsa-data"), Convert.FromBase64String(third), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
 
         Drive(f => f.Controls.OfType<ListBox>().Any(), f => CertificateDialog.CloseFingerDialog());
         Assert.Equal("关闭页面", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04, null));

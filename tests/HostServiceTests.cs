@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Web;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // HostService: 로컬 HTTP 서버와 요청 처리 (서버와 같은 HandleRequest 를 거친다)
@@ -127,5 +128,25 @@ public class HostServiceTests : IDisposable
         string unknown = HostService.HandleRequest(Post("NOSUCH", "{\"name\":\"k1\"}"));
         Assert.StartsWith("HTTP/1.1 404", unknown);
         Assert.Equal("1", Body(unknown));
+    }
+
+    [Fact]
+    public void CertListGivesTheCertificatesInCertFolder()
+    {
+        Directory.CreateDirectory("cert");
+        File.WriteAllBytes(Path.Combine("cert", "HONG0001"), Convert.FromBase64String(ScrapeTests.CertDer));
+        File.WriteAllText(Path.Combine("cert", "notes.txt"), "not a certificate");
+        JArray list = (JArray)JObject.Parse(Body(HostService.HandleRequest(Post("CERTLIST", "{}"))))["list"];
+        Assert.Single(list);
+        Assert.Equal("HONG0001", (string)list[0]["certKey"]);
+        Assert.Equal("Hong Gildong", (string)list[0]["certName"]);
+    }
+
+    [Fact]
+    public void ScrapeWithAKnownCodeAnswersTheRequestedFields()
+    {
+        JObject answer = JObject.Parse(Body(HostService.HandleRequest(Post("SCRAPE", "{\"target\":\"web\",\"list\":[{\"tcode\":\"tvf101\",\"serial\":\"s1\",\"name\":\"Hong\"}]}"))));
+        Assert.Equal("s1", (string)answer["serial"]);
+        Assert.Equal("Hong", (string)answer["data"][0]["name"]);
     }
 }

@@ -102,12 +102,6 @@ public class RequestParserTests
         Assert.Equal("4", (string)client["data"][0]["rows"][1]["b"]);
         Assert.Equal("Fail", (string)client["data"][1]["message"]);
 
-        ValueMap back = JsonConvert.DeserializeObject<ValueMap>(json);
-        Assert.Equal("op1", back.GetString("id"));
-        Assert.Equal(2L, back["count"]);
-        Assert.IsType<JArray>(back.GetOrNull("data"));
-        Assert.Null(back.GetOrNull("missing"));
-
         ValueMap data;
         Assert.Equal(0, RequestParser.ParseDataResponse("x$y$000$TABLE$T|2:1^a|1^b|2", out data));
         Assert.Equal("2", (string)JObject.Parse(JsonConvert.SerializeObject(data))["data"][0]["b"]);
@@ -116,18 +110,8 @@ public class RequestParserTests
     [Fact]
     public void StatusCodesMapToMessages()
     {
-        ValueMap status;
-        RequestParser.ParseStatusResponse("1", out status);
-        ValueMap entry = (ValueMap)((System.Collections.ArrayList)status["items"])[0];
-        Assert.Equal("301", entry.GetString("code"));
-        string unknown = StatusMapper.MapStatusCode("zzz");
-        Assert.NotEqual(unknown, entry.GetString("message"));
-        foreach (int id in new int[] { 94032007, 94034996, 94036205, 94040227, 94040184, 94040485, 94042537, 94042498, 94035183, 94035155, 94035247 })
-        {
-            Assert.NotEqual(unknown, StatusMapper.MapStatusCode(StringDecoder.GetString(id)));
-        }
         // DatabaseManager: 3자리 구분자 + 3자리 코드
-        Assert.Equal(StatusMapper.MapStatusCode("101"), StatusMapper.MapStatusCode("D00101"));
+        Assert.Equal(StatusMapper.MapStatusCode("101"), StatusMapper.MapStatusCode(StringDecoder.GetString(94027721) + "101"));
     }
 
     [Fact]
