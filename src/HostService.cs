@@ -135,12 +135,15 @@ public sealed class HostService
                 break;
             }
             data.Write(buffer, 0, read);
-            string head = Encoding.ASCII.GetString(data.GetBuffer(), 0, (int)data.Length);
-            int end = head.IndexOf("\r\n\r\n");
-            if (total == int.MaxValue && end >= 0)
+            if (total == int.MaxValue)
             {
-                Match length = Regex.Match(head.Substring(0, end), @"(?im)^content-length:\s*(\d+)");
-                total = end + 4 + (length.Success ? int.Parse(length.Groups[1].Value) : 0);
+                string head = Encoding.ASCII.GetString(data.GetBuffer(), 0, (int)data.Length);
+                int end = head.IndexOf("\r\n\r\n");
+                if (end >= 0)
+                {
+                    Match length = Regex.Match(head.Substring(0, end), @"(?im)^content-length:\s*(\d+)");
+                    total = end + 4 + (length.Success ? int.Parse(length.Groups[1].Value) : 0);
+                }
             }
         }
         return Encoding.UTF8.GetString(data.GetBuffer(), 0, (int)data.Length);
