@@ -11,23 +11,9 @@ using Xunit;
 
 // DatabaseManager: 암호화된 SQLite 저장소와 PinEntryForm. 모두 현재 폴더(임시 폴더)의 데이터베이스 파일을 쓴다.
 [Collection("CurrentDirectory")]
-public class DatabaseTests : IDisposable
+public class DatabaseTests : TempFolderTests
 {
     static readonly Type Db = typeof(PinEntryForm).Assembly.GetType("DatabaseManager");
-    readonly string oldDir = Directory.GetCurrentDirectory();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "dbtest-" + Guid.NewGuid().ToString("N"));
-
-    public DatabaseTests()
-    {
-        Directory.CreateDirectory(dir);
-        Directory.SetCurrentDirectory(dir);
-    }
-
-    public void Dispose()
-    {
-        Directory.SetCurrentDirectory(oldDir);
-        Directory.Delete(dir, true);
-    }
 
     static string S(int id) { return StringDecoder.GetString(id); }
     string DbFile { get { return Path.Combine(dir, S(94023905)); } }

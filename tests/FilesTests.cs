@@ -10,29 +10,24 @@ using Xunit;
 
 // 파일, 대화상자, 프로세스, 무결성 검사 (CertFileHelper, FileSelector, FileLauncher, CertificateDialog, AboutForm, IntegrityChecker)
 [Collection("CurrentDirectory")]
-public class FilesTests : IDisposable
+public class FilesTests : TempFolderTests
 {
-    private readonly string temp = Path.Combine(Path.GetTempPath(), "files-" + Guid.NewGuid().ToString("N"));
-    private readonly string oldDir = Directory.GetCurrentDirectory();
     private readonly string oldIni = HostService.IniPath;
 
     public FilesTests()
     {
-        Directory.CreateDirectory(temp);
-        Directory.SetCurrentDirectory(temp);
-        HostService.IniPath = Path.Combine(temp, "Lannenia.ini");
+        HostService.IniPath = Path.Combine(dir, "Lannenia.ini");
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        Directory.SetCurrentDirectory(oldDir);
         HostService.IniPath = oldIni;
-        Directory.Delete(temp, true);
+        base.Dispose();
     }
 
     private string CertDir
     {
-        get { return Directory.CreateDirectory(Path.Combine(temp, StringDecoder.GetString(94036860))).FullName; }
+        get { return Directory.CreateDirectory(Path.Combine(dir, StringDecoder.GetString(94036860))).FullName; }
     }
 
     // 다른 스레드에서 열린 대화상자를 찾아 조작 (Xvfb 에서 실제 대화상자를 사용)
@@ -109,7 +104,7 @@ public class FilesTests : IDisposable
     [Fact]
     public void PickFiles_ReturnsChosenFilesAsJson_OrErrorWhenNoneChosen()
     {
-        string file = Path.Combine(temp, "a.txt");
+        string file = Path.Combine(dir, "a.txt");
         File.WriteAllText(file, "12345");
         ValueMap parms = new ValueMap();
         parms.SetOrAdd(StringDecoder.GetString(94043501), StringDecoder.GetString(94026616));
@@ -129,8 +124,8 @@ public class FilesTests : IDisposable
     [Fact]
     public void LaunchFile_StartsTheProgramWithTheFileUrl_AndReportsAMissingFile()
     {
-        string marker = Path.Combine(temp, "opened.txt");
-        string browser = Path.Combine(temp, "browser.sh");
+        string marker = Path.Combine(dir, "opened.txt");
+        string browser = Path.Combine(dir, "browser.sh");
         File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + marker + "'\n");
         Process.Start("chmod", "+x " + browser).WaitForExit();
         Environment.SetEnvironmentVariable("BROWSER", browser);
@@ -153,7 +148,7 @@ public class FilesTests : IDisposable
     [Fact]
     public void ShowCbmDialog_ReturnsTheChosenCertificateFields()
     {
-        string folder = Directory.CreateDirectory(Path.Combine(temp, "cbm")).FullName;
+        string folder = Directory.CreateDirectory(Path.Combine(dir, "cbm")).FullName;
         File.WriteAllText(HostService.IniPath, "[CBMCert]\nFolder=" + folder + "\n");
         File.WriteAllBytes(Path.Combine(folder, "car.png"), new byte[] { 1, 2, 3 });
         File.WriteAllText(Path.Combine(folder, "car.txt"), "vehicleEngineSerial=E1\nvehicleManufacturerCode=M2\nvehicleModelCode=C3\nvehiclePatent=P4\nvehicleFinalSale=S5\nvehicleVin=VIN6\nvertifyResult=验证两次\nstatus=nokey\nimage=car.png\n");
@@ -170,10 +165,10 @@ public class FilesTests : IDisposable
     [Fact]
     public void ShowFingerDialog_ReturnsTheChosenSubject_AndCloseCancels()
     {
-        string folder = Directory.CreateDirectory(Path.Combine(temp, "finger")).FullName;
+        string folder = Directory.CreateDirectory(Path.Combine(dir, "finger")).FullName;
         File.WriteAllText(HostService.IniPath, "[FingerCert]\nFolder=" + folder + "\n");
         string pfx = Path.Combine(folder, "me.pfx");
-        Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = temp }).WaitForExit();
+        Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = dir }).WaitForExit();
         string first, second, third;
         PickInList(0);
         Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04 + "x", "tsa-data"));
@@ -198,13 +193,13 @@ public class FilesTests : IDisposable
     [Fact]
     public void IntegrityChecker_PassesOnWrittenManifest_FailsAfterAChange()
     {
-        File.WriteAllText(Path.Combine(temp, "Lannenia.exe"), "program");
-        File.WriteAllText(Path.Combine(temp, "lib.dll"), "library");
+        File.WriteAllText(Path.Combine(dir, "Lannenia.exe"), "program");
+        File.WriteAllText(Path.Combine(dir, "lib.dll"), "library");
         Assert.False(IntegrityChecker.VerifyAllFiles());
         IntegrityChecker.WriteManifest(new[] { "Lannenia.exe", "lib.dll" });
         Assert.True(IntegrityChecker.VerifyAllFiles());
         Assert.True(IntegrityChecker.IsIntegrityValid("lib.dll"));
-        File.AppendAllText(Path.Combine(temp, "lib.dll"), "!");
+        File.AppendAllText(Path.Combine(dir, "lib.dll"), "!");
         Assert.False(IntegrityChecker.VerifyAllFiles());
         Assert.False(IntegrityChecker.IsIntegrityValid("lib.dll"));
         Assert.True(IntegrityChecker.IsIntegrityValid("Lannenia.exe"));

@@ -11,23 +11,8 @@ using Xunit;
 
 // HostService: 로컬 HTTP 서버와 요청 처리 (서버와 같은 HandleRequest 를 거친다)
 [Collection("CurrentDirectory")]
-public class HostServiceTests : IDisposable
+public class HostServiceTests : TempFolderTests
 {
-    readonly string oldDir = Directory.GetCurrentDirectory();
-    readonly string dir = Path.Combine(Path.GetTempPath(), "hosttest-" + Guid.NewGuid().ToString("N"));
-
-    public HostServiceTests()
-    {
-        Directory.CreateDirectory(dir);
-        Directory.SetCurrentDirectory(dir);
-    }
-
-    public void Dispose()
-    {
-        Directory.SetCurrentDirectory(oldDir);
-        Directory.Delete(dir, true);
-    }
-
     // 브라우저가 보내는 요청: Origin 은 키 대상, Referer 는 세션
     internal static string Post(string command, string json)
     {
