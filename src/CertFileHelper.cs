@@ -78,6 +78,10 @@ internal sealed class CertFileHelper : ServiceBase
             {
                 return StringDecoder.GetString(94036811);
             }
+            catch (FormatException)
+            {
+                return StringDecoder.GetString(94036811);
+            }
             result = StringDecoder.GetString(94032007);
         }
         return result;
@@ -117,12 +121,14 @@ internal sealed class CertFileHelper : ServiceBase
 
     private static void WriteTextFile(string path, string content)
     {
-        FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);
-        StreamWriter writer = new StreamWriter(stream, Encoding.Default);
-        writer.WriteLine(content);
-        writer.Flush();
-        writer.Close();
-        stream.Close();
+        using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+        using (StreamWriter writer = new StreamWriter(stream, Encoding.Default))
+        {
+            writer.WriteLine(content);
+            writer.Flush();
+            writer.Close();
+            stream.Close();
+        }
     }
 
     //======================================================================

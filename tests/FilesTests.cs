@@ -84,6 +84,11 @@ public class FilesTests : TempFolderTests
 
             PickInFileDialog(packed);
             Assert.Equal(StringDecoder.GetString(94036903), CertFileHelper.ExportCertFile("OTHER001"));
+
+            // 머리는 맞지만 본문이 Base64 가 아닌 파일: 오류 코드
+            File.WriteAllText(packed, "CERT0001 not base64!");
+            PickInFileDialog(packed);
+            Assert.Equal(StringDecoder.GetString(94036811), CertFileHelper.ExportCertFile("CERT0001"));
         }
         finally
         {
