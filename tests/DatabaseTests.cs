@@ -199,6 +199,30 @@ public class DatabaseTests : TempFolderTests
     }
 
     [Fact]
+    public void NewPinFormTakesTheDriverResponsesAfresh()
+    {
+        // 보안 키보드 드라이버의 응답: 폼마다 세 칸을 처음부터 채운다
+        IntPtr text = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("abc");
+        try
+        {
+            using (new PinEntryForm(0, 1))
+            {
+                for (int i = 0; i < 3; i++)
+                    PinEntryForm.HandleResponse(IntPtr.Zero, text, 3, text, 3, text, 3);
+            }
+            using (new PinEntryForm(0, 1))
+            {
+                PinEntryForm.HandleResponse(IntPtr.Zero, text, 3, text, 3, text, 3);
+                Assert.Equal("abc", PinEntryForm.responses[0]);
+            }
+        }
+        finally
+        {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(text);
+        }
+    }
+
+    [Fact]
     public void EmptyOrWrongLengthPinShowsTheFormMessage()
     {
         ValueMap data;

@@ -35,6 +35,7 @@ public sealed class PinEntryForm : Form
     {
         this.InitializeComponent();
         responses = new string[3];
+        responseCount = 0;
         if (imageKind == 1)
         {
             this.pictureBox.Image = (Image)Resources2.GetImage6();
@@ -278,7 +279,7 @@ public sealed class PinEntryForm : Form
 
     public static void HandleResponse(IntPtr handle, IntPtr first, int firstLength, IntPtr second, int secondLength, IntPtr third, int thirdLength)
     {
-        if (thirdLength != 0)
+        if (thirdLength != 0 && responses != null && responseCount < responses.Length)
         {
             byte[] destination = new byte[firstLength];
             Marshal.Copy(first, destination, 0, destination.Length);
