@@ -276,6 +276,7 @@ internal sealed class DatabaseManager : ServiceBase
       }
       else
       {
+        sqLiteDataReader?.Dispose();
         sqLiteCommand?.Dispose();
         DatabaseManager.CloseConnection(connection, false);
         MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024881));
@@ -895,6 +896,7 @@ internal sealed class DatabaseManager : ServiceBase
           }
           else
           {
+            sqLiteDataReader?.Dispose();
             sqLiteCommand?.Dispose();
             DatabaseManager.CloseConnection(connection, false);
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024895), string.Empty, string.Empty);

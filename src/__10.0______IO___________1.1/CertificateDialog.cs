@@ -36,7 +36,9 @@ internal sealed class CertificateDialog : ServiceBase
         }
         string[] strArray;
         int num;
-        DialogResult result = CbmCertificate.ShowDialog(new Form { TopMost = true, WindowState = FormWindowState.Minimized, TopLevel = true });
+        Form owner = new Form { TopMost = true, WindowState = FormWindowState.Minimized, TopLevel = true };
+        DialogResult result = CbmCertificate.ShowDialog(owner);
+        owner.Dispose();
         switch (result)
         {
             case DialogResult.OK:
@@ -135,7 +137,10 @@ internal sealed class CertificateDialog : ServiceBase
             throw;
         }
 
-        switch (FingerCertificate.ShowDialog(new Form { TopMost = true, WindowState = FormWindowState.Minimized,TopLevel = true }))
+        Form owner = new Form { TopMost = true, WindowState = FormWindowState.Minimized,TopLevel = true };
+        DialogResult result = FingerCertificate.ShowDialog(owner);
+        owner.Dispose();
+        switch (result)
         {
             case DialogResult.OK:
                 string s4 = FingerCertificate.CertResult;

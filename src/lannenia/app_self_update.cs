@@ -79,6 +79,7 @@ sealed class StringCipher {
 		                }
 		            }
             	} catch (Exception) {
+            		throw;
             	}
             }
         }

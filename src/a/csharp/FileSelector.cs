@@ -84,12 +84,14 @@ internal sealed class FileSelector : ServiceBase
                 //允许选择多文件。
                 ofd.Multiselect = multiselect;
 
-                DialogResult res = ofd.ShowDialog(new Form()
+                Form owner = new Form()
                 {
                     TopMost = true,
                     WindowState = FormWindowState.Minimized,
                     TopLevel = true
-                });
+                };
+                DialogResult res = ofd.ShowDialog(owner);
+                owner.Dispose();
                 bool success = res == DialogResult.OK ? true : false;
 
                 if (success)
