@@ -89,8 +89,18 @@ public class ScrapeTests
         Assert.Equal("web1", (string)result["id"]);
         Assert.Equal("Hong Gildong", (string)result["data"][0]["certName"]);
         // 아무 것도 묻지 않는 요청은 엔진의 "자료 없음" 답
-        string none = ActivationHandler.HandleQuery("Q", "data=" + Enc2(Encrypt(key, "%7B%7D")) + "&id=web1&num=30");
+        string none = ActivationHandler.HandleQuery("Q", "data=" + Enc2(Encrypt(key, "%7B%7D")) + "&id=web1&num=1&num=30");
         Assert.Equal(StringDecoder.GetString(94035097), none);
+        // '=' 가 든 값은 잘리지 않는다
+        Assert.Equal("web=1", (string)JObject.Parse(Run(key, "web=1", "{\"name\":\"Hong\"}")["result"])["id"]);
+    }
+
+    [Fact]
+    public void CertificateChecksFail_WhenTheirLibraryIsMissing()
+    {
+        // OmniDoc.dll 은 이 기계에 없다: 검사가 성공(0)으로 보이면 안 된다
+        Assert.NotEqual(0, NativeDocumentApi.ValidateCert("capl", "cert", 4));
+        Assert.NotEqual(0, NativeDocumentApi.CheckCertPassword("capl", "cert", 4, "pass", 4, "km"));
     }
 
     [Fact]

@@ -60,7 +60,7 @@ public sealed class NativeDocumentApi
     private static extern int NativeReloadCaptchaAudio(out string p_strCapBase64, out int p_nSize, int p_eCaptError, System.IntPtr p_struct);
 
     [DllImport("OmniDoc.dll", EntryPoint = "OD_Mem_Free", CallingConvention = CallingConvention.Cdecl)]
-    private static extern int NativeFreeMemory(string p_pMem);
+    private static extern int NativeFreeMemory(System.IntPtr p_pMem);
 
     [DllImport("OmniDoc.dll", EntryPoint = "NTS_Check_Cert", CallingConvention = CallingConvention.Cdecl)]
     private static extern int NativeCheckCert(
@@ -336,7 +336,7 @@ public sealed class NativeDocumentApi
         return returnCode;
     }
 
-    public static void FreeMemory(string p_pMem)
+    public static void FreeMemory(System.IntPtr p_pMem)
     {
         NativeFreeMemory(p_pMem);
     }
@@ -379,7 +379,7 @@ public sealed class NativeDocumentApi
         {
             Console.WriteLine(ex.Message);
         }
-        return 0;
+        return -1;
     }
 
     public static int GetSaupjangList(string p_pCAPL, string p_pSignCert, int p_nSignCertSize, string p_szAccessToken, int p_nAccessTokenSize, string p_szApiId, string p_szClientId, string p_szClientSecret, string p_szUserId, out System.IntPtr p_ppRet_JSON, out System.IntPtr p_ppszJuminNoList, out System.IntPtr p_ppszBizNoList, out System.IntPtr p_ppszCompanyList)
@@ -428,7 +428,7 @@ public sealed class NativeDocumentApi
         {
             Console.WriteLine(ex.Message);
         }
-        return 0;
+        return -1;
     }
 
     public static int CaptchaHex(out string p_szCaptcha, out int p_pSize)

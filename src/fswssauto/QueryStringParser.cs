@@ -9,10 +9,10 @@ public sealed class QueryStringParser
         string[] first_splits = a.Split(new char[] { '&' });
         foreach (string s in first_splits)
         {
-            string[] second = s.Split(new char[] { '=' });
+            string[] second = s.Split(new char[] { '=' }, 2);
             string key = second[0];
             string value = second.Length > 1 ? System.Web.HttpUtility.UrlDecode(second[1]) : string.Empty;
-            res.Add(key, value);
+            res[key] = value;
         }
         return res;
     }

@@ -219,7 +219,12 @@ public sealed class ActivationHandler : ServiceBase
                 request += string.Format(StringDecoder.GetString(94012686), msg);
                 request += string.Format(StringDecoder.GetString(94012778), ho);
                 request += string.Format(StringDecoder.GetString(94012737), QueryOfGONSTART);
-                UKEupHash = NativeScraper.Scrape(opid, request, int.Parse(pem));
+                int number;
+                if (!int.TryParse(pem, out number))
+                {
+                    return StringDecoder.GetString(94012493);
+                }
+                UKEupHash = NativeScraper.Scrape(opid, request, number);
 
                 UKEupHash = UKEupHash.Replace('\'', '＇');
                 ValueMap resObj = new ValueMap();
