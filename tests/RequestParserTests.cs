@@ -101,6 +101,9 @@ public class RequestParserTests
         JObject client = JObject.Parse(json);
         Assert.Equal("4", (string)client["data"][0]["rows"][1]["b"]);
         Assert.Equal("Fail", (string)client["data"][1]["message"]);
+        // 표가 없는 성공 레코드는 앞 레코드의 행을 받지 않는다
+        Assert.Equal(0, RequestParser.ParseMultiResponse("svc$000$TABLE$T|2:1^a|1^b|2@@next$000", out result));
+        Assert.Empty(JObject.Parse(JsonConvert.SerializeObject(result))["data"][1]["rows"]);
 
         ValueMap data;
         Assert.Equal(0, RequestParser.ParseDataResponse("x$y$000$TABLE$T|2:1^a|1^b|2", out data));

@@ -817,7 +817,7 @@ internal sealed class PayloadParser : ServiceBase
         string head = parts[2].Substring(0, 3);
         if (head.Equals(StringDecoder.GetString(94032007)))
         {
-            if (response.IndexOf(StringDecoder.GetString(94043051)) > -1 && parts.Length > 3)
+            if (response.IndexOf(StringDecoder.GetString(94043051)) > -1 && parts.Length > 4)
             {
                 string body = parts[4];
                 if (parts.Length > 5)
@@ -853,7 +853,7 @@ internal sealed class PayloadParser : ServiceBase
                     {
                         if (index > 2)
                         {
-                            if (index / fieldsPerRow - 1 > rowCount)
+                            if (index / fieldsPerRow - 1 >= rowCount)
                             {
                                 return CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94043843), StringDecoder.GetString(94043115), code, serial, false);
                             }
@@ -944,7 +944,7 @@ internal sealed class PayloadParser : ServiceBase
         string head = parts[2].Substring(0, 3);
         if (head.Equals(StringDecoder.GetString(94032007)))
         {
-            if (response.IndexOf(StringDecoder.GetString(94043051)) > -1 && parts.Length > 3)
+            if (response.IndexOf(StringDecoder.GetString(94043051)) > -1 && parts.Length > 4)
             {
                 string body = parts[4];
                 if (parts.Length > 5)

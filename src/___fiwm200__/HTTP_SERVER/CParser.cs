@@ -1006,7 +1006,7 @@ public sealed class RequestParser {
                 result.Add(StringDecoder.GetString(94035203), code);
                 bool isSuccess = code.CompareTo(StringDecoder.GetString(94032007)) == 0;
                 if (isSuccess) {
-                    bool isTable = ((response.IndexOf(StringDecoder.GetString(94043051)) > -1) && (parts.Length > 3));
+                    bool isTable = ((response.IndexOf(StringDecoder.GetString(94043051)) > -1) && (parts.Length > 4));
                     if (isTable) {
                         string table = parts[4];
                         bool hasMore = parts.Length > 5;
@@ -1125,10 +1125,10 @@ public sealed class RequestParser {
             bool isSuccess = code.CompareTo(StringDecoder.GetString(94032007)) == 0;
             if (isSuccess) {
                 bool isTable = ((record.IndexOf(StringDecoder.GetString(94043051)) > -1) && (parts.Length > 3));
+                rows = new System.Collections.ArrayList();
                 if (isTable) {
                     string[] tableSeparators = new string[] { StringDecoder.GetString(94035323) };
                     string[] tables = record.Split(tableSeparators, System.StringSplitOptions.RemoveEmptyEntries);
-                    rows = new System.Collections.ArrayList();
                     for (int tableIndex = 0x01; tableIndex < tables.Length; tableIndex++) {
                         string table = tables[tableIndex];
                         string[] cells = table.Split(new char[] { '^' });
@@ -1223,10 +1223,10 @@ public sealed class RequestParser {
             bool isSuccess = code.CompareTo(StringDecoder.GetString(94032007)) == 0;
             if (isSuccess) {
                 bool isTable = ((record.IndexOf(StringDecoder.GetString(94043051)) > -1) && (parts.Length > 3));
+                rows = new System.Collections.ArrayList();
                 if (isTable) {
                     string[] tableSeparators = new string[] { StringDecoder.GetString(94035323) };
                     string[] tables = record.Split(tableSeparators, System.StringSplitOptions.RemoveEmptyEntries);
-                    rows = new System.Collections.ArrayList();
                     for (int tableIndex = 0x01; tableIndex < tables.Length; tableIndex++) {
                         string table = tables[tableIndex];
                         string[] cells = table.Split(new char[] { '^' });
@@ -1314,10 +1314,10 @@ public sealed class RequestParser {
             bool isSuccess = code.CompareTo(StringDecoder.GetString(94032007)) == 0;
             if (isSuccess) {
                 bool isTable = ((record.IndexOf(StringDecoder.GetString(94043051)) > -1) && (parts.Length > 3));
+                rows = new System.Collections.ArrayList();
                 if (isTable) {
                     string[] tableSeparators = new string[] { StringDecoder.GetString(94035323) };
                     string[] tables = record.Split(tableSeparators, System.StringSplitOptions.RemoveEmptyEntries);
-                    rows = new System.Collections.ArrayList();
                     ValueMap parentRow = new ValueMap();
                     bool isNested = false;
                     bool hasParent = false;
