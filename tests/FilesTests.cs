@@ -12,19 +12,6 @@ using Xunit;
 [Collection("CurrentDirectory")]
 public class FilesTests : TempFolderTests
 {
-    private readonly string oldIni = HostService.IniPath;
-
-    public FilesTests()
-    {
-        HostService.IniPath = Path.Combine(dir, "Lannenia.ini");
-    }
-
-    public override void Dispose()
-    {
-        HostService.IniPath = oldIni;
-        base.Dispose();
-    }
-
     private string CertDir
     {
         get { return Directory.CreateDirectory(Path.Combine(dir, StringDecoder.GetString(94036860))).FullName; }

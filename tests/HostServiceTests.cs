@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -86,6 +87,25 @@ public class HostServiceTests : TempFolderTests
         Assert.Equal(StringDecoder.GetString(94036219), reply.GetString("message"));
         reply = Open(HostService.HandleRequest(Post("RESULT", "{\"id\":\"303\",\"keyId\":\"" + GetKey().GetString("keyId") + "\"}")));
         Assert.Equal(StringDecoder.GetString(94036228), reply.GetString("message"));
+    }
+
+    [Fact]
+    public void ARequestOnAnotherThreadLeavesThisRequestsOrigin()
+    {
+        string answer = HostService.HandleRequest(Post("RESULT", "{\"id\":\"306\",\"keyId\":\"" + GetKey().GetString("keyId") + "\"}"));
+        Thread other = new Thread(() => HostService.HandleRequest(Post("NOSUCH", "{}").Replace("Origin: https://site.test\r\n", string.Empty)));
+        other.Start();
+        other.Join();
+        Assert.Equal(StringDecoder.GetString(94036219), Open(answer).GetString("message"));
+    }
+
+    [Fact]
+    public void OnlyListedOriginsAreServed()
+    {
+        string other = HostService.HandleRequest(Post("GETKEY", "{}").Replace("https://site.test", "https://other.test"));
+        Assert.StartsWith("HTTP/1.1 403", other);
+        Assert.DoesNotContain("Access-Control-Allow-Origin", other);
+        Assert.Contains("\r\nAccess-Control-Allow-Origin: https://site.test\r\n", HostService.HandleRequest(Post("GETKEY", "{}")));
     }
 
     [Fact]
