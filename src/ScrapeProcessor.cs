@@ -6,7 +6,7 @@ public sealed class ScrapeProcessor
 {
     // 모듈 없음을 뜻하는 opid 값
     public static readonly string EmptyText = string.Empty;
-    // TSA 주소를 담는 요청 JSON 키 (FWSS 가 찾는 표시 "키" 의 이름)
+    // TSA 주소를 담는 요청 JSON 키 (ActivationHandler 가 찾는 표시 "키" 의 이름)
     public static readonly string RequestData = StringDecoder.GetString(94012507).Trim('"');
     // 요청이 TSA 서명(지문 인증서 창)을 필요로 하는지
     public static bool ReplaceFullWidth;

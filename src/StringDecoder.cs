@@ -559,7 +559,7 @@ public static class StringDecoder
         { 94036956, "202" },
         { 94036970, "인증서 파일 (*.cert)|*.cert|모든 파일 (*.*)|*.*" },
         // ---- end files ----
-        // ---- scrape: ActivationHandler (FWSS), PayloadParser (SDK_SSW) ----
+        // ---- scrape: ActivationHandler, PayloadParser ----
         { 94012427, "cert" },
         { 94012437, "error=復号失敗" },
         { 94012450, "key={0}" },

@@ -1,6 +1,6 @@
 // Stand-in for the vendor's scraping engine (NativeScraper.Scrape, called by
-// ActivationHandler in FWSS.cs and ScrapeProcessor), which fetches the named data
-// from remote sites. No network here: it reads the request string that FWSS builds
+// ActivationHandler and ScrapeProcessor), which fetches the named data
+// from remote sites. No network here: it reads the request string that ActivationHandler builds
 // ("name|value^" fields from JsonHelper.ToRequestString plus the msg/ho/query parts)
 // and answers, in the engine's "opid$marker$<code>name|value^name|value" form that
 // RequestParser.ParseDataResponse reads, one record with the fields the request

@@ -7,7 +7,7 @@ using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// 스크래핑 경로: ActivationHandler.HandleQuery (FWSS) 와 PayloadParser (SDK_SSW)
+// 스크래핑 경로: ActivationHandler.HandleQuery 와 PayloadParser
 public class ScrapeTests
 {
     // 인증서 폴더에 두는 자체 서명 인증서 (CN=Hong Gildong)
@@ -15,7 +15,7 @@ public class ScrapeTests
 
     private static RSACryptoServiceProvider Rsa = new RSACryptoServiceProvider(2048);
 
-    // 웹 쪽 역할: 공개키를 보내 세션 키를 받는다 (FWSS 의 hash/sig 교환)
+    // 웹 쪽 역할: 공개키를 보내 세션 키를 받는다 (ActivationHandler 의 hash/sig 교환)
     private static byte[] ExchangeKey()
     {
         string answer = ActivationHandler.HandleQuery("Q", "hash=abc&sig=" + Enc2(PublicKeyPem(Rsa)));

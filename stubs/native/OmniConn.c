@@ -1,5 +1,5 @@
 /* Stand-in for OmniConn.dll (the vendor's secure channel library that
- * ActivationHandler in FWSS.cs calls through src/CBMCert/NativeDocumentApi.cs).
+ * ActivationHandler calls through src/NativeDocumentApi.cs).
  * A keyed value store: every value is kept plain; its "encrypted" side is the
  * plain value under AES-256-CBC (random IV in front, base64) with the session
  * key that oc_init_wkey makes. oc_init_wkey hands the session key back
