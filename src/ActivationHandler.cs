@@ -106,11 +106,11 @@ public sealed class ActivationHandler : ServiceBase
             {
                 IsJsonResponse = true;
             }
-            else if (opid == ScrapeProcessor.EmptyText)
+            else if (opid == ScrapeProcessor.NoModuleOpid)
             {
                 if (ScrapeProcessor.ParseScrapeOptions(UKEupHash) == StringDecoder.GetString(94032007))
                 {
-                    IsJsonResponse = ScrapeProcessor.ReplaceFullWidth;
+                    IsJsonResponse = ScrapeProcessor.NeedsTsaSignature;
                 }
                 else
                 {
@@ -129,7 +129,7 @@ public sealed class ActivationHandler : ServiceBase
                     {
                         ValueMap WEbData = new ValueMap();
                         WEbData =  Newtonsoft.Json.JsonConvert.DeserializeObject<ValueMap>(UKEupHash);
-                        string tsaAddr = WEbData.GetString(ScrapeProcessor.RequestData);
+                        string tsaAddr = WEbData.GetString(ScrapeProcessor.TsaAddressKey);
                         OrgStr = CertificateDialog.ShowFingerDialog(out msg, out ho, out sig, QueryOfGONSTART, tsaAddr);
                         if (OrgStr != "f100")
                         {
@@ -154,7 +154,7 @@ public sealed class ActivationHandler : ServiceBase
                     sig = Marshal.PtrToStringAnsi(strsgn1c2);
                 }
             }
-            if (opid == ScrapeProcessor.EmptyText)
+            if (opid == ScrapeProcessor.NoModuleOpid)
             {
                 string credstg = string.Empty;
                 string pdf64str_visible = string.Empty;

@@ -28,7 +28,7 @@ public sealed class Base64Cipher
     private void SetKey(string key)
     {
         byte[] keys = Convert.FromBase64String(key);
-        cipher.dn(keys, 0, keys.Length);
+        cipher.SetKey(keys, 0, keys.Length);
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public sealed class Base64Cipher
             keys[index] = (byte)Pwitch;
         }
         //对data进行加密
-        cipher.dt(keys, 0, keys, 0, keys.Length);
+        cipher.EncryptBlock(keys, 0, keys, 0, keys.Length);
         value = Convert.ToBase64String(keys);
 
         return value;
@@ -118,7 +118,7 @@ public sealed class Base64Cipher
 
         keys = Convert.FromBase64String(ct);
         //对data进行解密
-        cipher.du(keys, 0, keys, 0, keys.Length);
+        cipher.DecryptBlock(keys, 0, keys, 0, keys.Length);
         str = Encoding.Default.GetString(keys, 0, keys.Length);
 
         for (count = 1; count < 8; count++)

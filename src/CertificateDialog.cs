@@ -121,7 +121,7 @@ internal sealed class CertificateDialog : ServiceBase
         thirdField = string.Empty;
         try
         {
-            flag = productKind == ResourceStrings.Text04;
+            flag = productKind == ResourceStrings.BxbProduct;
             if (flag)
             {
                 FingerCertificate = new FingerCert.FingerCert(FingerCert.FingerCert.ProductType.避险宝, null);

@@ -8,18 +8,18 @@ public sealed class CipherCore
 {
     private byte[] key;
 
-    public void dn(byte[] key, int offset, int length)
+    public void SetKey(byte[] key, int offset, int length)
     {
         this.key = new byte[length];
         Buffer.BlockCopy(key, offset, this.key, 0, length);
     }
 
-    public void dt(byte[] input, int inOff, byte[] output, int outOff, int length)
+    public void EncryptBlock(byte[] input, int inOff, byte[] output, int outOff, int length)
     {
         Run(true, input, inOff, output, outOff, length);
     }
 
-    public void du(byte[] input, int inOff, byte[] output, int outOff, int length)
+    public void DecryptBlock(byte[] input, int inOff, byte[] output, int outOff, int length)
     {
         Run(false, input, inOff, output, outOff, length);
     }

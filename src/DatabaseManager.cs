@@ -110,7 +110,7 @@ internal sealed class DatabaseManager : ServiceBase
       return StringDecoder.GetString(94034996);
     }
     int num = 0;
-    if (tp.Equals(ResourceStrings.Text18))
+    if (tp.Equals(ResourceStrings.VerifyRequestType))
       num = 1;
     string empty2 = string.Empty;
     using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(str2), num))
@@ -675,7 +675,7 @@ internal sealed class DatabaseManager : ServiceBase
       else
       {
         int num = 0;
-        if (tp.Equals(ResourceStrings.Text18))
+        if (tp.Equals(ResourceStrings.VerifyRequestType))
           num = 1;
         string passwd_PlainText = string.Empty;
         using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(queryString1), num))

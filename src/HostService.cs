@@ -47,17 +47,17 @@ public sealed class HostService
         }
         Application.EnableVisualStyles();
         NotifyIcon tray = new NotifyIcon();
-        tray.Icon = Icon.FromHandle(Resources2.GetImage1().GetHicon());
+        tray.Icon = Icon.FromHandle(Resources.GetImage1().GetHicon());
         tray.Text = StringDecoder.GetString(94013417);
         tray.ContextMenuStrip = new ContextMenuStrip();
-        tray.ContextMenuStrip.Items.Add(StringDecoder.GetString(94026429), Resources2.GetImage2(), delegate
+        tray.ContextMenuStrip.Items.Add(StringDecoder.GetString(94026429), Resources.GetImage2(), delegate
         {
             using (AboutForm about = new AboutForm())
             {
                 about.ShowDialog();
             }
         });
-        tray.ContextMenuStrip.Items.Add("종료", Resources2.GetImage3(), delegate
+        tray.ContextMenuStrip.Items.Add("종료", Resources.GetImage3(), delegate
         {
             CertificateDialog.CloseFingerDialog();
             Application.Exit();
@@ -168,7 +168,7 @@ public sealed class HostService
         }
         string path = parsed.GetString(StringDecoder.GetString(94041557));
         string query = parsed.GetString(StringDecoder.GetString(94040687));
-        // 세션 상태: 요청 종류는 쿼리의 type (예: ResourceStrings.Text10), 세션은 Referer, 키 대상은 Origin
+        // 세션 상태: 요청 종류는 쿼리의 type (예: ResourceStrings.ProxyRequestType), 세션은 Referer, 키 대상은 Origin
         RequestType = System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(query, "type"));
         SessionId = parsed.GetString(StringDecoder.GetString(94019403));
         PrimaryTarget = parsed.GetString(StringDecoder.GetString(94019419));

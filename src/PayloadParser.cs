@@ -461,7 +461,7 @@ internal sealed class PayloadParser : ServiceBase
         {
             fields.SetOrAdd(pair.Key, pair.Value);
         }
-        if (target.Equals(ResourceStrings.Text12, StringComparison.OrdinalIgnoreCase))
+        if (target.Equals(ResourceStrings.DatabaseTarget, StringComparison.OrdinalIgnoreCase))
         {
             ValueMap failure;
             fields = DatabaseManager.ProcessJsonParameters(fields, out failure);

@@ -38,11 +38,11 @@ public sealed class PinEntryForm : Form
         responseCount = 0;
         if (imageKind == 1)
         {
-            this.pictureBox.Image = (Image)Resources2.GetImage6();
+            this.pictureBox.Image = (Image)Resources.GetImage6();
         }
         else
         {
-            this.pictureBox.Image = (Image)Resources2.GetImage8();
+            this.pictureBox.Image = (Image)Resources.GetImage8();
         }
         this.mode = mode;
         this.ActiveControl = this.pinTextBox;

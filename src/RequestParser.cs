@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public sealed class RequestParser {
-    private static ResultStatus resultStatus;
+    private static ProxyCipherKey proxyCipherKey;
 
     public static int ParseRequest(string request, out ValueMap result) {
         int status = 0;
@@ -80,11 +80,11 @@ public sealed class RequestParser {
                 string iv;
                 GetCipherKeys(encryptType, query, out key, out iv);
                 plainText = System.Web.HttpUtility.UrlDecode(data);
-                bool isType13 = encryptType == ResourceStrings.Text13;
+                bool isType13 = encryptType == ResourceStrings.Aes256EncryptType;
                 if (isType13) {
                     plainText = StringCipher.DecryptWithKeyAndIv256(key, iv, plainText);
                 } else {
-                    bool isType14 = encryptType == ResourceStrings.Text14;
+                    bool isType14 = encryptType == ResourceStrings.Aes128EncryptType;
                     if (isType14) {
                         plainText = StringCipher.DecryptWithKeyAndIv128(key, iv, plainText);
                     }
@@ -327,7 +327,7 @@ public sealed class RequestParser {
         int number = -1;
         string value = string.Empty;
         encryptType = GetEncryptType(query);
-        bool isProxyRequest = (HostService.RequestType == ResourceStrings.Text10);
+        bool isProxyRequest = (HostService.RequestType == ResourceStrings.ProxyRequestType);
         if (isProxyRequest) {
             status = ParseEncryptedQuery(query, out result);
             return status;
@@ -378,7 +378,7 @@ public sealed class RequestParser {
                                         text += StringDecoder.GetString(94035354);
                                         bool isProtected = ((fields[0] == StringDecoder.GetString(94034588)) || (fields[0] == StringDecoder.GetString(94042819)) || (fields[0] == StringDecoder.GetString(94034227)) || (fields[0] == StringDecoder.GetString(94013599)));
                                         if (isProtected) {
-                                            bool isType06 = encryptType == ResourceStrings.Text06;
+                                            bool isType06 = encryptType == ResourceStrings.SessionEncryptType;
                                             if (isType06) {
                                                 value = System.Web.HttpUtility.UrlDecode(fields[1]);
                                                 value = NativeCertBridge.DecryptWithKey(value, KeyExchange.SessionKey);
@@ -631,7 +631,7 @@ public sealed class RequestParser {
         int number = -1;
         query += StringDecoder.GetString(94013801);
         encryptType = GetEncryptType(query);
-        resultStatus = new ResultStatus(query);
+        proxyCipherKey = new ProxyCipherKey(query);
         try {
             string[] pairs = query.Split(new char[] { '&' });
             for (int index = 0; index < pairs.Length; index++) {
@@ -650,7 +650,7 @@ public sealed class RequestParser {
                         text += StringDecoder.GetString(94035354);
                         bool isProtected = ((fields[0] == StringDecoder.GetString(94034588)) || (fields[0] == StringDecoder.GetString(94034124)) || (fields[0] == StringDecoder.GetString(94034227)) || (fields[0] == StringDecoder.GetString(94013764)));
                         if (isProtected) {
-                            value = StringCipher.DecryptAuto(resultStatus.GetMessage(), fields[1]);
+                            value = StringCipher.DecryptAuto(proxyCipherKey.GetKey(), fields[1]);
                             value = value.Replace('^', '＾');
                             value = value.Replace('|', '｜');
                         } else {
@@ -1041,11 +1041,11 @@ public sealed class RequestParser {
                                     string[] fields = cell.Split(new char[] { '|' });
                                     string name = fields[0];
                                     string value = fields[1];
-                                    bool isProxyRequest = HostService.RequestType == ResourceStrings.Text10;
+                                    bool isProxyRequest = HostService.RequestType == ResourceStrings.ProxyRequestType;
                                     if (isProxyRequest) {
                                         bool isProtected = ((name == StringDecoder.GetString(94013764)) || (name == StringDecoder.GetString(94013853)));
                                         if (isProtected) {
-                                            value = StringCipher.EncryptAuto(resultStatus.GetMessage(), value);
+                                            value = StringCipher.EncryptAuto(proxyCipherKey.GetKey(), value);
                                         }
                                     }
                                     row.Add(name, value);
@@ -1072,11 +1072,11 @@ public sealed class RequestParser {
                             string[] fields = cell.Split(new char[] { '|' });
                             string name = fields[0];
                             string value = fields[1];
-                            bool isProxyRequest = HostService.RequestType == ResourceStrings.Text10;
+                            bool isProxyRequest = HostService.RequestType == ResourceStrings.ProxyRequestType;
                             if (isProxyRequest) {
                                 bool isProtected = ((name == StringDecoder.GetString(94013764)) || (name == StringDecoder.GetString(94013853)));
                                 if (isProtected) {
-                                    value = StringCipher.EncryptAuto(resultStatus.GetMessage(), value);
+                                    value = StringCipher.EncryptAuto(proxyCipherKey.GetKey(), value);
                                 }
                             }
                             row.Add(name, value);
@@ -1482,39 +1482,39 @@ public sealed class RequestParser {
     public static void GetCipherKeys(string encryptType, string query, out string key, out string iv) {
         key = string.Empty;
         iv = string.Empty;
-        bool isSupported = ((encryptType == ResourceStrings.Text13) || (encryptType == ResourceStrings.Text14) || (encryptType == ResourceStrings.Text15));
+        bool isSupported = ((encryptType == ResourceStrings.Aes256EncryptType) || (encryptType == ResourceStrings.Aes128EncryptType) || (encryptType == ResourceStrings.Aes128BatchEncryptType));
         if (isSupported) {
-            bool isType13 = (encryptType == ResourceStrings.Text13);
+            bool isType13 = (encryptType == ResourceStrings.Aes256EncryptType);
             if (isType13) {
                 bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                 if (hasMarker) {
-                    key = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.TextDelimiter);
-                    iv = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.EmptyMarker);
+                    key = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.KeyWithMarker);
+                    iv = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.IvWithMarker);
                 } else {
-                    key = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.QuoteText);
-                    iv = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.NewlineText);
+                    key = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.KeyDefault);
+                    iv = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.IvDefault);
                 }
             } else {
-                bool isType14Or15 = ((encryptType == ResourceStrings.Text14) || (encryptType == ResourceStrings.Text15));
+                bool isType14Or15 = ((encryptType == ResourceStrings.Aes128EncryptType) || (encryptType == ResourceStrings.Aes128BatchEncryptType));
                 if (isType14Or15) {
                     bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                     if (hasMarker) {
                         bool hasSecondMarker = query.Contains(StringDecoder.GetString(94025276));
                         if (hasSecondMarker) {
-                            key = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.KeyWithBothMarkers);
-                            iv = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.IvWithBothMarkers);
+                            key = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.KeyWithBothMarkers);
+                            iv = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.IvWithBothMarkers);
                         } else {
-                            key = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.KeyWithMarker);
-                            iv = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.IvWithMarker);
+                            key = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.KeyWithMarker);
+                            iv = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.IvWithMarker);
                         }
                     } else {
                         bool hasSecondMarker = query.Contains(StringDecoder.GetString(94025276));
                         if (hasSecondMarker) {
-                            key = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.KeyWithSecondMarker);
-                            iv = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.IvWithSecondMarker);
+                            key = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.KeyWithSecondMarker);
+                            iv = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.IvWithSecondMarker);
                         } else {
-                            key = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.KeyDefault);
-                            iv = HostService.ReadConfigValue(ValueProcessor.CipherSection, ValueProcessor.CipherKeyName, ValueProcessor.IvDefault);
+                            key = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.KeyDefault);
+                            iv = HostService.ReadConfigValue(Aes128Settings.CipherSection, Aes128Settings.CipherKeyName, Aes128Settings.IvDefault);
                         }
                     }
                 }

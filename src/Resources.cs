@@ -6,7 +6,7 @@
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute(
 	"System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-internal sealed class Resources2 {
+internal sealed class Resources {
 	
 	private static global::System.Resources.ResourceManager resourceMan;
 	
@@ -19,7 +19,7 @@ internal sealed class Resources2 {
 		if (object.ReferenceEquals(resourceMan, null)) {
 			global::System.Resources.ResourceManager temp =
 				new global::System.Resources.ResourceManager(
-					StringDecoder.GetString(94026628), typeof(Resources2).Assembly);
+					StringDecoder.GetString(94026628), typeof(Resources).Assembly);
 			resourceMan = temp;
 		}
 		return resourceMan;

@@ -5,11 +5,11 @@ using Newtonsoft.Json;
 public sealed class ScrapeProcessor
 {
     // 모듈 없음을 뜻하는 opid 값
-    public static readonly string EmptyText = string.Empty;
+    public static readonly string NoModuleOpid = string.Empty;
     // TSA 주소를 담는 요청 JSON 키 (ActivationHandler 가 찾는 표시 "키" 의 이름)
-    public static readonly string RequestData = StringDecoder.GetString(94012507).Trim('"');
+    public static readonly string TsaAddressKey = StringDecoder.GetString(94012507).Trim('"');
     // 요청이 TSA 서명(지문 인증서 창)을 필요로 하는지
-    public static bool ReplaceFullWidth;
+    public static bool NeedsTsaSignature;
 
     public static string ParseScrapeOptions(string json)
     {
@@ -26,7 +26,7 @@ public sealed class ScrapeProcessor
         {
             return StringDecoder.GetString(94012493);
         }
-        ReplaceFullWidth = task.GetString(RequestData).Length > 0;
+        NeedsTsaSignature = task.GetString(TsaAddressKey).Length > 0;
         return StringDecoder.GetString(94032007);
     }
 
@@ -46,7 +46,7 @@ public sealed class ScrapeProcessor
         text += string.Format(StringDecoder.GetString(94012686), msg);
         text += string.Format(StringDecoder.GetString(94012778), ho);
         text += string.Format(StringDecoder.GetString(94012737), query);
-        string answer = NativeScraper.Scrape(EmptyText, text, int.Parse(StringDecoder.GetString(94042753)));
+        string answer = NativeScraper.Scrape(NoModuleOpid, text, int.Parse(StringDecoder.GetString(94042753)));
         if (string.IsNullOrEmpty(answer))
         {
             return StringDecoder.GetString(94012656);
@@ -56,7 +56,7 @@ public sealed class ScrapeProcessor
         {
             return answer;
         }
-        data.Add(StringDecoder.GetString(94036192), EmptyText);
+        data.Add(StringDecoder.GetString(94036192), NoModuleOpid);
         result = data;
         object[] rows = data.GetOrNull(StringDecoder.GetString(94035308)) as object[];
         ValueMap row = rows != null && rows.Length > 0 ? rows[0] as ValueMap : null;

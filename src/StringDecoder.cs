@@ -470,7 +470,7 @@ public static class StringDecoder
         { 94036341, "응답이 올바르지 않습니다." },
         { 94037671, "RESULT" },
         // ---- end crypto ----
-        // ---- db: DatabaseManager, PinEntryForm, Resources2 ----
+        // ---- db: DatabaseManager, PinEntryForm, Resources ----
         { 94015937, "SQLite format 3" },
         { 94015963, "LanneniaLocalStoreFileKey2024v01" },
         { 94018479, "{0}={1}" },

@@ -163,11 +163,11 @@ public class FilesTests : TempFolderTests
         Process.Start(new ProcessStartInfo("sh", "-c \"openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=tester -keyout k.pem -out c.pem -days 2 2>/dev/null && openssl pkcs12 -export -inkey k.pem -in c.pem -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: -out '" + pfx + "'\"") { UseShellExecute = false, WorkingDirectory = dir }).WaitForExit();
         string first, second, third;
         PickInList(0);
-        Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04 + "x", "tsa-data"));
+        Assert.Equal("f100", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.BxbProduct + "x", "tsa-data"));
         Assert.Equal("CN=tester", first);
 
         Drive(f => f.Controls.OfType<ListBox>().Any(), f => CertificateDialog.CloseFingerDialog());
-        Assert.Equal("关闭页面", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.Text04, null));
+        Assert.Equal("关闭页面", CertificateDialog.ShowFingerDialog(out first, out second, out third, ResourceStrings.BxbProduct, null));
     }
 
     [Fact]

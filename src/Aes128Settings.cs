@@ -1,7 +1,7 @@
 using System;
 
-// AES-128 (ResourceStrings.Text14/Text15) 키 설정 이름: Lannenia.ini [Cipher.Aes128] 의 항목
-public sealed class ValueProcessor
+// AES-128 (ResourceStrings.Aes128EncryptType/Aes128BatchEncryptType) 키 설정 이름: Lannenia.ini [Cipher.Aes128] 의 항목
+public sealed class Aes128Settings
 {
     public static readonly string CipherSection = "Cipher";
     public static readonly string CipherKeyName = "Aes128";

@@ -1,20 +1,18 @@
 using System;
 
 // 프록시 요청(ParseEncryptedQuery)의 암호 키: 쿼리의 암호 방식(ENCTYPE)에 맞는 설정 키
-public sealed class ResultStatus
+public sealed class ProxyCipherKey
 {
-    private readonly string message;
+    private readonly string key;
 
-    public ResultStatus(string text)
+    public ProxyCipherKey(string text)
     {
-        string key;
         string iv;
         RequestParser.GetCipherKeys(RequestParser.GetEncryptType(text), text, out key, out iv);
-        message = key;
     }
 
-    public string GetMessage()
+    public string GetKey()
     {
-        return message;
+        return key;
     }
 }
