@@ -17,15 +17,15 @@ internal sealed class DatabaseManager : ServiceBase
     try
     {
       string currentDirectory = Directory.GetCurrentDirectory();
-      string path = string.Format(StringDecoder.GetString(94032839), (object) currentDirectory, (object) StringDecoder.GetString(94023905));
+      string path = string.Format(StringDecoder.GetString(94032839), currentDirectory, StringDecoder.GetString(94023905));
       FileInfo fileInfo = new FileInfo(path);
       if (fileInfo.Exists && fileInfo.Length > 0L)
       {
-        string backupDirectory = string.Format(StringDecoder.GetString(94023927), (object) currentDirectory);
+        string backupDirectory = string.Format(StringDecoder.GetString(94023927), currentDirectory);
         DirectoryInfo directoryInfo = new DirectoryInfo(backupDirectory);
         if (!directoryInfo.Exists)
           directoryInfo.Create();
-        string backupPath = string.Format(StringDecoder.GetString(94023876), (object) backupDirectory, (object) StringDecoder.GetString(94023905));
+        string backupPath = string.Format(StringDecoder.GetString(94023876), backupDirectory, StringDecoder.GetString(94023905));
         fileInfo = new FileInfo(path);
         if (fileInfo.Exists && fileInfo.Length > 0L)
           File.Copy(path, backupPath, true);
@@ -33,7 +33,7 @@ internal sealed class DatabaseManager : ServiceBase
     }
     catch (Exception ex)
     {
-      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), (object) ex.ToString()));
+      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), ex.ToString()));
     }
   }
 
@@ -42,7 +42,7 @@ internal sealed class DatabaseManager : ServiceBase
     try
     {
       string currentDirectory = Directory.GetCurrentDirectory();
-      string path = string.Format(StringDecoder.GetString(94032839), (object) currentDirectory, (object) StringDecoder.GetString(94023905));
+      string path = string.Format(StringDecoder.GetString(94032839), currentDirectory, StringDecoder.GetString(94023905));
       FileInfo fileInfo = new FileInfo(path);
       if (fileInfo.Exists && fileInfo.Length > 0L)
       {
@@ -53,14 +53,14 @@ internal sealed class DatabaseManager : ServiceBase
         string status = DatabaseManager.ReadStoredKey(out passwd_Salt, out csInitVec, out customKdfSalt, out isNewFile, true);
         if (passwd_Salt.Length != 32 || csInitVec.Length != 16 || customKdfSalt.Length != 32)
         {
-          HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), (object) StatusMapper.MapStatusCode(status)));
+          HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), StatusMapper.MapStatusCode(status)));
           return;
         }
-        string backupDirectory = string.Format(StringDecoder.GetString(94023927), (object) currentDirectory);
+        string backupDirectory = string.Format(StringDecoder.GetString(94023927), currentDirectory);
         DirectoryInfo directoryInfo = new DirectoryInfo(backupDirectory);
         if (!directoryInfo.Exists)
           directoryInfo.Create();
-        string backupPath = string.Format(StringDecoder.GetString(94032839), (object) backupDirectory, (object) StringDecoder.GetString(94023905));
+        string backupPath = string.Format(StringDecoder.GetString(94032839), backupDirectory, StringDecoder.GetString(94023905));
         fileInfo = new FileInfo(path);
         if (fileInfo.Exists && fileInfo.Length > 0L)
           File.Copy(path, backupPath, true);
@@ -68,16 +68,16 @@ internal sealed class DatabaseManager : ServiceBase
     }
     catch (Exception ex)
     {
-      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), (object) ex.ToString()));
+      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), ex.ToString()));
     }
   }
 
   public static string ProbeDatabase()
   {
-    string str = StringDecoder.GetString(94032007);
+    string status = StringDecoder.GetString(94032007);
     try
     {
-      string path = string.Format(StringDecoder.GetString(94032839), (object) Directory.GetCurrentDirectory(), (object) StringDecoder.GetString(94023905));
+      string path = string.Format(StringDecoder.GetString(94032839), Directory.GetCurrentDirectory(), StringDecoder.GetString(94023905));
       FileInfo fileInfo = new FileInfo(path);
       if (fileInfo.Exists)
       {
@@ -85,63 +85,61 @@ internal sealed class DatabaseManager : ServiceBase
         if (connection != null)
           DatabaseManager.CloseConnection(connection, false);
         else
-          str = StringDecoder.GetString(94036205);
+          status = StringDecoder.GetString(94036205);
       }
     }
     catch (Exception ex)
     {
-      str = ex.Message;
+      status = ex.Message;
     }
-    return str;
+    return status;
   }
 
   public static string RequestAuthorization(string queryString, out ValueMap MsgData, string tp)
   {
     MsgData = new ValueMap();
     DatabaseManager.EnsureStoredKey();
-    string str1 = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023898));
-    string str2 = HttpUtility.UrlDecode(str1);
-    string str3 = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979));
-    string s = HttpUtility.UrlDecode(str3);
-    if (str2 == string.Empty || s == string.Empty)
+    string mode = HttpUtility.UrlDecode(RequestParser.GetParameter(queryString, StringDecoder.GetString(94023898)));
+    string iter = HttpUtility.UrlDecode(RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979)));
+    if (mode == string.Empty || iter == string.Empty)
     {
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-      MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+      MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
       return StringDecoder.GetString(94034996);
     }
-    int num = 0;
+    int imageKind = 0;
     if (tp.Equals(ResourceStrings.VerifyRequestType))
-      num = 1;
-    string empty2 = string.Empty;
-    using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(str2), num))
+      imageKind = 1;
+    string pin = string.Empty;
+    using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(mode), imageKind))
     {
       if (pinEntryForm.RegisterWindow())
       {
-        if (pinEntryForm.ShowDialog((IWin32Window) new Form()
+        if (pinEntryForm.ShowDialog(new Form()
         {
           TopMost = true,
           WindowState = FormWindowState.Minimized,
           TopLevel = true
         }) != DialogResult.OK)
         {
-          MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024943));
-          MsgData.Add(StringDecoder.GetString(94036119), (object) (!(str2 == StringDecoder.GetString(94035175)) ? StatusMapper.MapStatusCode(StringDecoder.GetString(94024943)) : StringDecoder.GetString(94023993)));
+          MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024943));
+          MsgData.Add(StringDecoder.GetString(94036119), (!(mode == StringDecoder.GetString(94035175)) ? StatusMapper.MapStatusCode(StringDecoder.GetString(94024943)) : StringDecoder.GetString(94023993)));
           return StringDecoder.GetString(94024943);
         }
-        empty2 = pinEntryForm.GetPin();
+        pin = pinEntryForm.GetPin();
       }
       else
       {
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94036205));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94036205)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94036205));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94036205)));
         return StringDecoder.GetString(94036205);
       }
     }
-    if (s.Length < 3)
-      s = s.PadRight(3, '0');
-    else if (s.Length > 3)
-      s = s.Remove(3);
-    int iterations = Convert.ToInt32(s);
+    if (iter.Length < 3)
+      iter = iter.PadRight(3, '0');
+    else if (iter.Length > 3)
+      iter = iter.Remove(3);
+    int iterations = Convert.ToInt32(iter);
     if (iterations > 0)
     {
       string passwd_Salt;
@@ -150,29 +148,29 @@ internal sealed class DatabaseManager : ServiceBase
       string status = DatabaseManager.ReadStoredKey(out passwd_Salt, out csInitVec, out customKdfSalt, out bool _, false);
       if (passwd_Salt == string.Empty || csInitVec == string.Empty || customKdfSalt == string.Empty)
       {
-        MsgData.Add(StringDecoder.GetString(94035203), (object) status);
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(status));
+        MsgData.Add(StringDecoder.GetString(94035203), status);
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(status));
         return status;
       }
-      string encrypted = StringCipher.EncryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, iterations, empty2);
+      string encrypted = StringCipher.EncryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, iterations, pin);
       if (!encrypted.Equals(string.Empty))
       {
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94032007));
-        MsgData.Add(StringDecoder.GetString(94024036), (object) encrypted);
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94032007));
+        MsgData.Add(StringDecoder.GetString(94024036), encrypted);
         return StringDecoder.GetString(94032007);
       }
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-      MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+      MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
       return StringDecoder.GetString(94034996);
     }
-    MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-    MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
+    MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+    MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
     return StringDecoder.GetString(94034996);
   }
 
   public static string SaveEntry(string query, out ValueMap MsgData)
   {
-    SQLiteConnection connection = (SQLiteConnection) null;
+    SQLiteConnection connection = null;
     MsgData = new ValueMap();
     try
     {
@@ -180,34 +178,33 @@ internal sealed class DatabaseManager : ServiceBase
     }
     catch (Exception ex)
     {
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024827));
-      MsgData.Add(StringDecoder.GetString(94036119), (object) ex.Message);
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024827));
+      MsgData.Add(StringDecoder.GetString(94036119), ex.Message);
       return StringDecoder.GetString(94034996);
     }
     if (connection != null && connection.State == ConnectionState.Open)
     {
-      string s = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
-      string valueString = RequestParser.FindParameter(query, StringDecoder.GetString(94042292), out string _, out string _);
-      string str = HttpUtility.UrlDecode(valueString);
-      if (s == string.Empty || str == string.Empty)
+      string name = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
+      string value = HttpUtility.UrlDecode(RequestParser.FindParameter(query, StringDecoder.GetString(94042292), out string _, out string _));
+      if (name == string.Empty || value == string.Empty)
       {
         DatabaseManager.CloseConnection(connection, false);
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
         return StringDecoder.GetString(94034996);
       }
       string dbSalt = DatabaseManager.CreateSalt();
-      string hashString = StringCipher.EncryptWithSalt(dbSalt, str) + StringDecoder.GetString(94042694) + dbSalt + StringDecoder.GetString(94042694) + DatabaseManager.ComputeSha256Hex(str);
-      using (SQLiteCommand sqLiteCommand = new SQLiteCommand(string.Format(StringDecoder.GetString(94024062), (object) DatabaseManager.EscapeSqlLiteral(s), (object) hashString), connection))
+      string storedValue = StringCipher.EncryptWithSalt(dbSalt, value) + StringDecoder.GetString(94042694) + dbSalt + StringDecoder.GetString(94042694) + DatabaseManager.ComputeSha256Hex(value);
+      using (SQLiteCommand command = new SQLiteCommand(string.Format(StringDecoder.GetString(94024062), DatabaseManager.EscapeSqlLiteral(name), storedValue), connection))
       {
         try
         {
-          sqLiteCommand.ExecuteNonQuery();
+          command.ExecuteNonQuery();
         }
         catch (Exception ex)
         {
-          MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94036205));
-          MsgData.Add(StringDecoder.GetString(94036119), (object) ex.Message);
+          MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94036205));
+          MsgData.Add(StringDecoder.GetString(94036119), ex.Message);
           return StringDecoder.GetString(94036205);
         }
         finally
@@ -219,17 +216,17 @@ internal sealed class DatabaseManager : ServiceBase
     else
     {
       DatabaseManager.CloseConnection(connection, false);
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024827));
-      MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94024827)));
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024827));
+      MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94024827)));
       return StringDecoder.GetString(94024827);
     }
-    MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94032007));
+    MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94032007));
     return StringDecoder.GetString(94032007);
   }
 
   public static string LoadEntry(string query, out ValueMap MsgData)
   {
-    SQLiteConnection connection = (SQLiteConnection) null;
+    SQLiteConnection connection = null;
     MsgData = new ValueMap();
     try
     {
@@ -237,116 +234,111 @@ internal sealed class DatabaseManager : ServiceBase
     }
     catch (Exception ex)
     {
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024827));
-      MsgData.Add(StringDecoder.GetString(94036119), (object) ex.Message);
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024827));
+      MsgData.Add(StringDecoder.GetString(94036119), ex.Message);
       return StringDecoder.GetString(94034996);
     }
     if (connection != null && connection.State == ConnectionState.Open)
     {
-      string str1 = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
-      if (str1 == string.Empty)
+      string name = HttpUtility.UrlDecode(RequestParser.GetParameter(query, StringDecoder.GetString(94042364)));
+      if (name == string.Empty)
       {
         DatabaseManager.CloseConnection(connection, false);
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
         return StringDecoder.GetString(94034996);
       }
-      SQLiteCommand sqLiteCommand;
-      SQLiteDataReader sqLiteDataReader;
+      SQLiteCommand command;
+      SQLiteDataReader reader;
       try
       {
-        sqLiteCommand = new SQLiteCommand(string.Format(StringDecoder.GetString(94024080), (object) DatabaseManager.EscapeSqlLiteral(str1)), connection);
-        sqLiteDataReader = sqLiteCommand.ExecuteReader();
-        sqLiteDataReader.Read();
+        command = new SQLiteCommand(string.Format(StringDecoder.GetString(94024080), DatabaseManager.EscapeSqlLiteral(name)), connection);
+        reader = command.ExecuteReader();
+        reader.Read();
       }
       catch (Exception ex)
       {
         DatabaseManager.CloseConnection(connection, false);
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94036205));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) ex.Message);
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94036205));
+        MsgData.Add(StringDecoder.GetString(94036119), ex.Message);
         return StringDecoder.GetString(94036205);
       }
-      string str2;
-      if (sqLiteDataReader.HasRows)
+      string storedValue;
+      if (reader.HasRows)
       {
-        str2 = sqLiteDataReader[StringDecoder.GetString(94024139)].ToString();
-        sqLiteDataReader?.Dispose();
-        sqLiteCommand?.Dispose();
+        storedValue = reader[StringDecoder.GetString(94024139)].ToString();
+        reader?.Dispose();
+        command?.Dispose();
         DatabaseManager.CloseConnection(connection, false);
       }
       else
       {
-        sqLiteDataReader?.Dispose();
-        sqLiteCommand?.Dispose();
+        reader?.Dispose();
+        command?.Dispose();
         DatabaseManager.CloseConnection(connection, false);
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024881));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024881));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
         return StringDecoder.GetString(94024881);
       }
-      string[] strArray = str2.Split('^');
-      if (strArray.Length != 3)
+      string[] parts = storedValue.Split('^');
+      if (parts.Length != 3)
       {
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024881));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024881));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
         return StringDecoder.GetString(94024881);
       }
-      string str3 = StringCipher.DecryptWithSalt(strArray[1], strArray[0]);
-      string str4 = DatabaseManager.ComputeSha256Hex(str3);
-      if (!strArray[2].Equals(str4))
+      string value = StringCipher.DecryptWithSalt(parts[1], parts[0]);
+      string hash = DatabaseManager.ComputeSha256Hex(value);
+      if (!parts[2].Equals(hash))
       {
-        MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024881));
-        MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024881));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94024881)));
         return StringDecoder.GetString(94024881);
       }
-      str2 = str3;
-      MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94032007));
-      MsgData.Add(StringDecoder.GetString(94024152), (object) str2);
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94032007));
+      MsgData.Add(StringDecoder.GetString(94024152), value);
       return StringDecoder.GetString(94032007);
     }
     DatabaseManager.CloseConnection(connection, false);
-    MsgData.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94024827));
-    MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94024827)));
+    MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94024827));
+    MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94024827)));
     return StringDecoder.GetString(94024827);
   }
 
   public static string ReencryptParameters(string queryString, out ValueMap MsgData)
   {
-    MsgData = (ValueMap) null;
-    string[] originalNames;
-    string[] newNames;
-    string[] coll = RequestParser.FindParameters(queryString, StringDecoder.GetString(94042292), out originalNames, out newNames);
-    if (coll == null)
+    MsgData = null;
+    string[] values = RequestParser.FindParameters(queryString, StringDecoder.GetString(94042292), out string[] originalNames, out string[] newNames);
+    if (values == null)
     {
-      ValueMap MsgData1 = new ValueMap();
-      MsgData1.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-      MsgData1.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
-      MsgData = MsgData1;
+      MsgData = new ValueMap();
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+      MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
       return StringDecoder.GetString(94034996);
     }
-    if (coll.Length == 0)
+    if (values.Length == 0)
     {
-      ValueMap MsgData2 = new ValueMap();
-      MsgData2.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-      MsgData2.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
-      MsgData = MsgData2;
+      MsgData = new ValueMap();
+      MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+      MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
       return StringDecoder.GetString(94034996);
     }
-    for (int index = 0; index < coll.Length; ++index)
+    for (int index = 0; index < values.Length; ++index)
     {
-      string str1 = originalNames[index];
-      string str2 = newNames[index];
-      string vb = coll[index];
-      if (!vb.Equals(string.Empty))
+      string originalName = originalNames[index];
+      string newName = newNames[index];
+      string value = values[index];
+      if (!value.Equals(string.Empty))
       {
-        string oldValue = string.Format(StringDecoder.GetString(94018479), (object) str1, (object) vb);
-        string s = HttpUtility.UrlDecode(vb);
-        string valueString = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979));
-        if (valueString.Length < 3)
-          valueString = valueString.PadRight(3, '0');
-        else if (valueString.Length > 3)
-          valueString = valueString.Remove(3);
-        int pbParamCount = Convert.ToInt32(valueString);
-        if (pbParamCount > 0)
+        string oldValue = string.Format(StringDecoder.GetString(94018479), originalName, value);
+        string encrypted = HttpUtility.UrlDecode(value);
+        string iter = RequestParser.GetParameter(queryString, StringDecoder.GetString(94023979));
+        if (iter.Length < 3)
+          iter = iter.PadRight(3, '0');
+        else if (iter.Length > 3)
+          iter = iter.Remove(3);
+        int iterations = Convert.ToInt32(iter);
+        if (iterations > 0)
         {
           string passwd_Salt;
           string csInitVec;
@@ -355,40 +347,37 @@ internal sealed class DatabaseManager : ServiceBase
           if (!status.Equals(StringDecoder.GetString(94032007)))
           {
             MsgData = new ValueMap();
-            MsgData.Add(StringDecoder.GetString(94035203), (object) status);
-            MsgData.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(status));
+            MsgData.Add(StringDecoder.GetString(94035203), status);
+            MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(status));
             return status;
           }
-          string str4 = StringCipher.DecryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, pbParamCount, s);
-          if (!str4.Equals(string.Empty))
+          string decrypted = StringCipher.DecryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, iterations, encrypted);
+          if (!decrypted.Equals(string.Empty))
           {
-            string newValue = string.Format(StringDecoder.GetString(94018479), (object) str2, (object) HttpUtility.UrlEncode(str4));
+            string newValue = string.Format(StringDecoder.GetString(94018479), newName, HttpUtility.UrlEncode(decrypted));
             queryString = queryString.Replace(oldValue, newValue);
           }
           else
           {
-            ValueMap MsgData3 = new ValueMap();
-            MsgData3.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-            MsgData3.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
-            MsgData = MsgData3;
+            MsgData = new ValueMap();
+            MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+            MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
             queryString = StringDecoder.GetString(94034996);
           }
         }
         else
         {
-          ValueMap MsgData4 = new ValueMap();
-          MsgData4.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-          MsgData4.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
-          MsgData = MsgData4;
+          MsgData = new ValueMap();
+          MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+          MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
           queryString = StringDecoder.GetString(94034996);
         }
       }
       else
       {
-        ValueMap MsgData5 = new ValueMap();
-        MsgData5.Add(StringDecoder.GetString(94035203), (object) StringDecoder.GetString(94034996));
-        MsgData5.Add(StringDecoder.GetString(94036119), (object) StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
-        MsgData = MsgData5;
+        MsgData = new ValueMap();
+        MsgData.Add(StringDecoder.GetString(94035203), StringDecoder.GetString(94034996));
+        MsgData.Add(StringDecoder.GetString(94036119), StatusMapper.MapStatusCode(StringDecoder.GetString(94034996)));
         queryString = StringDecoder.GetString(94034996);
       }
     }
@@ -397,51 +386,46 @@ internal sealed class DatabaseManager : ServiceBase
 
   private static string GenerateRandomString(int length)
   {
-    string str1 = StringDecoder.GetString(94027310);
-    char[] chArray = str1.ToCharArray();
-    string str2 = string.Empty;
+    char[] characters = StringDecoder.GetString(94027310).ToCharArray();
+    string result = string.Empty;
     using (RNGCryptoServiceProvider random = new RNGCryptoServiceProvider())
     {
       byte[] buffer = new byte[4];
       for (int index = 0; index < length; ++index)
       {
         random.GetBytes(buffer);
-        int range = chArray.Length - 1;
-        int index1 = range > 0 ? (int) (BitConverter.ToUInt32(buffer, 0) % (uint) range) : 0;
-        str2 += chArray[index1].ToString();
+        int range = characters.Length - 1;
+        int charIndex = range > 0 ? (int) (BitConverter.ToUInt32(buffer, 0) % (uint) range) : 0;
+        result += characters[charIndex].ToString();
       }
     }
-    return str2;
+    return result;
   }
 
   private static string EnsureStoredKey()
   {
     try
     {
-      string str;
-      string text;
-      string str2;
-      bool flag2;
-      DatabaseManager.ReadStoredKey(out str, out text, out str2, out flag2, false);
-      if (flag2)
+      DatabaseManager.ReadStoredKey(out string passwd_Salt, out string csInitVec, out string customKdfSalt, out bool isNewFile, false);
+      if (isNewFile)
       {
-        str = DatabaseManager.GenerateRandomString(32);
-        System.Threading.Thread.Sleep(100);
-        text = DatabaseManager.GenerateRandomString(16);
-        System.Threading.Thread.Sleep(100);
-        str2 = DatabaseManager.GenerateRandomString(32);
-        if (str == string.Empty || text == string.Empty || str2 == string.Empty)
+        passwd_Salt = DatabaseManager.GenerateRandomString(32);
+        Thread.Sleep(100);
+        csInitVec = DatabaseManager.GenerateRandomString(16);
+        Thread.Sleep(100);
+        customKdfSalt = DatabaseManager.GenerateRandomString(32);
+        if (passwd_Salt == string.Empty || csInitVec == string.Empty || customKdfSalt == string.Empty)
           return StringDecoder.GetString(94024895);
-        string str3 = StringDecoder.GetString(94042694);
-        string hashString = str + str3 + text + str3 + str2;
-        string queryString = string.Format(StringDecoder.GetString(94024062), (object) StringDecoder.GetString(94027328), (object) hashString);
-        SQLiteCommand sqLiteCommand = (SQLiteCommand) null;
-        SQLiteConnection connection = (SQLiteConnection) null;
+        string separator = StringDecoder.GetString(94042694);
+        string storedKey = passwd_Salt + separator + csInitVec + separator + customKdfSalt;
+        string commandText = string.Format(StringDecoder.GetString(94024062), StringDecoder.GetString(94027328), storedKey);
+        SQLiteCommand command = null;
+        SQLiteConnection connection = null;
         try
         {
           connection = DatabaseManager.OpenConnection(false);
-          sqLiteCommand = new SQLiteCommand(queryString, connection);
-          sqLiteCommand.ExecuteNonQuery();
+          command = new SQLiteCommand(commandText, connection);
+          command.ExecuteNonQuery();
         }
         catch (Exception ex)
         {
@@ -449,11 +433,11 @@ internal sealed class DatabaseManager : ServiceBase
         }
         finally
         {
-          sqLiteCommand?.Dispose();
+          command?.Dispose();
           DatabaseManager.CloseConnection(connection, false);
         }
       }
-      if (str == string.Empty || text == string.Empty || str2 == string.Empty)
+      if (passwd_Salt == string.Empty || csInitVec == string.Empty || customKdfSalt == string.Empty)
         return StringDecoder.GetString(94024895);
     }
     catch (Exception ex)
@@ -470,7 +454,7 @@ internal sealed class DatabaseManager : ServiceBase
     out bool isNewFile,
     bool doNotMoveDllToRoot = false)
   {
-    SQLiteConnection connectObj = (SQLiteConnection) null;
+    SQLiteConnection connectObj = null;
     passwd_Salt = string.Empty;
     csInitVec = string.Empty;
     customKdfSalt = string.Empty;
@@ -485,14 +469,14 @@ internal sealed class DatabaseManager : ServiceBase
     }
     if (connectObj != null && connectObj.State == ConnectionState.Open)
     {
-      string commandText = string.Format(StringDecoder.GetString(94027403), (object) StringDecoder.GetString(94027328));
-      string obj;
+      string commandText = string.Format(StringDecoder.GetString(94027403), StringDecoder.GetString(94027328));
+      string storedKey;
       try
       {
-        using (SQLiteCommand sqLiteCommand = new SQLiteCommand(commandText, connectObj))
-          obj = sqLiteCommand.ExecuteScalar().ToString();
+        using (SQLiteCommand command = new SQLiteCommand(commandText, connectObj))
+          storedKey = command.ExecuteScalar().ToString();
         DatabaseManager.CloseConnection(connectObj, doNotMoveDllToRoot);
-        if (obj.Length != 82)
+        if (storedKey.Length != 82)
           return StringDecoder.GetString(94024881);
       }
       catch (Exception)
@@ -501,11 +485,11 @@ internal sealed class DatabaseManager : ServiceBase
         DatabaseManager.CloseConnection(connectObj, doNotMoveDllToRoot);
         return StringDecoder.GetString(94024881);
       }
-      if (obj.Length == 82)
+      if (storedKey.Length == 82)
       {
-        passwd_Salt = obj.Substring(0, 32);
-        csInitVec = obj.Substring(33, 16);
-        customKdfSalt = obj.Substring(50, 32);
+        passwd_Salt = storedKey.Substring(0, 32);
+        csInitVec = storedKey.Substring(33, 16);
+        customKdfSalt = storedKey.Substring(50, 32);
       }
       else
         return StringDecoder.GetString(94024881);
@@ -520,29 +504,26 @@ internal sealed class DatabaseManager : ServiceBase
 
   private static string CreateSalt()
   {
-    DateTime utcNow = DateTime.UtcNow;
-    TimeSpan timeSpan = utcNow - new DateTime(1970, 1, 1, 0, 0, 0);
-    long num = (long) timeSpan.TotalMilliseconds;
-    byte[] bytes1 = Encoding.UTF8.GetBytes(StringDecoder.GetString(94027467));
-    byte[] bytes2 = Encoding.UTF8.GetBytes(StringDecoder.GetString(94027570));
-    using (HMACSHA256 hmacshA256 = new HMACSHA256(bytes1))
+    long milliseconds = (long) (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0)).TotalMilliseconds;
+    byte[] hmacKey = Encoding.UTF8.GetBytes(StringDecoder.GetString(94027467));
+    byte[] prefix = Encoding.UTF8.GetBytes(StringDecoder.GetString(94027570));
+    using (HMACSHA256 hmac = new HMACSHA256(hmacKey))
     {
-      byte[] bytes3 = Encoding.UTF8.GetBytes(StringDecoder.GetString(94042694) + num.ToString());
-      byte[] numArray1 = new byte[bytes2.Length + bytes3.Length];
-      Array.Copy((Array) bytes2, 0, (Array) numArray1, 0, bytes2.Length);
-      Array.Copy((Array) bytes3, 0, (Array) numArray1, bytes2.Length, bytes3.Length);
-      byte[] inArray = hmacshA256.ComputeHash(numArray1);
-      return Convert.ToBase64String(inArray);
+      byte[] suffix = Encoding.UTF8.GetBytes(StringDecoder.GetString(94042694) + milliseconds.ToString());
+      byte[] message = new byte[prefix.Length + suffix.Length];
+      Array.Copy(prefix, 0, message, 0, prefix.Length);
+      Array.Copy(suffix, 0, message, prefix.Length, suffix.Length);
+      return Convert.ToBase64String(hmac.ComputeHash(message));
     }
   }
 
   private static string ComputeSha256Hex(string input)
   {
     StringBuilder stringBuilder = new StringBuilder();
-    using (SHA256 shA256 = new SHA256Managed())
+    using (SHA256 sha256 = new SHA256Managed())
     {
-      foreach (byte num in shA256.ComputeHash(Encoding.ASCII.GetBytes(input)))
-        stringBuilder.AppendFormat(StringDecoder.GetString(94027525), (object) num);
+      foreach (byte b in sha256.ComputeHash(Encoding.ASCII.GetBytes(input)))
+        stringBuilder.AppendFormat(StringDecoder.GetString(94027525), b);
     }
     return stringBuilder.ToString();
   }
@@ -552,79 +533,77 @@ internal sealed class DatabaseManager : ServiceBase
     try
     {
       string currentDirectory = Directory.GetCurrentDirectory();
-      string str1 = string.Format(StringDecoder.GetString(94032839), (object) currentDirectory, (object) StringDecoder.GetString(94023905));
-      FileInfo fileInfo = new FileInfo(str1);
+      string path = string.Format(StringDecoder.GetString(94032839), currentDirectory, StringDecoder.GetString(94023905));
+      FileInfo fileInfo = new FileInfo(path);
       if (!fileInfo.Exists || fileInfo.Length == 0L)
       {
-        string str3 = string.Format(StringDecoder.GetString(94027542), (object) currentDirectory, (object) StringDecoder.GetString(94023905));
-        FileInfo fileInfo1 = new FileInfo(str3);
-        if (fileInfo1.Exists)
+        string fallbackPath = string.Format(StringDecoder.GetString(94027542), currentDirectory, StringDecoder.GetString(94023905));
+        FileInfo fallbackInfo = new FileInfo(fallbackPath);
+        if (fallbackInfo.Exists)
         {
-          File.Copy(str3, str1, true);
+          File.Copy(fallbackPath, path, true);
         }
         else
         {
           SQLiteConnection.CreateFile(StringDecoder.GetString(94023905));
-          SQLiteConnection sqLiteConnection = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), (object) StringDecoder.GetString(94023905)));
-          sqLiteConnection.Open();
-          if (sqLiteConnection != null && sqLiteConnection.State == ConnectionState.Open)
+          SQLiteConnection newConnection = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), StringDecoder.GetString(94023905)));
+          newConnection.Open();
+          if (newConnection != null && newConnection.State == ConnectionState.Open)
           {
-            using (SQLiteCommand sqLiteCommand = new SQLiteCommand(StringDecoder.GetString(94027592), sqLiteConnection))
+            using (SQLiteCommand command = new SQLiteCommand(StringDecoder.GetString(94027592), newConnection))
             {
-              sqLiteCommand.ExecuteNonQuery();
+              command.ExecuteNonQuery();
             }
           }
           else
             throw new Exception(StatusMapper.MapStatusCode(StringDecoder.GetString(94024827)));
-          sqLiteConnection.Close();
-          sqLiteConnection.Dispose();
+          newConnection.Close();
+          newConnection.Dispose();
           byte[] buffer;
-          using (FileStream fileStream = new FileStream(str1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+          using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
           {
             buffer = new byte[fileStream.Length];
             fileStream.Read(buffer, 0, (int) fileStream.Length);
           }
-          StringCipher.EncryptToFile(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), buffer, str1);
+          StringCipher.EncryptToFile(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), buffer, path);
         }
       }
-      byte[] buffer1;
-      using (FileStream fileStream = new FileStream(str1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+      byte[] stored;
+      using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
       {
-        buffer1 = new byte[fileStream.Length];
-        fileStream.Read(buffer1, 0, (int) fileStream.Length);
+        stored = new byte[fileStream.Length];
+        fileStream.Read(stored, 0, (int) fileStream.Length);
       }
-      byte[] numArray;
-      SQLiteConnection sqLiteConnection1;
-      bool flag;
-      if ((numArray = StringCipher.DecryptBytes(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), buffer1)) != null)
+      byte[] decrypted;
+      SQLiteConnection connection;
+      if ((decrypted = StringCipher.DecryptBytes(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), stored)) != null)
       {
-        File.WriteAllBytes(str1, numArray);
-        sqLiteConnection1 = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), (object) StringDecoder.GetString(94023905)));
-        sqLiteConnection1.Open();
+        File.WriteAllBytes(path, decrypted);
+        connection = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), StringDecoder.GetString(94023905)));
+        connection.Open();
       }
       else
       {
-        flag = Encoding.UTF8.GetString(buffer1).StartsWith(StringDecoder.GetString(94015937));
-        if (flag)
+        if (Encoding.UTF8.GetString(stored).StartsWith(StringDecoder.GetString(94015937)))
         {
-          sqLiteConnection1 = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), (object) StringDecoder.GetString(94023905)));
-          sqLiteConnection1.Open();
+          connection = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), StringDecoder.GetString(94023905)));
+          connection.Open();
         }
         else
         {
           if (!doNotMoveDllToRoot)
             DatabaseManager.BackupDatabase();
-          sqLiteConnection1 = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), (object) StringDecoder.GetString(94023905)));
-          sqLiteConnection1.SetPassword(StringDecoder.GetString(94027766));
-          sqLiteConnection1.Open();
-          sqLiteConnection1.ChangePassword(string.Empty);
+          connection = new SQLiteConnection(string.Format(StringDecoder.GetString(94027627), StringDecoder.GetString(94023905)));
+          connection.SetPassword(StringDecoder.GetString(94027766));
+          connection.Open();
+          connection.ChangePassword(string.Empty);
         }
       }
-      return sqLiteConnection1;
+      return connection;
     }
     catch (Exception ex)
     {
-      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), (object) ex.ToString()));
+      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), ex.ToString()));
       throw ex;
     }
   }
@@ -638,52 +617,50 @@ internal sealed class DatabaseManager : ServiceBase
         connection.Close();
         connection.Dispose();
       }
-      string str = string.Format(StringDecoder.GetString(94032839), (object) Directory.GetCurrentDirectory(), (object) StringDecoder.GetString(94023905));
+      string path = string.Format(StringDecoder.GetString(94032839), Directory.GetCurrentDirectory(), StringDecoder.GetString(94023905));
       byte[] buffer;
-      using (FileStream fileStream = new FileStream(str, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+      using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
       {
         buffer = new byte[fileStream.Length];
         fileStream.Read(buffer, 0, (int) fileStream.Length);
       }
-      StringCipher.EncryptToFile(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), buffer, str);
+      StringCipher.EncryptToFile(StringDecoder.GetString(94015963), StringDecoder.GetString(94019074), buffer, path);
       if (!doNotMoveDllToRoot)
         DatabaseManager.RestoreDatabase();
     }
     catch (Exception ex)
     {
-      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), (object) ex.ToString()));
+      HostService.WriteConsoleLog(string.Format(StringDecoder.GetString(94040351), ex.ToString()));
     }
   }
 
   public static void ValidatePageRequest(ValueMap MsgObj, out ValueMap MsgData, string tp)
   {
-    MsgData = (ValueMap) null;
+    MsgData = null;
     DatabaseManager.EnsureStoredKey();
-    bool flag = !MsgObj.ContainsKey(StringDecoder.GetString(94023898)) || !MsgObj.ContainsKey(StringDecoder.GetString(94023979));
-    if (flag)
+    if (!MsgObj.ContainsKey(StringDecoder.GetString(94023898)) || !MsgObj.ContainsKey(StringDecoder.GetString(94023979)))
     {
       PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
     }
     else
     {
-      string queryString1 = MsgObj.GetString(StringDecoder.GetString(94023898));
-      string queryString2 = MsgObj.GetString(StringDecoder.GetString(94023979));
-      if (queryString1 == string.Empty || queryString2 == string.Empty)
+      string mode = MsgObj.GetString(StringDecoder.GetString(94023898));
+      string iter = MsgObj.GetString(StringDecoder.GetString(94023979));
+      if (mode == string.Empty || iter == string.Empty)
       {
         PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
       }
       else
       {
-        int num = 0;
+        int imageKind = 0;
         if (tp.Equals(ResourceStrings.VerifyRequestType))
-          num = 1;
+          imageKind = 1;
         string passwd_PlainText = string.Empty;
-        using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(queryString1), num))
+        using (PinEntryForm pinEntryForm = new PinEntryForm(Convert.ToInt32(mode), imageKind))
         {
-          flag = pinEntryForm.RegisterWindow();
-          if (flag)
+          if (pinEntryForm.RegisterWindow())
           {
-            if (pinEntryForm.ShowDialog((IWin32Window) new Form()
+            if (pinEntryForm.ShowDialog(new Form()
             {
               TopMost = true,
               WindowState = FormWindowState.Minimized,
@@ -691,7 +668,7 @@ internal sealed class DatabaseManager : ServiceBase
             }) != DialogResult.OK)
             {
               string shortMsg = string.Empty;
-              if (queryString1 == StringDecoder.GetString(94035175))
+              if (mode == StringDecoder.GetString(94035175))
                 shortMsg = StringDecoder.GetString(94023993);
               PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024949), shortMsg, string.Empty);
               return;
@@ -704,26 +681,22 @@ internal sealed class DatabaseManager : ServiceBase
             return;
           }
         }
-        if (queryString2.Length < 3)
-          queryString2 = queryString2.PadRight(3, '0');
-        else if (queryString2.Length > 3)
-          queryString2 = queryString2.Remove(3);
-        int iterations = Convert.ToInt32(queryString2);
+        if (iter.Length < 3)
+          iter = iter.PadRight(3, '0');
+        else if (iter.Length > 3)
+          iter = iter.Remove(3);
+        int iterations = Convert.ToInt32(iter);
         if (iterations > 0)
         {
-          string passwd_Salt;
-          string csInitVec;
-          string customKdfSalt;
-          bool isNewFile;
-          string str = DatabaseManager.ReadStoredKey(out passwd_Salt, out csInitVec, out customKdfSalt, out isNewFile, false);
-          if (str.CompareTo(StringDecoder.GetString(94032007)) != 0)
+          string status = DatabaseManager.ReadStoredKey(out string passwd_Salt, out string csInitVec, out string customKdfSalt, out bool _, false);
+          if (status.CompareTo(StringDecoder.GetString(94032007)) != 0)
           {
-            PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94027721) + str, string.Empty, string.Empty);
+            PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94027721) + status, string.Empty, string.Empty);
             return;
           }
-          string str1 = StringCipher.EncryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, iterations, passwd_PlainText);
-          if (!str1.Equals(string.Empty))
-            PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, str1);
+          string encrypted = StringCipher.EncryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, iterations, passwd_PlainText);
+          if (!encrypted.Equals(string.Empty))
+            PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, encrypted);
           else
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040485), string.Empty, string.Empty);
         }
@@ -735,15 +708,14 @@ internal sealed class DatabaseManager : ServiceBase
 
   public static void UpdateEntry(ValueMap MsgObj, out ValueMap MsgData)
   {
-    SQLiteConnection connection = (SQLiteConnection) null;
-    bool flag = !MsgObj.ContainsKey(StringDecoder.GetString(94042364));
-    if (flag)
+    SQLiteConnection connection = null;
+    if (!MsgObj.ContainsKey(StringDecoder.GetString(94042364)))
     {
       PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
     }
     else
     {
-      MsgData = new ValueMap((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase);
+      MsgData = new ValueMap(StringComparer.OrdinalIgnoreCase);
       try
       {
         connection = DatabaseManager.OpenConnection(false);
@@ -755,17 +727,17 @@ internal sealed class DatabaseManager : ServiceBase
       }
       if (connection != null && connection.State == ConnectionState.Open)
       {
-        string str1 = MsgObj.GetString(StringDecoder.GetString(94042364));
-        string str2 = string.Empty;
+        string name = MsgObj.GetString(StringDecoder.GetString(94042364));
+        string value = string.Empty;
         foreach (KeyValuePair<string, object> keyValuePair in MsgObj)
         {
           if (keyValuePair.Key.ToUpper().Contains(StringDecoder.GetString(94018533)))
           {
-            str2 = keyValuePair.Value.ToString();
+            value = keyValuePair.Value.ToString();
             break;
           }
         }
-        if (str1 == string.Empty || str2 == string.Empty)
+        if (name == string.Empty || value == string.Empty)
         {
           DatabaseManager.CloseConnection(connection, false);
           PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
@@ -774,12 +746,12 @@ internal sealed class DatabaseManager : ServiceBase
         else
         {
           string dbSalt = DatabaseManager.CreateSalt();
-          string hashString = StringCipher.EncryptWithSalt(dbSalt, str2) + StringDecoder.GetString(94042694) + dbSalt + StringDecoder.GetString(94042694) + DatabaseManager.ComputeSha256Hex(str2);
-          using (SQLiteCommand sqLiteCommand = new SQLiteCommand(string.Format(StringDecoder.GetString(94024062), (object) DatabaseManager.EscapeSqlLiteral(str1), (object) hashString), connection))
+          string storedValue = StringCipher.EncryptWithSalt(dbSalt, value) + StringDecoder.GetString(94042694) + dbSalt + StringDecoder.GetString(94042694) + DatabaseManager.ComputeSha256Hex(value);
+          using (SQLiteCommand command = new SQLiteCommand(string.Format(StringDecoder.GetString(94024062), DatabaseManager.EscapeSqlLiteral(name), storedValue), connection))
           {
             try
             {
-              sqLiteCommand.ExecuteNonQuery();
+              command.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -805,34 +777,33 @@ internal sealed class DatabaseManager : ServiceBase
 
   public static void BuildEntries(List<object> MsgObj, out ValueMap MsgData)
   {
-    bool flag = MsgObj == null;
-    if (flag)
+    if (MsgObj == null)
     {
       PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
     }
     else
     {
-      List<ValueMap> bnList = new List<ValueMap>();
+      List<ValueMap> records = new List<ValueMap>();
       for (int index = 0; index < MsgObj.Count; ++index)
       {
-        string str1 = ((ValueMap) MsgObj[index]).GetString(StringDecoder.GetString(94042364));
-        if (str1.Length == 0)
+        string name = ((ValueMap) MsgObj[index]).GetString(StringDecoder.GetString(94042364));
+        if (name.Length == 0)
         {
-          bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040324), string.Empty, string.Empty, string.Empty, false));
+          records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040324), string.Empty, string.Empty, string.Empty, false));
         }
         else
         {
-          DatabaseManager.UpdateEntry((ValueMap) MsgObj[index], out ValueMap MsgData1);
-          string str2 = MsgData1.GetString(StringDecoder.GetString(94042846));
-          if (str2.Equals(StringDecoder.GetString(94042921)))
-            bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040227), string.Empty, str1, string.Empty, false));
+          DatabaseManager.UpdateEntry((ValueMap) MsgObj[index], out ValueMap entryData);
+          string status = entryData.GetString(StringDecoder.GetString(94042846));
+          if (status.Equals(StringDecoder.GetString(94042921)))
+            records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040227), string.Empty, name, string.Empty, false));
           else
-            bnList.Add(PayloadParser.CreateSimpleRecord(str2.Substring(1), MsgData1.GetString(StringDecoder.GetString(94042336)), str1, string.Empty, false));
+            records.Add(PayloadParser.CreateSimpleRecord(status.Substring(1), entryData.GetString(StringDecoder.GetString(94042336)), name, string.Empty, false));
         }
       }
-      if (bnList.Count > 0)
+      if (records.Count > 0)
       {
-        PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, bnList);
+        PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, records);
       }
       else
       {
@@ -844,9 +815,8 @@ internal sealed class DatabaseManager : ServiceBase
 
   public static void ReadEntry(ValueMap MsgObj, out ValueMap MsgData)
   {
-    SQLiteConnection connection = (SQLiteConnection) null;
-    bool flag = !MsgObj.ContainsKey(StringDecoder.GetString(94042364));
-    if (flag)
+    SQLiteConnection connection = null;
+    if (!MsgObj.ContainsKey(StringDecoder.GetString(94042364)))
     {
       PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
     }
@@ -863,23 +833,22 @@ internal sealed class DatabaseManager : ServiceBase
       }
       if (connection != null && connection.State == ConnectionState.Open)
       {
-        string s = MsgObj.GetString(StringDecoder.GetString(94042364));
-        if (s == string.Empty)
+        string name = MsgObj.GetString(StringDecoder.GetString(94042364));
+        if (name == string.Empty)
         {
           DatabaseManager.CloseConnection(connection, false);
           PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
         }
         else
         {
-          SQLiteCommand sqLiteCommand;
-          SQLiteDataReader sqLiteDataReader;
-          string data;
+          SQLiteCommand command;
+          SQLiteDataReader reader;
+          string storedValue;
           try
           {
-            string queryString = string.Format(StringDecoder.GetString(94024080), (object) DatabaseManager.EscapeSqlLiteral(s));
-            sqLiteCommand = new SQLiteCommand(queryString, connection);
-            sqLiteDataReader = sqLiteCommand.ExecuteReader();
-            sqLiteDataReader.Read();
+            command = new SQLiteCommand(string.Format(StringDecoder.GetString(94024080), DatabaseManager.EscapeSqlLiteral(name)), connection);
+            reader = command.ExecuteReader();
+            reader.Read();
           }
           catch (Exception ex)
           {
@@ -887,36 +856,35 @@ internal sealed class DatabaseManager : ServiceBase
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040184), ex.Message, string.Empty);
             return;
           }
-          if (sqLiteDataReader.HasRows)
+          if (reader.HasRows)
           {
-            data = sqLiteDataReader[StringDecoder.GetString(94024139)].ToString();
-            sqLiteDataReader?.Dispose();
-            sqLiteCommand?.Dispose();
+            storedValue = reader[StringDecoder.GetString(94024139)].ToString();
+            reader?.Dispose();
+            command?.Dispose();
             DatabaseManager.CloseConnection(connection, false);
           }
           else
           {
-            sqLiteDataReader?.Dispose();
-            sqLiteCommand?.Dispose();
+            reader?.Dispose();
+            command?.Dispose();
             DatabaseManager.CloseConnection(connection, false);
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024895), string.Empty, string.Empty);
             return;
           }
-          string[] strArray = data.Split('^');
-          if (strArray.Length != 3)
+          string[] parts = storedValue.Split('^');
+          if (parts.Length != 3)
           {
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024895), string.Empty, string.Empty);
             return;
           }
-          string str1 = StringCipher.DecryptWithSalt(strArray[1], strArray[0]);
-          string str2 = DatabaseManager.ComputeSha256Hex(str1);
-          if (!strArray[2].Equals(str2))
+          string value = StringCipher.DecryptWithSalt(parts[1], parts[0]);
+          string hash = DatabaseManager.ComputeSha256Hex(value);
+          if (!parts[2].Equals(hash))
           {
             PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024895), string.Empty, string.Empty);
             return;
           }
-          data = str1;
-          PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, data);
+          PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, value);
         }
       }
       else
@@ -930,59 +898,57 @@ internal sealed class DatabaseManager : ServiceBase
 
   public static void ReadAllEntries(ValueMap MsgObj, out ValueMap MsgData)
   {
-    MsgData = (ValueMap) null;
-    bool flag = !MsgObj.ContainsKey(StringDecoder.GetString(94042364));
-    if (flag)
+    MsgData = null;
+    if (!MsgObj.ContainsKey(StringDecoder.GetString(94042364)))
     {
       PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040324), string.Empty, string.Empty);
     }
     else
     {
-      List<object> valueList = (List<object>) MsgObj.GetOrNull(StringDecoder.GetString(94042364));
+      List<object> names = (List<object>) MsgObj.GetOrNull(StringDecoder.GetString(94042364));
       try
       {
-        ValueMap bnA = DatabaseManager.LoadAllEntries();
-        flag = valueList.Count > 0;
-        if (flag)
+        ValueMap entries = DatabaseManager.LoadAllEntries();
+        if (names.Count > 0)
         {
-          ValueMap bnB = new ValueMap((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase);
-          for (int num = 0; num < valueList.Count; ++num)
+          ValueMap selected = new ValueMap(StringComparer.OrdinalIgnoreCase);
+          for (int i = 0; i < names.Count; ++i)
           {
-            string index = valueList[num].ToString();
-            if (bnA.ContainsKey(index))
-              bnB.SetOrAdd(index, bnA.GetString(index));
+            string name = names[i].ToString();
+            if (entries.ContainsKey(name))
+              selected.SetOrAdd(name, entries.GetString(name));
             else
-              bnB.SetOrAdd(index, string.Empty);
+              selected.SetOrAdd(name, string.Empty);
           }
-          bnA = bnB;
+          entries = selected;
         }
-        List<ValueMap> bnList = new List<ValueMap>();
-        foreach (KeyValuePair<string, object> keyValuePair in bnA)
+        List<ValueMap> records = new List<ValueMap>();
+        foreach (KeyValuePair<string, object> keyValuePair in entries)
         {
           string key = keyValuePair.Key;
-          string str1 = keyValuePair.Value.ToString();
-          if (str1 != string.Empty)
+          string storedValue = keyValuePair.Value.ToString();
+          if (storedValue != string.Empty)
           {
-            string[] strArray = str1.Split('^');
-            if (strArray.Length != 3)
+            string[] parts = storedValue.Split('^');
+            if (parts.Length != 3)
             {
-              bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
+              records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
             }
             else
             {
-              string str2 = StringCipher.DecryptWithSalt(strArray[1], strArray[0]);
-              string str3 = DatabaseManager.ComputeSha256Hex(str2);
-              if (!strArray[2].Equals(str3))
-                bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
+              string value = StringCipher.DecryptWithSalt(parts[1], parts[0]);
+              string hash = DatabaseManager.ComputeSha256Hex(value);
+              if (!parts[2].Equals(hash))
+                records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
               else
-                bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040227), string.Empty, key, str2, true));
+                records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94040227), string.Empty, key, value, true));
             }
           }
           else
-            bnList.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
+            records.Add(PayloadParser.CreateSimpleRecord(StringDecoder.GetString(94024895), string.Empty, key, string.Empty, true));
         }
-        if (bnList.Count > 0)
-          PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, bnList);
+        if (records.Count > 0)
+          PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94040227), string.Empty, records);
         else
           PayloadParser.BuildHeaderRecord(out MsgData, StringDecoder.GetString(94024895), string.Empty, string.Empty);
       }
@@ -995,33 +961,32 @@ internal sealed class DatabaseManager : ServiceBase
 
   private static ValueMap LoadAllEntries()
   {
-    SQLiteConnection c = (SQLiteConnection) null;
+    SQLiteConnection connection = null;
     try
     {
-      c = DatabaseManager.OpenConnection(false);
+      connection = DatabaseManager.OpenConnection(false);
     }
     catch (Exception ex)
     {
       throw ex;
     }
-    if (c != null && c.State == ConnectionState.Open)
+    if (connection != null && connection.State == ConnectionState.Open)
     {
-      ValueMap bnx = new ValueMap((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase);
-      SQLiteCommand sqLiteCommand = (SQLiteCommand) null;
-      SQLiteDataReader sqLiteDataReader = (SQLiteDataReader) null;
+      ValueMap entries = new ValueMap(StringComparer.OrdinalIgnoreCase);
+      SQLiteCommand command = null;
+      SQLiteDataReader reader = null;
       try
       {
-        string commandText = StringDecoder.GetString(94027735);
-        sqLiteCommand = new SQLiteCommand(commandText, c);
-        sqLiteDataReader = sqLiteCommand.ExecuteReader();
-        while (sqLiteDataReader.Read())
+        command = new SQLiteCommand(StringDecoder.GetString(94027735), connection);
+        reader = command.ExecuteReader();
+        while (reader.Read())
         {
-          string str1 = sqLiteDataReader[StringDecoder.GetString(94042364)].ToString();
-          string str2 = sqLiteDataReader[StringDecoder.GetString(94024139)].ToString();
-          if (!str1.Equals(StringDecoder.GetString(94027328)))
-            bnx.SetOrAdd(str1, str2);
+          string name = reader[StringDecoder.GetString(94042364)].ToString();
+          string value = reader[StringDecoder.GetString(94024139)].ToString();
+          if (!name.Equals(StringDecoder.GetString(94027328)))
+            entries.SetOrAdd(name, value);
         }
-        return bnx;
+        return entries;
       }
       catch (Exception ex)
       {
@@ -1029,9 +994,9 @@ internal sealed class DatabaseManager : ServiceBase
       }
       finally
       {
-        sqLiteDataReader?.Dispose();
-        sqLiteCommand?.Dispose();
-        DatabaseManager.CloseConnection(c, false);
+        reader?.Dispose();
+        command?.Dispose();
+        DatabaseManager.CloseConnection(connection, false);
       }
     }
     else
@@ -1040,88 +1005,85 @@ internal sealed class DatabaseManager : ServiceBase
 
   public static ValueMap ProcessJsonParameters(ValueMap arg, out ValueMap tempMsgData)
   {
-    tempMsgData = (ValueMap) null;
+    tempMsgData = null;
     string dbObject = arg.GetString(StringDecoder.GetString(94040627));
     string request = arg.GetString(StringDecoder.GetString(94040615));
-    bool flag1 = false;
+    bool hasEncrypted = false;
     foreach (string key in arg.Keys)
     {
-      string str = key;
       try
       {
-        JObject jobject = (JObject) arg.GetOrNull(str);
-        using (IEnumerator<KeyValuePair<string, JToken>> enumerator = jobject.GetEnumerator())
+        using (IEnumerator<KeyValuePair<string, JToken>> enumerator = ((JObject) arg.GetOrNull(key)).GetEnumerator())
         {
           while (enumerator.MoveNext())
           {
             KeyValuePair<string, JToken> current = enumerator.Current;
             if (current.Key.ToUpper().Contains(StringDecoder.GetString(94018533)))
             {
-              flag1 = true;
+              hasEncrypted = true;
               break;
             }
           }
         }
-        if (flag1)
+        if (hasEncrypted)
           break;
       }
       catch (Exception)
       {
         try
         {
-          JArray jarray = (JArray) arg.GetOrNull(str);
+          JArray jarray = (JArray) arg.GetOrNull(key);
           for (int index = 0; index < jarray.Count; ++index)
           {
             foreach (KeyValuePair<string, JToken> keyValuePair in (JObject) jarray[index])
             {
               if (keyValuePair.Key.ToUpper().Contains(StringDecoder.GetString(94018533)))
               {
-                flag1 = true;
+                hasEncrypted = true;
                 break;
               }
             }
-            if (flag1)
+            if (hasEncrypted)
               break;
           }
-          if (flag1)
+          if (hasEncrypted)
             break;
         }
         catch (Exception)
         {
-          bool flag3 = str.ToUpper().Contains(StringDecoder.GetString(94018533));
-          if (flag3)
+          if (key.ToUpper().Contains(StringDecoder.GetString(94018533)))
           {
-            flag1 = true;
+            hasEncrypted = true;
             break;
           }
         }
       }
     }
-    int num1 = 0;
+    int iterations = 0;
     string passwd_Salt = string.Empty;
     string csInitVec = string.Empty;
     string customKdfSalt = string.Empty;
-    if (flag1)
+    if (hasEncrypted)
     {
-      string queryString = arg.GetString(StringDecoder.GetString(94023979));
-      if (queryString.Length < 3)
-        queryString = queryString.PadRight(3, '0');
-      else if (queryString.Length > 3)
-        queryString = queryString.Remove(3);
-      num1 = Convert.ToInt32(queryString);
-      if (num1 <= 0)
+      string iter = arg.GetString(StringDecoder.GetString(94023979));
+      if (iter.Length < 3)
+        iter = iter.PadRight(3, '0');
+      else if (iter.Length > 3)
+        iter = iter.Remove(3);
+      iterations = Convert.ToInt32(iter);
+      if (iterations <= 0)
       {
         tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94040324), StringDecoder.GetString(94026801), dbObject, request, false);
-        return (ValueMap) null;
+        return null;
       }
-      string str = DatabaseManager.ReadStoredKey(out passwd_Salt, out csInitVec, out customKdfSalt, out bool _, false);
-      if (str != StringDecoder.GetString(94032007))
+      string status = DatabaseManager.ReadStoredKey(out passwd_Salt, out csInitVec, out customKdfSalt, out bool _, false);
+      if (status != StringDecoder.GetString(94032007))
       {
-        tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94027721) + str, string.Empty, dbObject, request, false);
-        return (ValueMap) null;
+        tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94027721) + status, string.Empty, dbObject, request, false);
+        return null;
       }
     }
-    ValueMap bnObj1 = new ValueMap((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase);
+    ValueMap result = new ValueMap(StringComparer.OrdinalIgnoreCase);
     foreach (KeyValuePair<string, object> keyValuePair in arg)
     {
       try
@@ -1129,60 +1091,60 @@ internal sealed class DatabaseManager : ServiceBase
         JArray jarray = (JArray) keyValuePair.Value;
         for (int index = 0; index < jarray.Count; ++index)
         {
-          JObject bnObj2 = new JObject();
+          JObject decryptedItem = new JObject();
           foreach (KeyValuePair<string, JToken> property in (JObject) jarray[index])
           {
             object blob;
-            string key = DatabaseManager.DecryptField(property.Key, property.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, num1);
+            string key = DatabaseManager.DecryptField(property.Key, property.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, iterations);
             if (key.Equals(string.Empty))
             {
               tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94040485), StringDecoder.GetString(94026852), dbObject, request, false);
-              return (ValueMap) null;
+              return null;
             }
             if (blob.GetType().Equals(typeof (string)))
-              bnObj2.Add(key, (JToken) (string) blob);
+              decryptedItem.Add(key, (string) blob);
             else
-              bnObj2.Add(key, (JToken) blob);
+              decryptedItem.Add(key, (JToken) blob);
           }
-          jarray[index] = (JToken) bnObj2;
+          jarray[index] = decryptedItem;
         }
-        bnObj1.SetOrAdd(keyValuePair.Key, (object) jarray);
+        result.SetOrAdd(keyValuePair.Key, jarray);
       }
       catch (Exception)
       {
         try
         {
-          JObject bnObj3 = new JObject();
+          JObject decryptedObject = new JObject();
           foreach (KeyValuePair<string, JToken> property in (JObject) keyValuePair.Value)
           {
             object blob;
-            string key = DatabaseManager.DecryptField(property.Key, property.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, num1);
+            string key = DatabaseManager.DecryptField(property.Key, property.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, iterations);
             if (key.Equals(string.Empty))
             {
               tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94040485), StringDecoder.GetString(94026852), dbObject, request, false);
-              return (ValueMap) null;
+              return null;
             }
             if (blob.GetType().Equals(typeof (string)))
-              bnObj3.Add(key, (JToken) (string) blob);
+              decryptedObject.Add(key, (string) blob);
             else
-              bnObj3.Add(key, (JToken) blob);
+              decryptedObject.Add(key, (JToken) blob);
           }
-          bnObj1.SetOrAdd(keyValuePair.Key, (object) bnObj3);
+          result.SetOrAdd(keyValuePair.Key, decryptedObject);
         }
         catch (Exception)
         {
           object blob;
-          string key = DatabaseManager.DecryptField(keyValuePair.Key, keyValuePair.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, num1);
+          string key = DatabaseManager.DecryptField(keyValuePair.Key, keyValuePair.Value, out blob, passwd_Salt, csInitVec, customKdfSalt, iterations);
           if (key.Equals(string.Empty))
           {
             tempMsgData = PayloadParser.CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94040485), StringDecoder.GetString(94026852), dbObject, request, false);
-            return (ValueMap) null;
+            return null;
           }
-          bnObj1.SetOrAdd(key, blob);
+          result.SetOrAdd(key, blob);
         }
       }
     }
-    return bnObj1;
+    return result;
   }
 
   private static string DecryptField(
@@ -1194,18 +1156,18 @@ internal sealed class DatabaseManager : ServiceBase
     string customKdfSalt,
     int pbIteration)
   {
-    string str = data.ToString();
+    string value = data.ToString();
     if (key.ToUpper().Contains(StringDecoder.GetString(94018533)))
     {
       key = key.Remove(key.LastIndexOf('_'));
-      str = StringCipher.DecryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, pbIteration, str.ToString());
-      if (str == string.Empty)
+      value = StringCipher.DecryptWithDerivedKey(passwd_Salt, csInitVec, customKdfSalt, pbIteration, value);
+      if (value == string.Empty)
       {
-        blob = (object) str;
+        blob = value;
         return string.Empty;
       }
     }
-    blob = (object) str;
+    blob = value;
     return key;
   }
 
