@@ -15,14 +15,14 @@ public sealed class RequestParser {
         request = request.Replace(StringDecoder.GetString(94043467), string.Empty);
         string path = string.Empty;
         string query = string.Empty;
-        string header1 = string.Empty;
-        string header2 = string.Empty;
-        string header3 = string.Empty;
-        string header4 = string.Empty;
-        string header5 = string.Empty;
-        string header6 = string.Empty;
-        string header7 = string.Empty;
-        string markerCount = string.Empty;
+        string host = string.Empty;
+        string userAgent = string.Empty;
+        string referer = string.Empty;
+        string origin = string.Empty;
+        string contentType = string.Empty;
+        string connection = string.Empty;
+        string contentLength = string.Empty;
+        string itemCount = string.Empty;
         string data = string.Empty;
         try {
             string text = request;
@@ -89,19 +89,19 @@ public sealed class RequestParser {
                         plainText = StringCipher.DecryptWithKeyAndIv128(key, iv, plainText);
                     }
                 }
-                markerCount = System.Convert.ToString((plainText.ToUpper().Split(new string[] { StringDecoder.GetString(94014933) }, System.StringSplitOptions.None).Length - 1));
+                itemCount = System.Convert.ToString((plainText.ToUpper().Split(new string[] { StringDecoder.GetString(94014933) }, System.StringSplitOptions.None).Length - 1));
                 bool logData = HostService.GetLegacyMode();
                 if (logData) {
                     HostService.WriteLogFile(string.Format(StringDecoder.GetString(94013989), plainText));
                 }
             }
-            header1 = GetBetween(request, StringDecoder.GetString(94013960), StringDecoder.GetString(94035049));
-            header2 = GetBetween(request, StringDecoder.GetString(94013973), StringDecoder.GetString(94035049));
-            header3 = GetBetween(request, StringDecoder.GetString(94014056), StringDecoder.GetString(94035049));
-            header4 = GetBetween(request, StringDecoder.GetString(94014079), StringDecoder.GetString(94035049));
-            header5 = GetBetween(request, StringDecoder.GetString(94014030), StringDecoder.GetString(94035049));
-            header6 = GetBetween(request, StringDecoder.GetString(94014041), StringDecoder.GetString(94035049));
-            header7 = GetBetween(request, StringDecoder.GetString(94014129), StringDecoder.GetString(94035049));
+            host = GetBetween(request, StringDecoder.GetString(94013960), StringDecoder.GetString(94035049));
+            userAgent = GetBetween(request, StringDecoder.GetString(94013973), StringDecoder.GetString(94035049));
+            referer = GetBetween(request, StringDecoder.GetString(94014056), StringDecoder.GetString(94035049));
+            origin = GetBetween(request, StringDecoder.GetString(94014079), StringDecoder.GetString(94035049));
+            contentType = GetBetween(request, StringDecoder.GetString(94014030), StringDecoder.GetString(94035049));
+            connection = GetBetween(request, StringDecoder.GetString(94014041), StringDecoder.GetString(94035049));
+            contentLength = GetBetween(request, StringDecoder.GetString(94014129), StringDecoder.GetString(94035049));
         } catch (System.Exception ex) {
             status = 0x03;
             bool logError = (HostService.GetVerboseLog() && HostService.GetProxyMode());
@@ -109,13 +109,13 @@ public sealed class RequestParser {
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014089), ex.ToString()));
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014156), path));
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014246), query));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014266), header1));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014217), header2));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014310), header3));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014334), header4));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014291), header5));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), header6));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), header7));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014266), host));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014217), userAgent));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014310), referer));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014334), origin));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014291), contentType));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), connection));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), contentLength));
             }
         }
         bool failed = (status == 0x03);
@@ -132,14 +132,14 @@ public sealed class RequestParser {
                     result = new ValueMap();
                     result.Add(StringDecoder.GetString(94041557), path);
                     result.Add(StringDecoder.GetString(94040687), query);
-                    result.Add(StringDecoder.GetString(94014337), header1);
-                    result.Add(StringDecoder.GetString(94014348), header2);
-                    result.Add(StringDecoder.GetString(94019403), header3);
-                    result.Add(StringDecoder.GetString(94019419), header4);
-                    result.Add(StringDecoder.GetString(94014365), header5);
-                    result.Add(StringDecoder.GetString(94014446), header6);
-                    result.Add(StringDecoder.GetString(94014403), header7);
-                    result.Add(StringDecoder.GetString(94037531), markerCount);
+                    result.Add(StringDecoder.GetString(94014337), host);
+                    result.Add(StringDecoder.GetString(94014348), userAgent);
+                    result.Add(StringDecoder.GetString(94019403), referer);
+                    result.Add(StringDecoder.GetString(94019419), origin);
+                    result.Add(StringDecoder.GetString(94014365), contentType);
+                    result.Add(StringDecoder.GetString(94014446), connection);
+                    result.Add(StringDecoder.GetString(94014403), contentLength);
+                    result.Add(StringDecoder.GetString(94037531), itemCount);
                 }
             }
         }
