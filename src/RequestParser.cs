@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public sealed class RequestParser {
-    private static ResultStatus resultStatus;
+    private static ResultStatus proxyCipherKey;
 
     public static int ParseRequest(string request, out ValueMap result) {
         int status = 0;
@@ -80,12 +80,12 @@ public sealed class RequestParser {
                 string iv;
                 GetCipherKeys(encryptType, query, out key, out iv);
                 plainText = System.Web.HttpUtility.UrlDecode(data);
-                bool isType13 = encryptType == ResourceStrings.Text13;
-                if (isType13) {
+                bool isAes256 = encryptType == ResourceStrings.Text13;
+                if (isAes256) {
                     plainText = StringCipher.DecryptWithKeyAndIv256(key, iv, plainText);
                 } else {
-                    bool isType14 = encryptType == ResourceStrings.Text14;
-                    if (isType14) {
+                    bool isAes128 = encryptType == ResourceStrings.Text14;
+                    if (isAes128) {
                         plainText = StringCipher.DecryptWithKeyAndIv128(key, iv, plainText);
                     }
                 }
@@ -378,8 +378,8 @@ public sealed class RequestParser {
                                         text += StringDecoder.GetString(94035354);
                                         bool isProtected = ((fields[0] == StringDecoder.GetString(94034588)) || (fields[0] == StringDecoder.GetString(94042819)) || (fields[0] == StringDecoder.GetString(94034227)) || (fields[0] == StringDecoder.GetString(94013599)));
                                         if (isProtected) {
-                                            bool isType06 = encryptType == ResourceStrings.Text06;
-                                            if (isType06) {
+                                            bool usesSessionKey = encryptType == ResourceStrings.Text06;
+                                            if (usesSessionKey) {
                                                 value = System.Web.HttpUtility.UrlDecode(fields[1]);
                                                 value = NativeCertBridge.DecryptWithKey(value, KeyExchange.SessionKey);
                                                 bool isFirstProtected = fields[0] == StringDecoder.GetString(94034588);
@@ -631,7 +631,7 @@ public sealed class RequestParser {
         int number = -1;
         query += StringDecoder.GetString(94013801);
         encryptType = GetEncryptType(query);
-        resultStatus = new ResultStatus(query);
+        proxyCipherKey = new ResultStatus(query);
         try {
             string[] pairs = query.Split(new char[] { '&' });
             for (int index = 0; index < pairs.Length; index++) {
@@ -650,7 +650,7 @@ public sealed class RequestParser {
                         text += StringDecoder.GetString(94035354);
                         bool isProtected = ((fields[0] == StringDecoder.GetString(94034588)) || (fields[0] == StringDecoder.GetString(94034124)) || (fields[0] == StringDecoder.GetString(94034227)) || (fields[0] == StringDecoder.GetString(94013764)));
                         if (isProtected) {
-                            value = StringCipher.DecryptAuto(resultStatus.GetMessage(), fields[1]);
+                            value = StringCipher.DecryptAuto(proxyCipherKey.GetMessage(), fields[1]);
                             value = value.Replace('^', '＾');
                             value = value.Replace('|', '｜');
                         } else {
@@ -1045,7 +1045,7 @@ public sealed class RequestParser {
                                     if (isProxyRequest) {
                                         bool isProtected = ((name == StringDecoder.GetString(94013764)) || (name == StringDecoder.GetString(94013853)));
                                         if (isProtected) {
-                                            value = StringCipher.EncryptAuto(resultStatus.GetMessage(), value);
+                                            value = StringCipher.EncryptAuto(proxyCipherKey.GetMessage(), value);
                                         }
                                     }
                                     row.Add(name, value);
@@ -1076,7 +1076,7 @@ public sealed class RequestParser {
                             if (isProxyRequest) {
                                 bool isProtected = ((name == StringDecoder.GetString(94013764)) || (name == StringDecoder.GetString(94013853)));
                                 if (isProtected) {
-                                    value = StringCipher.EncryptAuto(resultStatus.GetMessage(), value);
+                                    value = StringCipher.EncryptAuto(proxyCipherKey.GetMessage(), value);
                                 }
                             }
                             row.Add(name, value);
@@ -1484,8 +1484,8 @@ public sealed class RequestParser {
         iv = string.Empty;
         bool isSupported = ((encryptType == ResourceStrings.Text13) || (encryptType == ResourceStrings.Text14) || (encryptType == ResourceStrings.Text15));
         if (isSupported) {
-            bool isType13 = (encryptType == ResourceStrings.Text13);
-            if (isType13) {
+            bool isAes256 = (encryptType == ResourceStrings.Text13);
+            if (isAes256) {
                 bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                 if (hasMarker) {
                     key = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.TextDelimiter);
@@ -1495,8 +1495,8 @@ public sealed class RequestParser {
                     iv = HostService.ReadConfigValue(ResultSender.RecordSeparator, ResultSender.KeySeparator, ResultSender.NewlineText);
                 }
             } else {
-                bool isType14Or15 = ((encryptType == ResourceStrings.Text14) || (encryptType == ResourceStrings.Text15));
-                if (isType14Or15) {
+                bool usesAes128Key = ((encryptType == ResourceStrings.Text14) || (encryptType == ResourceStrings.Text15));
+                if (usesAes128Key) {
                     bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                     if (hasMarker) {
                         bool hasSecondMarker = query.Contains(StringDecoder.GetString(94025276));
