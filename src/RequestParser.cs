@@ -1137,8 +1137,8 @@ public sealed class RequestParser {
                         int cellIndex = 0;
                         ValueMap row = null;
                         try {
-                            for (int index2 = 0; index2 < cells.Length; index2++) {
-                                string cell = cells[index2];
+                            for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                string cell = cells[cellPosition];
                                 bool isHeader = cellIndex == 0;
                                 if (isHeader) {
                                     cellIndex++;
@@ -1235,8 +1235,8 @@ public sealed class RequestParser {
                         int cellIndex = 0;
                         ValueMap row = null;
                         try {
-                            for (int index2 = 0; index2 < cells.Length; index2++) {
-                                string cell = cells[index2];
+                            for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                string cell = cells[cellPosition];
                                 bool isHeader = cellIndex == 0;
                                 if (isHeader) {
                                     cellIndex++;
@@ -1336,8 +1336,8 @@ public sealed class RequestParser {
                         try {
                             bool isFlat = !isNested;
                             if (isFlat) {
-                                for (int index2 = 0; index2 < cells.Length; index2++) {
-                                    string cell = cells[index2];
+                                for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                    string cell = cells[cellPosition];
                                     bool isHeader = cellIndex == 0;
                                     if (isHeader) {
                                         cellIndex++;
@@ -1363,8 +1363,8 @@ public sealed class RequestParser {
                                     rows.Add(row);
                                 }
                             } else {
-                                for (int index2 = 0; index2 < cells.Length; index2++) {
-                                    string cell = cells[index2];
+                                for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                    string cell = cells[cellPosition];
                                     bool isHeader = cellIndex == 0;
                                     if (isHeader) {
                                         cellIndex++;
