@@ -477,7 +477,7 @@ public sealed class RequestParser {
                         foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in data) {
                             dataQuery += property.Key;
                             dataQuery += StringDecoder.GetString(94033506);
-                            dataQuery += ((object)property.Value).ToString();
+                            dataQuery += property.Value.ToString();
                             dataQuery += StringDecoder.GetString(94034969);
                         }
                         dataQuery = dataQuery.Replace(StringDecoder.GetString(94035041), string.Empty);
@@ -790,7 +790,7 @@ public sealed class RequestParser {
                         foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in data) {
                             dataQuery += property.Key;
                             dataQuery += StringDecoder.GetString(94033506);
-                            dataQuery += ((object)property.Value).ToString();
+                            dataQuery += property.Value.ToString();
                             dataQuery += StringDecoder.GetString(94034969);
                         }
                         dataQuery = dataQuery.Replace(StringDecoder.GetString(94035041), string.Empty);
@@ -1387,10 +1387,8 @@ public sealed class RequestParser {
                                 }
                                 bool hasRow = row != null;
                                 if (hasRow) {
-                                    bool nested = isNested;
-                                    if (nested) {
-                                        bool parentReady = hasParent;
-                                        if (parentReady) {
+                                    if (isNested) {
+                                        if (hasParent) {
                                             groupRows.Add(row);
                                             parentRow.Add(StringDecoder.GetString(94025250), groupRows);
                                             rows.Add(parentRow);
@@ -1427,8 +1425,7 @@ public sealed class RequestParser {
     public static string NormalizeEncoding(string value) {
         string text = value.Replace(StringDecoder.GetString(94035910), System.Web.HttpUtility.UrlEncode(StringDecoder.GetString(94035910)));
         text = System.Web.HttpUtility.UrlDecode(text);
-        string encoded = System.Web.HttpUtility.UrlEncode(text);
-        return encoded;
+        return System.Web.HttpUtility.UrlEncode(text);
     }
 
     public static string JsonToQuery(string json) {
@@ -1441,7 +1438,7 @@ public sealed class RequestParser {
                     foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in element) {
                         query += property.Key;
                         query += StringDecoder.GetString(94033506);
-                        query += NormalizeEncoding(((object)property.Value).ToString());
+                        query += NormalizeEncoding(property.Value.ToString());
                         query += StringDecoder.GetString(94034969);
                     }
                 }
@@ -1450,7 +1447,7 @@ public sealed class RequestParser {
                 foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in element) {
                     query += property.Key;
                     query += StringDecoder.GetString(94033506);
-                    query += NormalizeEncoding(((object)property.Value).ToString());
+                    query += NormalizeEncoding(property.Value.ToString());
                     query += StringDecoder.GetString(94034969);
                 }
             }
