@@ -3,17 +3,17 @@ using System.Collections.Generic;
 
 public sealed class QueryStringParser
 {
-    public static Dictionary<string, string> ParseQueryString(string a)
+    public static Dictionary<string, string> ParseQueryString(string query)
     {
-        Dictionary<string, string> res = new Dictionary<string, string>();
-        string[] first_splits = a.Split(new char[] { '&' });
-        foreach (string s in first_splits)
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        string[] pairs = query.Split(new char[] { '&' });
+        foreach (string pair in pairs)
         {
-            string[] second = s.Split(new char[] { '=' }, 2);
-            string key = second[0];
-            string value = second.Length > 1 ? System.Web.HttpUtility.UrlDecode(second[1]) : string.Empty;
-            res[key] = value;
+            string[] fields = pair.Split(new char[] { '=' }, 2);
+            string key = fields[0];
+            string value = fields.Length > 1 ? System.Web.HttpUtility.UrlDecode(fields[1]) : string.Empty;
+            parameters[key] = value;
         }
-        return res;
+        return parameters;
     }
 }
