@@ -15,14 +15,14 @@ public sealed class RequestParser {
         request = request.Replace(StringDecoder.GetString(94043467), string.Empty);
         string path = string.Empty;
         string query = string.Empty;
-        string header1 = string.Empty;
-        string header2 = string.Empty;
-        string header3 = string.Empty;
-        string header4 = string.Empty;
-        string header5 = string.Empty;
-        string header6 = string.Empty;
-        string header7 = string.Empty;
-        string markerCount = string.Empty;
+        string host = string.Empty;
+        string userAgent = string.Empty;
+        string referer = string.Empty;
+        string origin = string.Empty;
+        string contentType = string.Empty;
+        string connection = string.Empty;
+        string contentLength = string.Empty;
+        string itemCount = string.Empty;
         string data = string.Empty;
         try {
             string text = request;
@@ -80,28 +80,28 @@ public sealed class RequestParser {
                 string iv;
                 GetCipherKeys(encryptType, query, out key, out iv);
                 plainText = System.Web.HttpUtility.UrlDecode(data);
-                bool isType13 = encryptType == ResourceStrings.Aes256EncryptType;
-                if (isType13) {
+                bool isAes256 = encryptType == ResourceStrings.Aes256EncryptType;
+                if (isAes256) {
                     plainText = StringCipher.DecryptWithKeyAndIv256(key, iv, plainText);
                 } else {
-                    bool isType14 = encryptType == ResourceStrings.Aes128EncryptType;
-                    if (isType14) {
+                    bool isAes128 = encryptType == ResourceStrings.Aes128EncryptType;
+                    if (isAes128) {
                         plainText = StringCipher.DecryptWithKeyAndIv128(key, iv, plainText);
                     }
                 }
-                markerCount = System.Convert.ToString((plainText.ToUpper().Split(new string[] { StringDecoder.GetString(94014933) }, System.StringSplitOptions.None).Length - 1));
+                itemCount = System.Convert.ToString((plainText.ToUpper().Split(new string[] { StringDecoder.GetString(94014933) }, System.StringSplitOptions.None).Length - 1));
                 bool logData = HostService.GetLegacyMode();
                 if (logData) {
                     HostService.WriteLogFile(string.Format(StringDecoder.GetString(94013989), plainText));
                 }
             }
-            header1 = GetBetween(request, StringDecoder.GetString(94013960), StringDecoder.GetString(94035049));
-            header2 = GetBetween(request, StringDecoder.GetString(94013973), StringDecoder.GetString(94035049));
-            header3 = GetBetween(request, StringDecoder.GetString(94014056), StringDecoder.GetString(94035049));
-            header4 = GetBetween(request, StringDecoder.GetString(94014079), StringDecoder.GetString(94035049));
-            header5 = GetBetween(request, StringDecoder.GetString(94014030), StringDecoder.GetString(94035049));
-            header6 = GetBetween(request, StringDecoder.GetString(94014041), StringDecoder.GetString(94035049));
-            header7 = GetBetween(request, StringDecoder.GetString(94014129), StringDecoder.GetString(94035049));
+            host = GetBetween(request, StringDecoder.GetString(94013960), StringDecoder.GetString(94035049));
+            userAgent = GetBetween(request, StringDecoder.GetString(94013973), StringDecoder.GetString(94035049));
+            referer = GetBetween(request, StringDecoder.GetString(94014056), StringDecoder.GetString(94035049));
+            origin = GetBetween(request, StringDecoder.GetString(94014079), StringDecoder.GetString(94035049));
+            contentType = GetBetween(request, StringDecoder.GetString(94014030), StringDecoder.GetString(94035049));
+            connection = GetBetween(request, StringDecoder.GetString(94014041), StringDecoder.GetString(94035049));
+            contentLength = GetBetween(request, StringDecoder.GetString(94014129), StringDecoder.GetString(94035049));
         } catch (System.Exception ex) {
             status = 0x03;
             bool logError = (HostService.GetVerboseLog() && HostService.GetProxyMode());
@@ -109,13 +109,13 @@ public sealed class RequestParser {
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014089), ex.ToString()));
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014156), path));
                 HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014246), query));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014266), header1));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014217), header2));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014310), header3));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014334), header4));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014291), header5));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), header6));
-                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), header7));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014266), host));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014217), userAgent));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014310), referer));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014334), origin));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014291), contentType));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), connection));
+                HostService.WriteLogFile(string.Format(StringDecoder.GetString(94014372), contentLength));
             }
         }
         bool failed = (status == 0x03);
@@ -132,14 +132,14 @@ public sealed class RequestParser {
                     result = new ValueMap();
                     result.Add(StringDecoder.GetString(94041557), path);
                     result.Add(StringDecoder.GetString(94040687), query);
-                    result.Add(StringDecoder.GetString(94014337), header1);
-                    result.Add(StringDecoder.GetString(94014348), header2);
-                    result.Add(StringDecoder.GetString(94019403), header3);
-                    result.Add(StringDecoder.GetString(94019419), header4);
-                    result.Add(StringDecoder.GetString(94014365), header5);
-                    result.Add(StringDecoder.GetString(94014446), header6);
-                    result.Add(StringDecoder.GetString(94014403), header7);
-                    result.Add(StringDecoder.GetString(94037531), markerCount);
+                    result.Add(StringDecoder.GetString(94014337), host);
+                    result.Add(StringDecoder.GetString(94014348), userAgent);
+                    result.Add(StringDecoder.GetString(94019403), referer);
+                    result.Add(StringDecoder.GetString(94019419), origin);
+                    result.Add(StringDecoder.GetString(94014365), contentType);
+                    result.Add(StringDecoder.GetString(94014446), connection);
+                    result.Add(StringDecoder.GetString(94014403), contentLength);
+                    result.Add(StringDecoder.GetString(94037531), itemCount);
                 }
             }
         }
@@ -378,8 +378,8 @@ public sealed class RequestParser {
                                         text += StringDecoder.GetString(94035354);
                                         bool isProtected = ((fields[0] == StringDecoder.GetString(94034588)) || (fields[0] == StringDecoder.GetString(94042819)) || (fields[0] == StringDecoder.GetString(94034227)) || (fields[0] == StringDecoder.GetString(94013599)));
                                         if (isProtected) {
-                                            bool isType06 = encryptType == ResourceStrings.SessionEncryptType;
-                                            if (isType06) {
+                                            bool usesSessionKey = encryptType == ResourceStrings.SessionEncryptType;
+                                            if (usesSessionKey) {
                                                 value = System.Web.HttpUtility.UrlDecode(fields[1]);
                                                 value = NativeCertBridge.DecryptWithKey(value, KeyExchange.SessionKey);
                                                 bool isFirstProtected = fields[0] == StringDecoder.GetString(94034588);
@@ -477,7 +477,7 @@ public sealed class RequestParser {
                         foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in data) {
                             dataQuery += property.Key;
                             dataQuery += StringDecoder.GetString(94033506);
-                            dataQuery += ((object)property.Value).ToString();
+                            dataQuery += property.Value.ToString();
                             dataQuery += StringDecoder.GetString(94034969);
                         }
                         dataQuery = dataQuery.Replace(StringDecoder.GetString(94035041), string.Empty);
@@ -790,7 +790,7 @@ public sealed class RequestParser {
                         foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in data) {
                             dataQuery += property.Key;
                             dataQuery += StringDecoder.GetString(94033506);
-                            dataQuery += ((object)property.Value).ToString();
+                            dataQuery += property.Value.ToString();
                             dataQuery += StringDecoder.GetString(94034969);
                         }
                         dataQuery = dataQuery.Replace(StringDecoder.GetString(94035041), string.Empty);
@@ -1137,8 +1137,8 @@ public sealed class RequestParser {
                         int cellIndex = 0;
                         ValueMap row = null;
                         try {
-                            for (int index2 = 0; index2 < cells.Length; index2++) {
-                                string cell = cells[index2];
+                            for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                string cell = cells[cellPosition];
                                 bool isHeader = cellIndex == 0;
                                 if (isHeader) {
                                     cellIndex++;
@@ -1235,8 +1235,8 @@ public sealed class RequestParser {
                         int cellIndex = 0;
                         ValueMap row = null;
                         try {
-                            for (int index2 = 0; index2 < cells.Length; index2++) {
-                                string cell = cells[index2];
+                            for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                string cell = cells[cellPosition];
                                 bool isHeader = cellIndex == 0;
                                 if (isHeader) {
                                     cellIndex++;
@@ -1336,8 +1336,8 @@ public sealed class RequestParser {
                         try {
                             bool isFlat = !isNested;
                             if (isFlat) {
-                                for (int index2 = 0; index2 < cells.Length; index2++) {
-                                    string cell = cells[index2];
+                                for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                    string cell = cells[cellPosition];
                                     bool isHeader = cellIndex == 0;
                                     if (isHeader) {
                                         cellIndex++;
@@ -1363,8 +1363,8 @@ public sealed class RequestParser {
                                     rows.Add(row);
                                 }
                             } else {
-                                for (int index2 = 0; index2 < cells.Length; index2++) {
-                                    string cell = cells[index2];
+                                for (int cellPosition = 0; cellPosition < cells.Length; cellPosition++) {
+                                    string cell = cells[cellPosition];
                                     bool isHeader = cellIndex == 0;
                                     if (isHeader) {
                                         cellIndex++;
@@ -1387,10 +1387,8 @@ public sealed class RequestParser {
                                 }
                                 bool hasRow = row != null;
                                 if (hasRow) {
-                                    bool nested = isNested;
-                                    if (nested) {
-                                        bool parentReady = hasParent;
-                                        if (parentReady) {
+                                    if (isNested) {
+                                        if (hasParent) {
                                             groupRows.Add(row);
                                             parentRow.Add(StringDecoder.GetString(94025250), groupRows);
                                             rows.Add(parentRow);
@@ -1427,8 +1425,7 @@ public sealed class RequestParser {
     public static string NormalizeEncoding(string value) {
         string text = value.Replace(StringDecoder.GetString(94035910), System.Web.HttpUtility.UrlEncode(StringDecoder.GetString(94035910)));
         text = System.Web.HttpUtility.UrlDecode(text);
-        string encoded = System.Web.HttpUtility.UrlEncode(text);
-        return encoded;
+        return System.Web.HttpUtility.UrlEncode(text);
     }
 
     public static string JsonToQuery(string json) {
@@ -1441,7 +1438,7 @@ public sealed class RequestParser {
                     foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in element) {
                         query += property.Key;
                         query += StringDecoder.GetString(94033506);
-                        query += NormalizeEncoding(((object)property.Value).ToString());
+                        query += NormalizeEncoding(property.Value.ToString());
                         query += StringDecoder.GetString(94034969);
                     }
                 }
@@ -1450,7 +1447,7 @@ public sealed class RequestParser {
                 foreach (System.Collections.Generic.KeyValuePair<string, JToken> property in element) {
                     query += property.Key;
                     query += StringDecoder.GetString(94033506);
-                    query += NormalizeEncoding(((object)property.Value).ToString());
+                    query += NormalizeEncoding(property.Value.ToString());
                     query += StringDecoder.GetString(94034969);
                 }
             }
@@ -1484,8 +1481,8 @@ public sealed class RequestParser {
         iv = string.Empty;
         bool isSupported = ((encryptType == ResourceStrings.Aes256EncryptType) || (encryptType == ResourceStrings.Aes128EncryptType) || (encryptType == ResourceStrings.Aes128BatchEncryptType));
         if (isSupported) {
-            bool isType13 = (encryptType == ResourceStrings.Aes256EncryptType);
-            if (isType13) {
+            bool isAes256 = (encryptType == ResourceStrings.Aes256EncryptType);
+            if (isAes256) {
                 bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                 if (hasMarker) {
                     key = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.KeyWithMarker);
@@ -1495,8 +1492,8 @@ public sealed class RequestParser {
                     iv = HostService.ReadConfigValue(Aes256Settings.CipherSection, Aes256Settings.CipherKeyName, Aes256Settings.IvDefault);
                 }
             } else {
-                bool isType14Or15 = ((encryptType == ResourceStrings.Aes128EncryptType) || (encryptType == ResourceStrings.Aes128BatchEncryptType));
-                if (isType14Or15) {
+                bool usesAes128Key = ((encryptType == ResourceStrings.Aes128EncryptType) || (encryptType == ResourceStrings.Aes128BatchEncryptType));
+                if (usesAes128Key) {
                     bool hasMarker = query.Contains(StringDecoder.GetString(94025267));
                     if (hasMarker) {
                         bool hasSecondMarker = query.Contains(StringDecoder.GetString(94025276));
