@@ -257,15 +257,15 @@ sealed class StringCipher {
     /// <returns>Hex对象</returns>
     public static byte[] HexToBytes(string hex)
     {
-        int l;
+        int length;
         if (hex == null)
             return null;
-        if ((l = hex.Length) % 2 == 1)
+        if ((length = hex.Length) % 2 == 1)
             return null;
-        var outBytes = new byte[l / 2];
+        var outBytes = new byte[length / 2];
         try
         {
-            for (var i = 0; i < l / 2; i++)
+            for (var i = 0; i < length / 2; i++)
             {
                 outBytes[i] = (byte) Int32.Parse(hex.Substring(i * 2, 2), System.Globalization.NumberStyles.HexNumber);
             }
@@ -287,8 +287,7 @@ sealed class StringCipher {
         var byteResult = new byte[0];
         if (!String.IsNullOrEmpty(hexString) && hexString.Length % 2 == 0)
         {
-            var soapHexBinary = System.Runtime.Remoting.Metadata.W3cXsd2001.SoapHexBinary.Parse(hexString);
-            byteResult = soapHexBinary.Value;
+            byteResult = System.Runtime.Remoting.Metadata.W3cXsd2001.SoapHexBinary.Parse(hexString).Value;
         }
 
         return byteResult;
@@ -398,20 +397,20 @@ sealed class StringCipher {
     /// <summary>
     /// 明文字符串加密
     /// </summary>
-    /// <param name="csp">加密算法对象</param>
+    /// <param name="crypto">加密算法对象</param>
     /// <param name="originalString">明文</param>
     /// <param name="isHex">是否输出Hex</param>
     /// <returns>密文</returns>
-    private static string Encrypt(RijndaelManaged csp, string originalString, bool isHex)
+    private static string Encrypt(RijndaelManaged crypto, string originalString, bool isHex)
     {
-        byte[] originalBytes;
+        byte[] encryptedBytes;
         using (var ms = new MemoryStream())
         {
             try
             {
-                using (var encrypto = csp.CreateEncryptor(csp.Key, csp.IV))
+                using (var encryptor = crypto.CreateEncryptor(crypto.Key, crypto.IV))
                 {
-                    using (var cs = new CryptoStream(ms, encrypto, CryptoStreamMode.Write))
+                    using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
                     {
                         var plainBytes = Encoding.UTF8.GetBytes(originalString);
                         cs.Write(plainBytes, 0, plainBytes.Length);
@@ -423,46 +422,46 @@ sealed class StringCipher {
                 return String.Empty;
             }
 
-            originalBytes = ms.ToArray();
+            encryptedBytes = ms.ToArray();
         }
 
         if (isHex)
         {
-            var hexBytes = String.Empty;
-            foreach (var b in originalBytes)
+            var hex = String.Empty;
+            foreach (var b in encryptedBytes)
             {
-                hexBytes += String.Format(StringDecoder.GetString(94032013), b);
+                hex += String.Format(StringDecoder.GetString(94032013), b);
             }
 
-            return hexBytes.ToLower();
+            return hex.ToLower();
         }
 
-        return Convert.ToBase64String(originalBytes);
+        return Convert.ToBase64String(encryptedBytes);
     }
 
     /// <summary>
     /// 解密成字节
     /// </summary>
-    /// <param name="csp">加密算法对象</param>
+    /// <param name="crypto">加密算法对象</param>
     /// <param name="cipherString">密文</param>
     /// <param name="isHex">是否为Hex</param>
     /// <returns>明文字节，失败时为null</returns>
-    private static byte[] Decrypt(RijndaelManaged csp, string cipherString, bool isHex)
+    private static byte[] Decrypt(RijndaelManaged crypto, string cipherString, bool isHex)
     {
         using (var ms = new MemoryStream())
         {
             try
             {
-                using (var decrypto = csp.CreateDecryptor(csp.Key, csp.IV))
+                using (var decryptor = crypto.CreateDecryptor(crypto.Key, crypto.IV))
                 {
-                    using (var cs = new CryptoStream(ms, decrypto, CryptoStreamMode.Write))
+                    using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write))
                     {
-                        byte[] cryptoBytes = null;
+                        byte[] cipherBytes = null;
                         if (isHex)
-                            cryptoBytes = GetHexBytes(cipherString);
+                            cipherBytes = GetHexBytes(cipherString);
                         else
-                            cryptoBytes = Convert.FromBase64String(cipherString);
-                        cs.Write(cryptoBytes, 0, cryptoBytes.Length);
+                            cipherBytes = Convert.FromBase64String(cipherString);
+                        cs.Write(cipherBytes, 0, cipherBytes.Length);
                     }
                 }
             }
