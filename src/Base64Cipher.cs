@@ -27,8 +27,8 @@ public sealed class Base64Cipher
     /// <param name="key">16字节密钥的base64字符串。</param>
     private void SetKey(string key)
     {
-        byte[] keys = Convert.FromBase64String(key);
-        cipher.dn(keys, 0, keys.Length);
+        byte[] keyBytes = Convert.FromBase64String(key);
+        cipher.dn(keyBytes, 0, keyBytes.Length);
     }
 
     /// <summary>
@@ -38,8 +38,7 @@ public sealed class Base64Cipher
     /// <returns>bse64编码后的密文。</returns>
     public string Encrypt(string pt)
     {
-        string ret = this.EncryptString(pt);
-        return ret;
+        return this.EncryptString(pt);
     }
 
     /// <summary>
@@ -50,8 +49,7 @@ public sealed class Base64Cipher
     /// <exception cref="System.FormatException">参数不是有效的 Base64 字符串。</exception>
     public string Decrypt(string ct)
     {
-        string ret = this.DecryptString(ct);
-        return ret;
+        return this.DecryptString(ct);
     }
 
     /// <summary>
@@ -62,39 +60,36 @@ public sealed class Base64Cipher
     private string EncryptString(string pt)
     {
         //字符串按8字节长度补位。
-        byte[] keys = null;
-        int Pwitch = 0, ByteCount, fillcount, count, index;
-        bool IsBlean = string.IsNullOrEmpty(pt);
-        string value;
+        byte[] data = null;
+        int remainder = 0, byteCount, paddedLength, written, index;
+        bool isEmpty = string.IsNullOrEmpty(pt);
 
-        if (IsBlean)
+        if (isEmpty)
             return pt;
 
-        ByteCount = Encoding.Default.GetByteCount(pt); // 计算字符串字节数
-        if (ByteCount <= 0)
+        byteCount = Encoding.Default.GetByteCount(pt); // 计算字符串字节数
+        if (byteCount <= 0)
             return string.Empty;
-        int counts = 8;
+        int blockSize = 8;
 
-        Pwitch = ByteCount % counts;
-        if (Pwitch == 0)
+        remainder = byteCount % blockSize;
+        if (remainder == 0)
         { //表示字符串长度为8的倍数
-            fillcount = ByteCount;
+            paddedLength = byteCount;
         }
         else
-        { //字符串不为8的倍数要进行补位，补的字节数为 8 - Pwitch 个，字节值为 Pwitch
-            fillcount = ByteCount + (counts - Pwitch);
+        { //字符串不为8的倍数要进行补位，补的字节数为 8 - remainder 个，字节值为 remainder
+            paddedLength = byteCount + (blockSize - remainder);
         }
-        keys = new byte[fillcount];
-        count = Encoding.Default.GetBytes(pt, 0, pt.Length, keys, 0);
-        for (index = count; index < fillcount; index++)
+        data = new byte[paddedLength];
+        written = Encoding.Default.GetBytes(pt, 0, pt.Length, data, 0);
+        for (index = written; index < paddedLength; index++)
         {
-            keys[index] = (byte)Pwitch;
+            data[index] = (byte)remainder;
         }
         //对data进行加密
-        cipher.dt(keys, 0, keys, 0, keys.Length);
-        value = Convert.ToBase64String(keys);
-
-        return value;
+        cipher.dt(data, 0, data, 0, data.Length);
+        return Convert.ToBase64String(data);
     }
 
     /// <summary>
@@ -105,28 +100,26 @@ public sealed class Base64Cipher
     /// <exception cref="System.FormatException">参数不是有效的 Base64 字符串。</exception>
     private string DecryptString(string ct)
     {
-        string str;
-        byte[] keys = null;
-        bool IsBlean = string.IsNullOrEmpty(ct);
+        string text;
+        byte[] data = null;
+        bool isEmpty = string.IsNullOrEmpty(ct);
 
-        int count;
-        char[] CharArray;
-        string value;
+        int padValue;
+        char[] padChars;
 
-        if (IsBlean)
+        if (isEmpty)
             return ct;
 
-        keys = Convert.FromBase64String(ct);
+        data = Convert.FromBase64String(ct);
         //对data进行解密
-        cipher.du(keys, 0, keys, 0, keys.Length);
-        str = Encoding.Default.GetString(keys, 0, keys.Length);
+        cipher.du(data, 0, data, 0, data.Length);
+        text = Encoding.Default.GetString(data, 0, data.Length);
 
-        for (count = 1; count < 8; count++)
+        for (padValue = 1; padValue < 8; padValue++)
         {
-            CharArray = new char[] { (char)count };
-            str = str.TrimEnd(CharArray);
+            padChars = new char[] { (char)padValue };
+            text = text.TrimEnd(padChars);
         }
-        value = str;
-        return value;
+        return text;
     }
 }
