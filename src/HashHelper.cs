@@ -10,12 +10,10 @@ public sealed class HashHelper
     {
         try
         {
-            SHA256Managed engerCryptoService = new SHA256Managed();
+            SHA256Managed sha = new SHA256Managed();
 
-            Byte[] hash = engerCryptoService.ComputeHash(file);
-            string ret = BitConverter.ToString(hash).Replace(StringDecoder.GetString(94033526), String.Empty);
-
-            return ret;
+            Byte[] hash = sha.ComputeHash(file);
+            return BitConverter.ToString(hash).Replace(StringDecoder.GetString(94033526), String.Empty);
         }
         catch (Exception e)
         {
@@ -28,12 +26,10 @@ public sealed class HashHelper
     {
         try
         {
-            SHA256Managed engerCryptoService = new SHA256Managed();
+            SHA256Managed sha = new SHA256Managed();
 
-            Byte[] hash = engerCryptoService.ComputeHash(data);
-            string ret = BitConverter.ToString(hash).Replace(StringDecoder.GetString(94033526), String.Empty);
-
-            return ret;
+            Byte[] hash = sha.ComputeHash(data);
+            return BitConverter.ToString(hash).Replace(StringDecoder.GetString(94033526), String.Empty);
         }
         catch (Exception e)
         {
@@ -44,18 +40,18 @@ public sealed class HashHelper
 
     public static String ComputeFileHash(string filepath)
     {
-        string HashString = string.Empty;
+        string hash = string.Empty;
         try
         {
             using (var file = System.IO.File.OpenRead(filepath))
             {
-                HashString = ComputeStreamHash(file);
+                hash = ComputeStreamHash(file);
             }
         }catch(Exception e)
         {
             Trace.WriteLine(e.ToString());
-            HashString = string.Empty;
+            hash = string.Empty;
         }
-        return HashString;
+        return hash;
     }
 }
