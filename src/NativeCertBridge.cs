@@ -71,8 +71,7 @@ public sealed class NativeCertBridge
         IntPtr pointer = L_DecryptWSKitE2E(data, key, target);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //======================================================================
@@ -81,8 +80,7 @@ public sealed class NativeCertBridge
         System.IntPtr pointer = L_ImportCert(data, key);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //======================================================================
@@ -98,8 +96,7 @@ public sealed class NativeCertBridge
         System.IntPtr pointer = L_getRandomKey();
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //============================================================================================
@@ -108,8 +105,7 @@ public sealed class NativeCertBridge
         System.IntPtr pointer = L_EncryptWSKitE2E_ex(data, key);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //============================================================================================
@@ -118,8 +114,7 @@ public sealed class NativeCertBridge
         IntPtr pointer = L_DecryptWSKitE2E_ex(data, key, target);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //============================================================================================
@@ -128,8 +123,7 @@ public sealed class NativeCertBridge
         System.IntPtr pointer = L_encrypt_ex(data, key);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     //============================================================================================
@@ -138,8 +132,7 @@ public sealed class NativeCertBridge
         System.IntPtr pointer = L_decrypt_ex(data, key);
         string text = Marshal.PtrToStringAnsi(pointer);
         ReleaseNativeMemory();
-        string result = text;
-        return result;
+        return text;
     }
 
     #endregion Methods
