@@ -135,40 +135,34 @@ public sealed class NativeDocumentApi
 
     public static int ConstructTrustPath()
     {
-        int returnCode = NativeConstructTrustPath();
-        return returnCode;
+        return NativeConstructTrustPath();
     }
 
     public static int ConstructTrustPathFinger()
     {
-        int returnCode = NativeConstructTrustPathFinger();
-        return returnCode;
+        return NativeConstructTrustPathFinger();
     }
 
     public static int DestructTrustPath()
     {
-        int returnCode = NativeDestructTrustPath();
-        return returnCode;
+        return NativeDestructTrustPath();
     }
 
     public static int DestructTrustPathFinger()
     {
-        int returnCode = NativeDestructTrustPathFinger();
-        return returnCode;
+        return NativeDestructTrustPathFinger();
     }
 
     public static int InitWrappedKey(string szServIPAddr, int nServPort, string szServURL, out string pEncAdd)
     {
-        int returnCode = NativeInitWrappedKey(szServIPAddr, nServPort, szServURL, out pEncAdd);
-        return returnCode;
+        return NativeInitWrappedKey(szServIPAddr, nServPort, szServURL, out pEncAdd);
     }
 
     public static int SetPlainValue(string szKey, string szValue)
     {
         try
         {
-            int returnCode = NativeSetPlainValue(szKey, szValue);
-            return returnCode;
+            return NativeSetPlainValue(szKey, szValue);
         }
         catch (Exception ex)
         {
@@ -182,8 +176,7 @@ public sealed class NativeDocumentApi
         pValue = System.IntPtr.Zero;
         try
         {
-            int returnCode = NativeGetPlainValue(szKey, out pValue);
-            return returnCode;
+            return NativeGetPlainValue(szKey, out pValue);
         }
         catch (Exception ex)
         {
@@ -196,8 +189,7 @@ public sealed class NativeDocumentApi
     {
         try
         {
-            int returnCode = NativeSetEncryptedValue(szKey, szValue);
-            return returnCode;
+            return NativeSetEncryptedValue(szKey, szValue);
         }
         catch (Exception ex)
         {
@@ -211,8 +203,7 @@ public sealed class NativeDocumentApi
         pValue = System.IntPtr.Zero;
         try
         {
-            int returnCode = NativeGetEncryptedValue(szKey, out pValue);
-            return returnCode;
+            return NativeGetEncryptedValue(szKey, out pValue);
         }
         catch (Exception ex)
         {
@@ -231,8 +222,7 @@ public sealed class NativeDocumentApi
         pnPubKeySize = 0;
         try
         {
-            int returnCode = NativeGetEncryptionPublicKey(szEncAdd, out pnPubKeySize);
-            return returnCode;
+            return NativeGetEncryptionPublicKey(szEncAdd, out pnPubKeySize);
         }
         catch (Exception ex)
         {
@@ -257,17 +247,15 @@ public sealed class NativeDocumentApi
 
     public static int StructInit(out System.IntPtr p_pOut, int p_nBufSize)
     {
-        int returnCode = NativeStructInit(out p_pOut, p_nBufSize);
-        return returnCode;
+        return NativeStructInit(out p_pOut, p_nBufSize);
     }
 
     public static int CheckRrn(string p_sz1in_rrn, string p_sz1in_name, int p_nFormatMode, string p_sz1in_birthday, int p_n1in_sex, string p_sz1in_date, string p_sz1in_page, string p_sz1in_Addr)
     {
-        byte[] p_sz1in_rrn2 = Encoding.Unicode.GetBytes(p_sz1in_rrn);
+        byte[] rrnBytes = Encoding.Unicode.GetBytes(p_sz1in_rrn);
         try
         {
-            int returnCode = NativeCheckRrn(p_sz1in_rrn2, p_sz1in_name, p_nFormatMode, p_sz1in_birthday, p_n1in_sex, p_sz1in_date, p_sz1in_page, p_sz1in_Addr);
-            return returnCode;
+            return NativeCheckRrn(rrnBytes, p_sz1in_name, p_nFormatMode, p_sz1in_birthday, p_n1in_sex, p_sz1in_date, p_sz1in_page, p_sz1in_Addr);
         }
         catch (Exception ex)
         {
@@ -278,51 +266,43 @@ public sealed class NativeDocumentApi
 
     public static int LoadCaptcha(out string p_strCapBase64, out int p_nSize, out string p_strKey, out string p_strCaptchaText, int p_nCaptchaMod, System.IntPtr p_struct)
     {
-        int returnCode = NativeLoadCaptcha(out p_strCapBase64, out p_nSize, out p_strKey, out p_strCaptchaText, p_nCaptchaMod, p_struct);
-        return returnCode;
+        return NativeLoadCaptcha(out p_strCapBase64, out p_nSize, out p_strKey, out p_strCaptchaText, p_nCaptchaMod, p_struct);
     }
 
     public static int ReloadCaptcha(out string p_strCapBase64, out int p_nSize, int p_nCaptchaMod, System.IntPtr p_struct)
     {
-        int returnCode = NativeReloadCaptcha(out p_strCapBase64, out p_nSize, p_nCaptchaMod, p_struct);
-        return returnCode;
+        return NativeReloadCaptcha(out p_strCapBase64, out p_nSize, p_nCaptchaMod, p_struct);
     }
 
     public static int LoadCaptchaAudio(out string p_strCapBase64, out int p_nSize, int p_eCaptError, System.IntPtr p_struct)
     {
-        int returnCode = NativeLoadCaptchaAudio(out p_strCapBase64, out p_nSize, p_eCaptError, p_struct);
-        return returnCode;
+        return NativeLoadCaptchaAudio(out p_strCapBase64, out p_nSize, p_eCaptError, p_struct);
     }
 
     public static int ReloadCaptchaAudio(out string p_strCapBase64, out int p_nSize, int p_eCaptError, System.IntPtr p_struct)
     {
-        int returnCode = NativeReloadCaptchaAudio(out p_strCapBase64, out p_nSize, p_eCaptError, p_struct);
-        return returnCode;
+        return NativeReloadCaptchaAudio(out p_strCapBase64, out p_nSize, p_eCaptError, p_struct);
     }
 
     public static int CheckCert(uint p_n1in_cert_type, out uint p_pn1out_cert_type, out string p_pszSubjectDN, out int p_pnValidDay, out uint p_pnRevocationCode, string p_sz1in_cert_file, string p_sz1in_sub_pass, string p_sz1in_user_rrn, string p_sz1in_user_nm, string p_sz1in_user_type, string p_sz1in_crl_url, string p_sz1in_ocsp_url, out int p_pn1out_check_time, out int p_pn1out_revok_time)
     {
-        int returnCode = NativeCheckCert(p_n1in_cert_type, out p_pn1out_cert_type, out p_pszSubjectDN, out p_pnValidDay, out p_pnRevocationCode, p_sz1in_cert_file, p_sz1in_sub_pass, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_user_type, p_sz1in_crl_url, p_sz1in_ocsp_url, out p_pn1out_check_time, out p_pn1out_revok_time);
-        return returnCode;
+        return NativeCheckCert(p_n1in_cert_type, out p_pn1out_cert_type, out p_pszSubjectDN, out p_pnValidDay, out p_pnRevocationCode, p_sz1in_cert_file, p_sz1in_sub_pass, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_user_type, p_sz1in_crl_url, p_sz1in_ocsp_url, out p_pn1out_check_time, out p_pn1out_revok_time);
     }
 
     public static int StructSet(System.IntPtr p_pOut, int p_nBufSize, uint p_n1in_cert_type, string p_sz1in_cert_file, string p_sz1in_sub_pass, string p_sz1in_user_rrn, string p_sz1in_user_nm, string p_sz1in_user_type, string p_sz1in_crl_url, string p_sz1in_ocsp_url, string p_sz1in_challenge_rn, string p_sz1in_sign_val, string p_sz1in_sign_url, string p_sz1in_verify_url)
     {
-        int returnCode = NativeStructSet(out p_pOut, p_nBufSize, p_n1in_cert_type, p_sz1in_cert_file, p_sz1in_sub_pass, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_user_type, p_sz1in_crl_url, p_sz1in_ocsp_url, p_sz1in_challenge_rn, p_sz1in_sign_val, p_sz1in_sign_url, p_sz1in_verify_url);
-        return returnCode;
+        return NativeStructSet(out p_pOut, p_nBufSize, p_n1in_cert_type, p_sz1in_cert_file, p_sz1in_sub_pass, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_user_type, p_sz1in_crl_url, p_sz1in_ocsp_url, p_sz1in_challenge_rn, p_sz1in_sign_val, p_sz1in_sign_url, p_sz1in_verify_url);
     }
 
     public static int IssueCert(string p_pCAPL, string p_sz1in_kmcert_password, int p_n1in_validDay, string p_sz1in_user_name, int p_n1in_cert_type, string p_sz1in_user_rrn, string p_sz1in_user_nm, string p_sz1in_crl_url, string p_sz1in_ocsp_url, int p_n1in_key_size, System.IntPtr p_struct, ref int[] p_childCertTypes, out System.IntPtr p_n1out_json, out System.IntPtr p_n1out_cert)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
-        int returnCode = NativeIssueCert(p_pCAPL2, p_sz1in_kmcert_password, p_n1in_validDay, p_sz1in_user_name, p_n1in_cert_type, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_crl_url, p_sz1in_ocsp_url, p_n1in_key_size, p_struct, p_childCertTypes, out p_n1out_json, out p_n1out_cert);
-        return returnCode;
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
+        return NativeIssueCert(caplBytes, p_sz1in_kmcert_password, p_n1in_validDay, p_sz1in_user_name, p_n1in_cert_type, p_sz1in_user_rrn, p_sz1in_user_nm, p_sz1in_crl_url, p_sz1in_ocsp_url, p_n1in_key_size, p_struct, p_childCertTypes, out p_n1out_json, out p_n1out_cert);
     }
 
     public static int StructGetCert(out System.IntPtr p_pOut, int p_nBufSize, uint p_n1in_cert_type, out System.IntPtr p_sz1out_sign_cert, out int p_n1out_size)
     {
-        int returnCode = NativeStructGetCert(out p_pOut, p_nBufSize, p_n1in_cert_type, out p_sz1out_sign_cert, out p_n1out_size);
-        return returnCode;
+        return NativeStructGetCert(out p_pOut, p_nBufSize, p_n1in_cert_type, out p_sz1out_sign_cert, out p_n1out_size);
     }
 
     public static void StructTerm(out System.IntPtr p_pOut, int p_nBufSize)
@@ -332,8 +312,7 @@ public sealed class NativeDocumentApi
 
     public static int StructGetJson(out System.IntPtr p_pOut, int p_nBufSize, uint p_n1in_cert_type, out System.IntPtr p_sz1out_sign_cert)
     {
-        int returnCode = NativeStructGetJson(out p_pOut, p_nBufSize, p_n1in_cert_type, out p_sz1out_sign_cert);
-        return returnCode;
+        return NativeStructGetJson(out p_pOut, p_nBufSize, p_n1in_cert_type, out p_sz1out_sign_cert);
     }
 
     public static void FreeMemory(System.IntPtr p_pMem)
@@ -343,37 +322,32 @@ public sealed class NativeDocumentApi
 
     public static int CertInfo(string p_szCertPath, string p_pCAPL, string p_szKmPass, int p_nWithJSON, int p_nEncType, out System.IntPtr p_ppCertInfo)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
-        int returnCode = NativeCertInfo(p_szCertPath, p_pCAPL2, p_szKmPass, p_nWithJSON, p_nEncType, out p_ppCertInfo);
-        return returnCode;
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
+        return NativeCertInfo(p_szCertPath, caplBytes, p_szKmPass, p_nWithJSON, p_nEncType, out p_ppCertInfo);
     }
 
     public static int Logout(string p_pCertInfo)
     {
-        int returnCode = NativeLogout(p_pCertInfo);
-        return returnCode;
+        return NativeLogout(p_pCertInfo);
     }
 
     public static int GetAddress(string p_pCAPL, string p_pSignCert, int p_nSignCertSize, string p_szAccessToken, int p_nAccessTokenSize, string p_szApiId, string p_szClientId, string p_szClientSecret, string p_szUserId, out System.IntPtr p_ppRet_JSON, out System.IntPtr p_ppszAccessToken, out System.IntPtr p_ppszZipCode, out System.IntPtr p_ppszAddr1, out System.IntPtr p_ppszAddr2, out System.IntPtr p_ppszAddrDetail)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
-        int returnCode = NativeGetAddress(p_pCAPL2, p_pSignCert, p_nSignCertSize, p_szAccessToken, p_nAccessTokenSize, p_szApiId, p_szClientId, p_szClientSecret, p_szUserId, out p_ppRet_JSON, out p_ppszAccessToken, out p_ppszZipCode, out p_ppszAddr1, out p_ppszAddr2, out p_ppszAddrDetail);
-        return returnCode;
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
+        return NativeGetAddress(caplBytes, p_pSignCert, p_nSignCertSize, p_szAccessToken, p_nAccessTokenSize, p_szApiId, p_szClientId, p_szClientSecret, p_szUserId, out p_ppRet_JSON, out p_ppszAccessToken, out p_ppszZipCode, out p_ppszAddr1, out p_ppszAddr2, out p_ppszAddrDetail);
     }
 
     public static int ParseAddress(string p_szUserAddr, out System.IntPtr p_pSigunm_addr, out System.IntPtr p_pEub_myun_addr, out System.IntPtr p_pRoad_nm_addr, out System.IntPtr p_pLand_nm)
     {
-        int returnCode = NativeParseAddress(p_szUserAddr, out p_pSigunm_addr, out p_pEub_myun_addr, out p_pRoad_nm_addr, out p_pLand_nm);
-        return returnCode;
+        return NativeParseAddress(p_szUserAddr, out p_pSigunm_addr, out p_pEub_myun_addr, out p_pRoad_nm_addr, out p_pLand_nm);
     }
 
     public static int ValidateCert(string p_pCAPL, string p_pSignCert, int p_nSignCertSize)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
         try
         {
-            int returnCode = NativeValidateCert(p_pCAPL2, p_pSignCert, p_nSignCertSize);
-            return returnCode;
+            return NativeValidateCert(caplBytes, p_pSignCert, p_nSignCertSize);
         }
         catch (Exception ex)
         {
@@ -384,15 +358,13 @@ public sealed class NativeDocumentApi
 
     public static int GetSaupjangList(string p_pCAPL, string p_pSignCert, int p_nSignCertSize, string p_szAccessToken, int p_nAccessTokenSize, string p_szApiId, string p_szClientId, string p_szClientSecret, string p_szUserId, out System.IntPtr p_ppRet_JSON, out System.IntPtr p_ppszJuminNoList, out System.IntPtr p_ppszBizNoList, out System.IntPtr p_ppszCompanyList)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
-        int returnCode = NativeGetSaupjangList(p_pCAPL2, p_pSignCert, p_nSignCertSize, p_szAccessToken, p_nAccessTokenSize, p_szApiId, p_szClientId, p_szClientSecret, p_szUserId, out p_ppRet_JSON, out p_ppszJuminNoList, out p_ppszBizNoList, out p_ppszCompanyList);
-        return returnCode;
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
+        return NativeGetSaupjangList(caplBytes, p_pSignCert, p_nSignCertSize, p_szAccessToken, p_nAccessTokenSize, p_szApiId, p_szClientId, p_szClientSecret, p_szUserId, out p_ppRet_JSON, out p_ppszJuminNoList, out p_ppszBizNoList, out p_ppszCompanyList);
     }
 
     public static int SetEnvValue(string p_pEnvKey, string p_pEnvValue)
     {
-        int returnCode = NativeSetEnvValue(p_pEnvKey, p_pEnvValue);
-        return returnCode;
+        return NativeSetEnvValue(p_pEnvKey, p_pEnvValue);
     }
 
     public static void SetThreadMode(int p_n1in)
@@ -406,8 +378,7 @@ public sealed class NativeDocumentApi
         p_pnOutJsonLen = 0;
         try
         {
-            int returnCode = NativeEncryptParams(p_szInJson, p_eType, out p_pszOutJson, out p_pnOutJsonLen);
-            return returnCode;
+            return NativeEncryptParams(p_szInJson, p_eType, out p_pszOutJson, out p_pnOutJsonLen);
         }
         catch (Exception ex)
         {
@@ -418,11 +389,10 @@ public sealed class NativeDocumentApi
 
     public static int CheckCertPassword(string p_pCAPL, string p_szCertPath, int p_nCertPathSize, string p_szCertPass, int p_nCertPassSize, string p_szKMCertPass)
     {
-        byte[] p_pCAPL2 = Encoding.Unicode.GetBytes(p_pCAPL);
+        byte[] caplBytes = Encoding.Unicode.GetBytes(p_pCAPL);
         try
         {
-            int returnCode = NativeCheckCertPassword(p_pCAPL2, p_szCertPath, p_nCertPathSize, p_szCertPass, p_nCertPassSize, p_szKMCertPass);
-            return returnCode;
+            return NativeCheckCertPassword(caplBytes, p_szCertPath, p_nCertPathSize, p_szCertPass, p_nCertPassSize, p_szKMCertPass);
         }
         catch (Exception ex)
         {
@@ -433,13 +403,11 @@ public sealed class NativeDocumentApi
 
     public static int CaptchaHex(out string p_szCaptcha, out int p_pSize)
     {
-        int returnCode = NativeCaptchaHex(out p_szCaptcha, out p_pSize);
-        return returnCode;
+        return NativeCaptchaHex(out p_szCaptcha, out p_pSize);
     }
 
     public static int CaptchaReloadHex(out string p_szCaptcha, out int p_pSize)
     {
-        int returnCode = NativeCaptchaReloadHex(out p_szCaptcha, out p_pSize);
-        return returnCode;
+        return NativeCaptchaReloadHex(out p_szCaptcha, out p_pSize);
     }
 }
