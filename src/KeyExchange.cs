@@ -23,24 +23,24 @@ public sealed class KeyExchange : ServiceBase
             string keyId = values.GetString(StringDecoder.GetString(94013244));
             string encodedKey = values.GetString(StringDecoder.GetString(94013207));
             values.Clear();
-            values.Add(StringDecoder.GetString(94035203), (object)status);
-            values.Add(StringDecoder.GetString(94036119), (object)string.Empty);
-            values.Add(StringDecoder.GetString(94013289), (object)encodedKey);
-            values.Add(StringDecoder.GetString(94018494), (object)keyId);
-            body = Newtonsoft.Json.JsonConvert.SerializeObject((object)values);
+            values.Add(StringDecoder.GetString(94035203), status);
+            values.Add(StringDecoder.GetString(94036119), string.Empty);
+            values.Add(StringDecoder.GetString(94013289), encodedKey);
+            values.Add(StringDecoder.GetString(94018494), keyId);
+            body = Newtonsoft.Json.JsonConvert.SerializeObject(values);
         }
         else
         {
             bool hasValues = values != null;
             if (hasValues)
             {
-                body = Newtonsoft.Json.JsonConvert.SerializeObject((object)values);
+                body = Newtonsoft.Json.JsonConvert.SerializeObject(values);
                 string encodedSessionKey = CreateEncodedKey();
                 body = NativeCertBridge.EncryptWithKey(body, SessionKey);
                 values.Clear();
-                values.Add(StringDecoder.GetString(94013306), (object)body);
-                values.Add(StringDecoder.GetString(94013289), (object)encodedSessionKey);
-                body = Newtonsoft.Json.JsonConvert.SerializeObject((object)values);
+                values.Add(StringDecoder.GetString(94013306), body);
+                values.Add(StringDecoder.GetString(94013289), encodedSessionKey);
+                body = Newtonsoft.Json.JsonConvert.SerializeObject(values);
             }
             else
             {
@@ -82,21 +82,20 @@ public sealed class KeyExchange : ServiceBase
                     }
                 }
 
-                response.Add(StringDecoder.GetString(94035203), (object)status);
-                response.Add(StringDecoder.GetString(94036192), (object)resultCode);
-                response.Add(StringDecoder.GetString(94036119), (object)message);
-                body = Newtonsoft.Json.JsonConvert.SerializeObject((object)response);
+                response.Add(StringDecoder.GetString(94035203), status);
+                response.Add(StringDecoder.GetString(94036192), resultCode);
+                response.Add(StringDecoder.GetString(94036119), message);
+                body = Newtonsoft.Json.JsonConvert.SerializeObject(response);
                 string encodedSessionKey = CreateEncodedKey();
                 body = NativeCertBridge.EncryptWithKey(body, SessionKey);
                 response.Clear();
-                response.Add(StringDecoder.GetString(94013306), (object)body);
-                response.Add(StringDecoder.GetString(94013289), (object)encodedSessionKey);
-                body = Newtonsoft.Json.JsonConvert.SerializeObject((object)response);
+                response.Add(StringDecoder.GetString(94013306), body);
+                response.Add(StringDecoder.GetString(94013289), encodedSessionKey);
+                body = Newtonsoft.Json.JsonConvert.SerializeObject(response);
 
             }
         }
-        string result = body;
-        return result;
+        return body;
     }
 
     //======================================================================
@@ -149,10 +148,7 @@ public sealed class KeyExchange : ServiceBase
                 }
             }
         }
-        {
-            string result = value;
-            return result;
-        }
+        return value;
     }
 
     //======================================================================
@@ -163,8 +159,7 @@ public sealed class KeyExchange : ServiceBase
         SessionKey = NativeCertBridge.GenerateRandomKey();
         encoded = NativeCertBridge.EncryptWithKitEx(SessionKey, HostService.PrimaryTarget);
         encoded = HttpUtility.UrlEncode(encoded);
-        string result = encoded;
-        return result;
+        return encoded;
     }
 
     //======================================================================
@@ -199,7 +194,7 @@ public sealed class KeyExchange : ServiceBase
                 }
                 else
                 {
-                    pendingKeys.Add(keyId, (object)randomKey);
+                    pendingKeys.Add(keyId, randomKey);
                     randomKey = NativeCertBridge.EncryptWithKitEx(randomKey, HostService.PrimaryTarget);
                     bool invalidEncrypted = randomKey == string.Empty || randomKey.Length == 1;
                     if (invalidEncrypted)
@@ -211,8 +206,8 @@ public sealed class KeyExchange : ServiceBase
                         randomKey = HttpUtility.UrlEncode(randomKey);
                         keyId = EncryptWithSession(HostService.SessionId, keyId);
                         keyId = HttpUtility.UrlEncode(keyId);
-                        keyInfo.Add(StringDecoder.GetString(94013244), (object)keyId);
-                        keyInfo.Add(StringDecoder.GetString(94013207), (object)randomKey);
+                        keyInfo.Add(StringDecoder.GetString(94013244), keyId);
+                        keyInfo.Add(StringDecoder.GetString(94013207), randomKey);
                         result = success;
                     }
                 }
@@ -231,14 +226,12 @@ public sealed class KeyExchange : ServiceBase
         try
         {
             cipher.SetKey(key);
-            string encrypted = cipher.Encrypt(data);
-            output = encrypted;
+            output = cipher.Encrypt(data);
         }
         catch (Exception)
         {
         }
-        string result = output;
-        return result;
+        return output;
     }
 
     //============================================================================================
@@ -253,13 +246,11 @@ public sealed class KeyExchange : ServiceBase
         try
         {
             cipher.SetKey(key);
-            string decrypted = cipher.Decrypt(data);
-            output = decrypted;
+            output = cipher.Decrypt(data);
         }
         catch (Exception)
         {
         }
-        string result = output;
-        return result;
+        return output;
     }
 }
