@@ -21,9 +21,9 @@ internal sealed class IntegrityChecker
             {
                 string[] parts = entries[index].Split(new char[] { ',' });
                 string listedPath = Directory.GetCurrentDirectory();
-                listedPath = string.Format(StringDecoder.GetString(94032839), (object)listedPath, (object)parts[0]);
+                listedPath = string.Format(StringDecoder.GetString(94032839), listedPath, parts[0]);
                 string targetPath = Directory.GetCurrentDirectory();
-                targetPath = string.Format(StringDecoder.GetString(94032205), (object)targetPath, (object)fileName);
+                targetPath = string.Format(StringDecoder.GetString(94032205), targetPath, fileName);
                 bool isTarget = targetPath.Equals(listedPath);
                 if (isTarget)
                 {
@@ -48,7 +48,7 @@ internal sealed class IntegrityChecker
         {
             string[] parts = entries[index].Split(new char[] { ',' });
             string path = Directory.GetCurrentDirectory();
-            path = string.Format(StringDecoder.GetString(94032839), (object)path, (object)parts[0]);
+            path = string.Format(StringDecoder.GetString(94032839), path, parts[0]);
             string hash = ComputeSha512(path);
             bool mismatch = !parts[1].Equals(hash);
             if (mismatch)
@@ -82,7 +82,7 @@ internal sealed class IntegrityChecker
     {
         string fileName = StringDecoder.GetString(94034461);
         string path = Directory.GetCurrentDirectory();
-        path = string.Format(StringDecoder.GetString(94032839), (object)path, (object)fileName);
+        path = string.Format(StringDecoder.GetString(94032839), path, fileName);
         StringCipher.EncryptToFile(StringDecoder.GetString(94034543), StringDecoder.GetString(94034518), System.Text.Encoding.UTF8.GetBytes(content), path);
     }
 
@@ -93,7 +93,7 @@ internal sealed class IntegrityChecker
         string[] entries = new string[fileNames.Length];
         for (int index = 0; index < fileNames.Length; index++)
         {
-            string path = string.Format(StringDecoder.GetString(94032839), (object)Directory.GetCurrentDirectory(), (object)fileNames[index]);
+            string path = string.Format(StringDecoder.GetString(94032839), Directory.GetCurrentDirectory(), fileNames[index]);
             entries[index] = fileNames[index] + "," + ComputeSha512(path);
         }
         WriteProtectedFile(string.Join("^", entries));
@@ -108,7 +108,7 @@ internal sealed class IntegrityChecker
         {
             string fileName = StringDecoder.GetString(94034461);
             string directory = Directory.GetCurrentDirectory();
-            string path = string.Format(StringDecoder.GetString(94032839), (object)directory, (object)fileName);
+            string path = string.Format(StringDecoder.GetString(94032839), directory, fileName);
             bool missing = !File.Exists(path);
             if (missing)
             {
