@@ -29,63 +29,63 @@ internal sealed class CertificateDialog : ServiceBase
         {
             CbmCertificate = new CBMCert.CBMCert();
         }
-        catch (Exception exception1)
+        catch (Exception ex)
         {
-            Console.WriteLine(exception1.Message);
+            Console.WriteLine(ex.Message);
             throw;
         }
-        string[] strArray;
-        int num;
+        string[] fields;
+        int index;
         Form owner = new Form { TopMost = true, WindowState = FormWindowState.Minimized, TopLevel = true };
         DialogResult result = CbmCertificate.ShowDialog(owner);
         owner.Dispose();
         switch (result)
         {
             case DialogResult.OK:
-                strArray = CbmCertificate.CertResult.Split(new string[] { "|#|" }, StringSplitOptions.RemoveEmptyEntries);
-                for (num = 0; num < strArray.Length; num++)
+                fields = CbmCertificate.CertResult.Split(new string[] { "|#|" }, StringSplitOptions.RemoveEmptyEntries);
+                for (index = 0; index < fields.Length; index++)
                 {
-                    switch (num)
+                    switch (index)
                     {
                         case 0:
-                            values.SetOrAdd(@"vehicleEngineSerial", strArray[num]);
+                            values.SetOrAdd(@"vehicleEngineSerial", fields[index]);
                             break;
                         case 1:
-                            values.SetOrAdd(@"vehicleManufacturerCode", strArray[num]);
+                            values.SetOrAdd(@"vehicleManufacturerCode", fields[index]);
                             break;
                         case 2:
-                            values.SetOrAdd(@"vehicleModelCode", strArray[num]);
+                            values.SetOrAdd(@"vehicleModelCode", fields[index]);
                             break;
                         case 3:
-                            values.SetOrAdd(@"vehiclePatent", strArray[num]);
+                            values.SetOrAdd(@"vehiclePatent", fields[index]);
                             break;
                         case 4:
-                            values.SetOrAdd(@"vehicleFinalSale", strArray[num]);
+                            values.SetOrAdd(@"vehicleFinalSale", fields[index]);
                             break;
                         case 5:
-                            values.SetOrAdd(@"vehicleVin", strArray[num]);
+                            values.SetOrAdd(@"vehicleVin", fields[index]);
                             break;
                         case 6:
-                            if (strArray[num].Contains(@"两次"))
+                            if (fields[index].Contains(@"两次"))
                             {
                                 values.SetOrAdd(@"vertifyResult", @"1");
                             }
-                            else if (strArray[num].Contains(@"一次"))
+                            else if (fields[index].Contains(@"一次"))
                             {
                                 values.SetOrAdd(@"vertifyResult", @"0");
                             }
                             break;
                         case 7:
-                            if (LookupTables.ExtraMap.GetOrNull(strArray[num]) != null)
+                            if (LookupTables.ExtraMap.GetOrNull(fields[index]) != null)
                             {
-                                string str = LookupTables.ExtraMap.GetOrNull(strArray[num]).ToString();
-                                if (str.Contains(@"失败"))
+                                string message = LookupTables.ExtraMap.GetOrNull(fields[index]).ToString();
+                                if (message.Contains(@"失败"))
                                 {
-                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), str);
+                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), message);
                                 }
-                                else if (str.Contains(@"正在打开摄像头..."))
+                                else if (message.Contains(@"正在打开摄像头..."))
                                 {
-                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), str);
+                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), message);
                                 }
                                 else
                                 {
@@ -98,7 +98,7 @@ internal sealed class CertificateDialog : ServiceBase
                             }
                             break;
                         case 8:
-                            values.SetOrAdd(@"imageBase64Str", strArray[num]);
+                            values.SetOrAdd(@"imageBase64Str", fields[index]);
                             break;
                     }
                 }
@@ -115,14 +115,12 @@ internal sealed class CertificateDialog : ServiceBase
 
     public static string ShowFingerDialog(out string firstField, out string secondField, out string thirdField, string productKind, string certArgument)
     {
-        bool flag;
         firstField = string.Empty;
         secondField = string.Empty;
         thirdField = string.Empty;
         try
         {
-            flag = productKind == ResourceStrings.Text04;
-            if (flag)
+            if (productKind == ResourceStrings.Text04)
             {
                 FingerCertificate = new FingerCert.FingerCert(FingerCert.FingerCert.ProductType.避险宝, null);
             }
@@ -131,9 +129,9 @@ internal sealed class CertificateDialog : ServiceBase
                 FingerCertificate = new FingerCert.FingerCert(FingerCert.FingerCert.ProductType.通行宝, certArgument);
             }
         }
-        catch (Exception exception1)
+        catch (Exception ex)
         {
-            Console.WriteLine(exception1.Message);
+            Console.WriteLine(ex.Message);
             throw;
         }
 
@@ -143,14 +141,12 @@ internal sealed class CertificateDialog : ServiceBase
         switch (result)
         {
             case DialogResult.OK:
-                string s4 = FingerCertificate.CertResult;
-                string[] textArray1 = s4.Split(new string[] { "|#|" }, StringSplitOptions.RemoveEmptyEntries);
-                firstField = textArray1[0];
-                secondField = textArray1[1];
-                flag = textArray1.Length > 2;
-                if (flag)
+                string[] fields = FingerCertificate.CertResult.Split(new string[] { "|#|" }, StringSplitOptions.RemoveEmptyEntries);
+                firstField = fields[0];
+                secondField = fields[1];
+                if (fields.Length > 2)
                 {
-                    thirdField = textArray1[2];
+                    thirdField = fields[2];
                 }
                 secondField = secondField.Replace('^', '＾');
                 secondField = secondField.Replace('|', '｜');
@@ -170,8 +166,7 @@ internal sealed class CertificateDialog : ServiceBase
 
     public static void CloseFingerDialog()
     {
-        bool flag = FingerCertificate != null;
-        if (flag)
+        if (FingerCertificate != null)
         {
             FingerCertificate.Close();
         }
