@@ -38,11 +38,11 @@ public sealed class PinEntryForm : Form
         responseCount = 0;
         if (imageKind == 1)
         {
-            this.pictureBox.Image = (Image)Resources2.GetImage6();
+            this.pictureBox.Image = Resources2.GetImage6();
         }
         else
         {
-            this.pictureBox.Image = (Image)Resources2.GetImage8();
+            this.pictureBox.Image = Resources2.GetImage8();
         }
         this.mode = mode;
         this.ActiveControl = this.pinTextBox;
@@ -76,8 +76,7 @@ public sealed class PinEntryForm : Form
     {
         if (this.InitializeTkcsf())
         {
-            bool flag = TkcsfNative.RegisterHwnd2(this.pinTextBox.Handle, 0, null, null);
-            return flag;
+            return TkcsfNative.RegisterHwnd2(this.pinTextBox.Handle, 0, null, null);
         }
         return false;
     }
@@ -158,7 +157,7 @@ public sealed class PinEntryForm : Form
 
     private void InitializeComponent()
     {
-        ComponentResourceManager manager1 = new ComponentResourceManager(typeof(PinEntryForm));
+        ComponentResourceManager resources = new ComponentResourceManager(typeof(PinEntryForm));
         this.promptLabel = new Label();
         this.pinTextBox = new TextBox();
         this.okButton = new Button();
@@ -240,7 +239,7 @@ public sealed class PinEntryForm : Form
         base.Controls.Add(this.pictureBox);
         base.Controls.Add(this.panel);
         this.FormBorderStyle = FormBorderStyle.None;
-        this.Icon = (Icon)manager1.GetObject("$this.Icon");
+        this.Icon = (Icon)resources.GetObject("$this.Icon");
         this.MaximizeBox = false;
         this.MinimizeBox = false;
         this.Name = ("frmCert");
@@ -271,9 +270,9 @@ public sealed class PinEntryForm : Form
     {
         if (length != 0)
         {
-            byte[] destination = new byte[length];
-            Marshal.Copy(data, destination, 0, destination.Length);
-            string str = Encoding.Default.GetString(destination);
+            byte[] buffer = new byte[length];
+            Marshal.Copy(data, buffer, 0, buffer.Length);
+            string text = Encoding.Default.GetString(buffer);
         }
     }
 
@@ -281,22 +280,21 @@ public sealed class PinEntryForm : Form
     {
         if (thirdLength != 0 && responses != null && responseCount < responses.Length)
         {
-            byte[] destination = new byte[firstLength];
-            Marshal.Copy(first, destination, 0, destination.Length);
-            primaryResponse = Encoding.Default.GetString(destination);
-            byte[] buffer2 = new byte[secondLength];
-            Marshal.Copy(second, buffer2, 0, buffer2.Length);
-            secondaryResponse = Encoding.Default.GetString(buffer2);
-            byte[] buffer3 = new byte[thirdLength];
-            Marshal.Copy(third, buffer3, 0, buffer3.Length);
-            responses[responseCount++] = Encoding.Default.GetString(buffer3);
+            byte[] firstBytes = new byte[firstLength];
+            Marshal.Copy(first, firstBytes, 0, firstBytes.Length);
+            primaryResponse = Encoding.Default.GetString(firstBytes);
+            byte[] secondBytes = new byte[secondLength];
+            Marshal.Copy(second, secondBytes, 0, secondBytes.Length);
+            secondaryResponse = Encoding.Default.GetString(secondBytes);
+            byte[] thirdBytes = new byte[thirdLength];
+            Marshal.Copy(third, thirdBytes, 0, thirdBytes.Length);
+            responses[responseCount++] = Encoding.Default.GetString(thirdBytes);
         }
     }
 
     public string GetPin()
     {
-        string pin = this.pin;
-        return pin;
+        return this.pin;
     }
 
     public delegate void ExchangeCallback(IntPtr handle, IntPtr first, int firstLength, IntPtr second, int secondLength, IntPtr third, int thirdLength);
