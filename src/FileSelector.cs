@@ -16,17 +16,17 @@ internal sealed class FileSelector : ServiceBase
     /// <summary>
     /// 弹出文件选择对话框。
     /// </summary>
-    /// <param name="error">返回操作失败时的错误结果。</param>
-    /// <param name="parms">输入参数字典容器。</param>
+    /// <param name="record">返回操作失败时的错误结果。</param>
+    /// <param name="parameters">输入参数字典容器。</param>
     /// <returns>操作结果字符串。</returns>
-    public static string PickFiles(out ValueMap error, ValueMap parms)
+    public static string PickFiles(out ValueMap record, ValueMap parameters)
     {
         if (files.Count > 0)
         {
             files.Clear();
         }
-        string multiple = parms.GetString(StringDecoder.GetString(94043501));
-        string filter = parms.GetString(StringDecoder.GetString(94043518));
+        string multiple = parameters.GetString(StringDecoder.GetString(94043501));
+        string filter = parameters.GetString(StringDecoder.GetString(94043518));
         string result = string.Empty;
         bool allowMultiple = false;
         if (multiple.Equals(StringDecoder.GetString(94026616)))
@@ -39,29 +39,28 @@ internal sealed class FileSelector : ServiceBase
         }
 
         //以自定义线程创建文件选择窗口。
-        Thread td = new Thread(delegate () {
+        Thread thread = new Thread(delegate () {
             FileSelector.ShowOpenDialog(allowMultiple, filter);
         });
-        td.SetApartmentState(ApartmentState.STA);
-        td.Start();
-        td.Join(); //阻塞当前线程直到对话框关闭。
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+        thread.Join(); //阻塞当前线程直到对话框关闭。
 
-        ValueMap _error = new ValueMap();
-        if (td.IsAlive)
+        ValueMap data = new ValueMap();
+        if (thread.IsAlive)
         {
-            td.Abort();
+            thread.Abort();
         }
 
         if (files.Count < 1)
         {
-            string errstr = StringDecoder.GetString(94026560);
-            PayloadParser.BuildHeaderRecord(out error, StringDecoder.GetString(94040184), errstr, _error);
+            PayloadParser.BuildHeaderRecord(out record, StringDecoder.GetString(94040184), StringDecoder.GetString(94026560), data);
             result = StringDecoder.GetString(94036205);
         }
         else
         {
-            _error.SetOrAdd(StringDecoder.GetString(94026663), files.ToArray());
-            PayloadParser.BuildHeaderRecord(out error, StringDecoder.GetString(94040227), string.Empty, _error);
+            data.SetOrAdd(StringDecoder.GetString(94026663), files.ToArray());
+            PayloadParser.BuildHeaderRecord(out record, StringDecoder.GetString(94040227), string.Empty, data);
             result = StringDecoder.GetString(94032007);
         }
         return result;
@@ -76,13 +75,13 @@ internal sealed class FileSelector : ServiceBase
     {
         try
         {
-            using (OpenFileDialog ofd = new OpenFileDialog())
+            using (OpenFileDialog dialog = new OpenFileDialog())
             {
-                ofd.Title = StringDecoder.GetString(94026679);
+                dialog.Title = StringDecoder.GetString(94026679);
                 //可筛选的文件类型。
-                ofd.Filter = filter;
+                dialog.Filter = filter;
                 //允许选择多文件。
-                ofd.Multiselect = multiselect;
+                dialog.Multiselect = multiselect;
 
                 Form owner = new Form()
                 {
@@ -90,15 +89,15 @@ internal sealed class FileSelector : ServiceBase
                     WindowState = FormWindowState.Minimized,
                     TopLevel = true
                 };
-                DialogResult res = ofd.ShowDialog(owner);
+                DialogResult result = dialog.ShowDialog(owner);
                 owner.Dispose();
-                bool success = res == DialogResult.OK ? true : false;
+                bool success = result == DialogResult.OK;
 
                 if (success)
                 {
-                    if (ofd.FileNames.Length != 0)
+                    if (dialog.FileNames.Length != 0)
                     {
-                        AddFiles(ofd.FileNames, ofd.SafeFileNames);
+                        AddFiles(dialog.FileNames, dialog.SafeFileNames);
                     }
                 }
             }
@@ -112,17 +111,17 @@ internal sealed class FileSelector : ServiceBase
     /// <summary>
     /// 向文件列表中添加文件项。
     /// </summary>
-    /// <param name="fullnames">文件路径列表。</param>
-    /// <param name="filenames">文件名列表。</param>
-    private static void AddFiles(string[] fullnames, string[] filenames)
+    /// <param name="fullPaths">文件路径列表。</param>
+    /// <param name="fileNames">文件名列表。</param>
+    private static void AddFiles(string[] fullPaths, string[] fileNames)
     {
-        int len = fullnames.Length;
+        int len = fullPaths.Length;
         for (int i = 0; i < len; i++)
         {
-            if (System.IO.File.Exists(fullnames[i]))
+            if (System.IO.File.Exists(fullPaths[i]))
             {
-                System.IO.FileInfo file = new System.IO.FileInfo(fullnames[i]);
-                files.Add(new FileItem(fullnames[i], filenames[i], file.Length));
+                System.IO.FileInfo file = new System.IO.FileInfo(fullPaths[i]);
+                files.Add(new FileItem(fullPaths[i], fileNames[i], file.Length));
             }
         }
     }
