@@ -37,7 +37,7 @@ internal sealed class CertFileHelper : ServiceBase
     {
         string content = string.Empty;
         string header = string.Empty;
-        string targetPath = string.Format(StringDecoder.GetString(94036817), (object)GetCertDirectory(), (object)certName);
+        string targetPath = string.Format(StringDecoder.GetString(94036817), GetCertDirectory(), certName);
         Console.WriteLine(StringDecoder.GetString(94035089));
         string selectedPath = PickCertFile();
         Console.WriteLine(StringDecoder.GetString(94035175));
@@ -54,14 +54,12 @@ internal sealed class CertFileHelper : ServiceBase
             try
             {
                 FileInfo info = new FileInfo(selectedPath);
-                bool exists = info.Exists;
-                if (exists)
+                if (info.Exists)
                 {
                     data = File.ReadAllBytes(selectedPath);
                     content = Encoding.Default.GetString(data).TrimStart('\uFEFF'); // Mono: Encoding.Default 는 BOM 을 붙임
                     header = Left(content, 8);
-                    bool mismatch = header != certName;
-                    if (mismatch)
+                    if (header != certName)
                     {
                         return StringDecoder.GetString(94036903);
                     }
@@ -90,18 +88,15 @@ internal sealed class CertFileHelper : ServiceBase
     //======================================================================
     public static string PackCertFile(string certName, string fileName, out string outputPath)
     {
-        string certPath = string.Format(StringDecoder.GetString(94036817), (object)GetCertDirectory(), (object)certName);
+        string certPath = string.Format(StringDecoder.GetString(94036817), GetCertDirectory(), certName);
         string pathFormat = StringDecoder.GetString(94036923);
         string documentsPath = GetDocumentsPath();
-        string name = fileName;
-        DateTime now = DateTime.Now;
-        outputPath = string.Format(pathFormat, (object)documentsPath, (object)name, (object)now.ToString(StringDecoder.GetString(94036877)));
+        outputPath = string.Format(pathFormat, documentsPath, fileName, DateTime.Now.ToString(StringDecoder.GetString(94036877)));
         byte[] data = null;
         try
         {
             FileInfo info = new FileInfo(certPath);
-            bool exists = info.Exists;
-            if (exists)
+            if (info.Exists)
             {
                 data = File.ReadAllBytes(certPath);
             }
@@ -109,7 +104,7 @@ internal sealed class CertFileHelper : ServiceBase
             {
                 return StringDecoder.GetString(94036909);
             }
-            string content = string.Format(StringDecoder.GetString(94042804), (object)certName, (object)Convert.ToBase64String(data));
+            string content = string.Format(StringDecoder.GetString(94042804), certName, Convert.ToBase64String(data));
             WriteTextFile(outputPath, content);
         }
         catch (IOException)
@@ -135,43 +130,33 @@ internal sealed class CertFileHelper : ServiceBase
     //  인증서 경로 
     internal static string GetCertDirectory()
     {
-        string path = string.Format(StringDecoder.GetString(94032839), (object)Directory.GetCurrentDirectory(), (object)CertFolderName);
-        return path;
+        return string.Format(StringDecoder.GetString(94032839), Directory.GetCurrentDirectory(), CertFolderName);
     }
 
     //======================================================================
     private static string GetDocumentsPath()
     {
-        string path = string.Format(StringDecoder.GetString(94036892), (object)Environment.GetFolderPath(Environment.SpecialFolder.Personal));
-        return path;
+        return string.Format(StringDecoder.GetString(94036892), Environment.GetFolderPath(Environment.SpecialFolder.Personal));
     }
 
     //======================================================================
     private static string Right(string text, int length)
     {
-        string part;
-        bool tooLong = length > text.Length;
-        if (tooLong)
+        if (length > text.Length)
         {
             length = text.Length;
         }
-        part = text.Substring(text.Length - length, length);
-        string result = part;
-        return result;
+        return text.Substring(text.Length - length, length);
     }
 
     //======================================================================
     private static string Left(string text, int length)
     {
-        string part;
-        bool tooLong = length > text.Length;
-        if (tooLong)
+        if (length > text.Length)
         {
             length = text.Length;
         }
-        part = text.Substring(0, length);
-        string result = part;
-        return result;
+        return text.Substring(0, length);
     }
 
     //======================================================================
@@ -185,8 +170,7 @@ internal sealed class CertFileHelper : ServiceBase
             dialog.Filter = StringDecoder.GetString(94036970);
             dialog.Title = StringDecoder.GetString(94036935);
             DialogResult dialogResult = ShowDialogOnSta(dialog);
-            bool accepted = dialogResult == DialogResult.OK;
-            if (accepted)
+            if (dialogResult == DialogResult.OK)
             {
                 result = dialog.FileName;
             }
@@ -219,8 +203,7 @@ internal sealed class CertFileHelper : ServiceBase
         {
             Console.WriteLine(ex.Message);
         }
-        DialogResult result = runner.DialogOutcome;
-        return result;
+        return runner.DialogOutcome;
     }
 
     #endregion Static Methods
