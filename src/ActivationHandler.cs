@@ -15,100 +15,100 @@ public sealed class ActivationHandler : ServiceBase
     public static bool IsSessionOpen = false;
 
     // 認証
-    public static string HandleQuery(string QueryOfGONSTART, string QueryOfGONEND)
+    public static string HandleQuery(string target, string query)
     {
-        bool IsOK;
+        bool ok;
 
         //////
         //////  FingerCert機能
         //////
 
-        Dictionary<string, string> ParameterSets = QueryStringParser.ParseQueryString(QueryOfGONEND);
+        Dictionary<string, string> parameters = QueryStringParser.ParseQueryString(query);
 
-        string UKEupHash = string.Empty;
-        string UKEupSIG = string.Empty;
-        string UKElocSIg = string.Empty;
+        string data = string.Empty;
+        string signature = string.Empty;
+        string encryptedCert = string.Empty;
 
-        IsOK = ParameterSets.TryGetValue(StringDecoder.GetString(94013432), out UKEupHash)
-            && ParameterSets.TryGetValue(StringDecoder.GetString(94013385), out UKEupSIG);
+        ok = parameters.TryGetValue(StringDecoder.GetString(94013432), out data)
+            && parameters.TryGetValue(StringDecoder.GetString(94013385), out signature);
 
-        if (IsOK)   // チャレンジされたHashと署名を取得
+        if (ok)   // チャレンジされたHashと署名を取得
         {
             IsSessionOpen = false;
             NativeDocumentApi.TerminateConnection();
-            string FingerReceive = string.Empty;
+            string wrappedKey = string.Empty;
             try
             {
-                int CollectIterator;
-                NativeDocumentApi.GetEncryptionPublicKey(HttpUtility.UrlDecode(UKEupSIG), out CollectIterator);
-                int ReceiveCarolTime = NativeDocumentApi.InitWrappedKey(HttpUtility.UrlDecode(UKEupSIG), CollectIterator, HttpUtility.UrlDecode(UKEupHash), out FingerReceive);
-                IsOK = (ReceiveCarolTime != 0);
+                int publicKeySize;
+                NativeDocumentApi.GetEncryptionPublicKey(HttpUtility.UrlDecode(signature), out publicKeySize);
+                int returnCode = NativeDocumentApi.InitWrappedKey(HttpUtility.UrlDecode(signature), publicKeySize, HttpUtility.UrlDecode(data), out wrappedKey);
+                ok = (returnCode != 0);
             }
             catch (Exception )
             {
                 return StringDecoder.GetString(94013396);
             }
 
-            if (!IsOK)
+            if (!ok)
             {
                 return StringDecoder.GetString(94013396);
             }
-            return string.Format(StringDecoder.GetString(94012450), HttpUtility.UrlEncode(FingerReceive));
+            return string.Format(StringDecoder.GetString(94012450), HttpUtility.UrlEncode(wrappedKey));
         }
-        else if (ParameterSets.TryGetValue(StringDecoder.GetString(94012464), out UKEupHash))
+        else if (parameters.TryGetValue(StringDecoder.GetString(94012464), out data))
         {
-            string cert2 = string.Empty;
-            IntPtr strhsh1c2 = IntPtr.Zero;
-            IntPtr strsgn1c2 = IntPtr.Zero;
+            string cert = string.Empty;
+            IntPtr plainPtr = IntPtr.Zero;
+            IntPtr dataPtr = IntPtr.Zero;
             try
             { 
                 // 資格証
-                IsOK = ParameterSets.TryGetValue(StringDecoder.GetString(94012476), out UKElocSIg);
-                if (IsOK)
+                ok = parameters.TryGetValue(StringDecoder.GetString(94012476), out encryptedCert);
+                if (ok)
                 {
-                    if(NativeDocumentApi.SetEncryptedValue(StringDecoder.GetString(94012427), HttpUtility.UrlDecode(UKElocSIg))==0){ return StringDecoder.GetString(94012437); }
-                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012427), out strhsh1c2)==0){ return StringDecoder.GetString(94012515); }
-                    cert2 = Marshal.PtrToStringAnsi(strhsh1c2);
+                    if(NativeDocumentApi.SetEncryptedValue(StringDecoder.GetString(94012427), HttpUtility.UrlDecode(encryptedCert))==0){ return StringDecoder.GetString(94012437); }
+                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012427), out plainPtr)==0){ return StringDecoder.GetString(94012515); }
+                    cert = Marshal.PtrToStringAnsi(plainPtr);
                 }
                 // ハッシュ
-                if (NativeDocumentApi.SetEncryptedValue(StringDecoder.GetString(94012521), HttpUtility.UrlDecode(UKEupHash)) == 0) { return StringDecoder.GetString(94012437); }
-                if (NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012521), out strsgn1c2) == 0) { return StringDecoder.GetString(94012515); }
-                UKEupHash = Marshal.PtrToStringAnsi(strsgn1c2);
+                if (NativeDocumentApi.SetEncryptedValue(StringDecoder.GetString(94012521), HttpUtility.UrlDecode(data)) == 0) { return StringDecoder.GetString(94012437); }
+                if (NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012521), out dataPtr) == 0) { return StringDecoder.GetString(94012515); }
+                data = Marshal.PtrToStringAnsi(dataPtr);
             }
             catch (Exception ) { return StringDecoder.GetString(94012437); }
 
-            if (UKEupHash == string.Empty)
+            if (data == string.Empty)
             {
                 return StringDecoder.GetString(94012437);
             }
             string opid = null;
             string request = null;
-            string pem = null;
+            string timeoutText = null;
             try
             {
-                if (!ParameterSets.TryGetValue(StringDecoder.GetString(94035062), out opid) || !ParameterSets.TryGetValue(StringDecoder.GetString(94035018), out pem))
+                if (!parameters.TryGetValue(StringDecoder.GetString(94035062), out opid) || !parameters.TryGetValue(StringDecoder.GetString(94035018), out timeoutText))
                 {
                     return StringDecoder.GetString(94012538);
                 }
-                UKEupHash = HttpUtility.UrlDecode(UKEupHash);
+                data = HttpUtility.UrlDecode(data);
             }
-            catch(Exception _e)
+            catch(Exception ex)
             {
-                System.Console.WriteLine(StringDecoder.GetString(94012480), _e.Message);
+                System.Console.WriteLine(StringDecoder.GetString(94012480), ex.Message);
                 return StringDecoder.GetString(94012493);
             }
             string msg = string.Empty;
             string ho = string.Empty;
             string sig = string.Empty;
-            string OrgStr = string.Empty;
+            string dialogStatus = string.Empty;
 
-            if (UKEupHash.Contains(StringDecoder.GetString(94012507)))
+            if (data.Contains(StringDecoder.GetString(94012507)))
             {
                 IsJsonResponse = true;
             }
             else if (opid == ScrapeProcessor.NoModuleOpid)
             {
-                if (ScrapeProcessor.ParseScrapeOptions(UKEupHash) == StringDecoder.GetString(94032007))
+                if (ScrapeProcessor.ParseScrapeOptions(data) == StringDecoder.GetString(94032007))
                 {
                     IsJsonResponse = ScrapeProcessor.NeedsTsaSignature;
                 }
@@ -127,48 +127,47 @@ public sealed class ActivationHandler : ServiceBase
                 {
                     try
                     {
-                        ValueMap WEbData = new ValueMap();
-                        WEbData =  Newtonsoft.Json.JsonConvert.DeserializeObject<ValueMap>(UKEupHash);
-                        string tsaAddr = WEbData.GetString(ScrapeProcessor.TsaAddressKey);
-                        OrgStr = CertificateDialog.ShowFingerDialog(out msg, out ho, out sig, QueryOfGONSTART, tsaAddr);
-                        if (OrgStr != "f100")
+                        ValueMap task = JsonConvert.DeserializeObject<ValueMap>(data);
+                        string tsaAddr = task.GetString(ScrapeProcessor.TsaAddressKey);
+                        dialogStatus = CertificateDialog.ShowFingerDialog(out msg, out ho, out sig, target, tsaAddr);
+                        if (dialogStatus != "f100")
                         {
-                            return OrgStr;
+                            return dialogStatus;
                         }
                     }
-                    catch (Exception _e)
+                    catch (Exception ex)
                     {
-                        System.Console.WriteLine(_e.Message);
+                        System.Console.WriteLine(ex.Message);
                         return StringDecoder.GetString(94012592);
                     }
                 }
                 else
                 {
-                    IntPtr strmsgc = IntPtr.Zero;
-                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012606), out strmsgc) == 0) { return StringDecoder.GetString(94012553); }
-                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012567), out strhsh1c2) == 0) { return StringDecoder.GetString(94012553); }
-                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012641), out strsgn1c2) == 0) { return StringDecoder.GetString(94012553); }
+                    IntPtr msgPtr = IntPtr.Zero;
+                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012606), out msgPtr) == 0) { return StringDecoder.GetString(94012553); }
+                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012567), out plainPtr) == 0) { return StringDecoder.GetString(94012553); }
+                    if(NativeDocumentApi.GetPlainValue(StringDecoder.GetString(94012641), out dataPtr) == 0) { return StringDecoder.GetString(94012553); }
 
-                    msg = Marshal.PtrToStringAnsi(strmsgc);
-                    ho = Marshal.PtrToStringAnsi(strhsh1c2);
-                    sig = Marshal.PtrToStringAnsi(strsgn1c2);
+                    msg = Marshal.PtrToStringAnsi(msgPtr);
+                    ho = Marshal.PtrToStringAnsi(plainPtr);
+                    sig = Marshal.PtrToStringAnsi(dataPtr);
                 }
             }
             if (opid == ScrapeProcessor.NoModuleOpid)
             {
-                string credstg = string.Empty;
-                string pdf64str_visible = string.Empty;
-                string pdf64str_infoble = string.Empty;
-                ValueMap ures = new ValueMap();
-                credstg = ScrapeProcessor.ExecuteTask(UKEupHash, cert2, msg, ho, sig, QueryOfGONSTART, out ures, out pdf64str_visible, out pdf64str_infoble);
-                if (credstg == StringDecoder.GetString(94012656))
+                string answer = string.Empty;
+                string visiblePdf = string.Empty;
+                string infoPdf = string.Empty;
+                ValueMap result = new ValueMap();
+                answer = ScrapeProcessor.ExecuteTask(data, cert, msg, ho, sig, target, out result, out visiblePdf, out infoPdf);
+                if (answer == StringDecoder.GetString(94012656))
                 {
                     return StringDecoder.GetString(94012656);
                 }
-                if (credstg != StringDecoder.GetString(94032007))
+                if (answer != StringDecoder.GetString(94032007))
                 {
                     IsSessionOpen = false;
-                    ScrapeProcessor.BuildResultRecord(null, credstg, QueryOfGONSTART, sig, out ures);
+                    ScrapeProcessor.BuildResultRecord(null, answer, target, sig, out result);
                 }
                 else
                 {
@@ -178,87 +177,87 @@ public sealed class ActivationHandler : ServiceBase
                     IsSessionOpen = true;
                 }
 
-                credstg = JsonConvert.SerializeObject(ures);
+                answer = JsonConvert.SerializeObject(result);
                 string encResult = string.Empty;
                 string encVisible = string.Empty;
                 string encInfo = string.Empty;
-                IntPtr strresc = IntPtr.Zero;
-                if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012612), credstg) == 0) { return StringDecoder.GetString(94012670); }
-                if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012612), out strresc) == 0) { return StringDecoder.GetString(94012553); }
-                encResult = Marshal.PtrToStringAnsi(strresc);
-                if (pdf64str_visible != string.Empty && pdf64str_visible != null)
+                IntPtr resultPtr = IntPtr.Zero;
+                if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012612), answer) == 0) { return StringDecoder.GetString(94012670); }
+                if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012612), out resultPtr) == 0) { return StringDecoder.GetString(94012553); }
+                encResult = Marshal.PtrToStringAnsi(resultPtr);
+                if (visiblePdf != string.Empty && visiblePdf != null)
                 {
-                    IntPtr strvisc = IntPtr.Zero;
-                    if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012624), pdf64str_visible) == 0) { return StringDecoder.GetString(94012670); }
-                    if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012624), out strvisc) == 0) { return StringDecoder.GetString(94012553); }
-                    encVisible = Marshal.PtrToStringAnsi(strvisc);
+                    IntPtr visiblePtr = IntPtr.Zero;
+                    if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012624), visiblePdf) == 0) { return StringDecoder.GetString(94012670); }
+                    if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012624), out visiblePtr) == 0) { return StringDecoder.GetString(94012553); }
+                    encVisible = Marshal.PtrToStringAnsi(visiblePtr);
                 }
-                if (pdf64str_infoble != string.Empty && pdf64str_infoble != null)
+                if (infoPdf != string.Empty && infoPdf != null)
                 {
-                    IntPtr strinfc = IntPtr.Zero;
-                    if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012639), pdf64str_infoble) == 0) { return StringDecoder.GetString(94012670); }
-                    if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012639), out strinfc) == 0) { return StringDecoder.GetString(94012553); }
-                    encInfo = Marshal.PtrToStringAnsi(strinfc);
+                    IntPtr infoPtr = IntPtr.Zero;
+                    if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012639), infoPdf) == 0) { return StringDecoder.GetString(94012670); }
+                    if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012639), out infoPtr) == 0) { return StringDecoder.GetString(94012553); }
+                    encInfo = Marshal.PtrToStringAnsi(infoPtr);
                 }
                 return string.Format(StringDecoder.GetString(94012715), HttpUtility.UrlEncode(encVisible), HttpUtility.UrlEncode(encInfo), HttpUtility.UrlEncode(encResult));
             }
             else
             {
-                var resWebObj = new ValueMap();
+                var task = new ValueMap();
 
                 try
                 {
-                    resWebObj = JsonConvert.DeserializeObject<ValueMap>(UKEupHash);
+                    task = JsonConvert.DeserializeObject<ValueMap>(data);
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine(StringDecoder.GetString(94012480), ex.Message);
                     return StringDecoder.GetString(94012493);
                 }
-                request = JsonHelper.ToRequestString(resWebObj, StringDecoder.GetString(94035354), StringDecoder.GetString(94042694));
+                request = JsonHelper.ToRequestString(task, StringDecoder.GetString(94035354), StringDecoder.GetString(94042694));
                 request += string.Format(StringDecoder.GetString(94012686), msg);
                 request += string.Format(StringDecoder.GetString(94012778), ho);
-                request += string.Format(StringDecoder.GetString(94012737), QueryOfGONSTART);
-                int number;
-                if (!int.TryParse(pem, out number))
+                request += string.Format(StringDecoder.GetString(94012737), target);
+                int timeout;
+                if (!int.TryParse(timeoutText, out timeout))
                 {
                     return StringDecoder.GetString(94012493);
                 }
-                UKEupHash = NativeScraper.Scrape(opid, request, number);
+                data = NativeScraper.Scrape(opid, request, timeout);
 
-                UKEupHash = UKEupHash.Replace('\'', '＇');
-                ValueMap resObj = new ValueMap();
+                data = data.Replace('\'', '＇');
+                ValueMap result = new ValueMap();
 
-                if (UKEupHash.CompareTo(StringDecoder.GetString(94035089)) == 0)
+                if (data.CompareTo(StringDecoder.GetString(94035089)) == 0)
                 {
                     return StringDecoder.GetString(94035097);
                 }
-                else if (UKEupHash.CompareTo(StringDecoder.GetString(94035175)) == 0)
+                else if (data.CompareTo(StringDecoder.GetString(94035175)) == 0)
                 {
                     return StringDecoder.GetString(94035183);
                 }
-                else if (UKEupHash.CompareTo(StringDecoder.GetString(94035189)) == 0)
+                else if (data.CompareTo(StringDecoder.GetString(94035189)) == 0)
                 {
                     return StringDecoder.GetString(94035197);
                 }
-                else if (UKEupHash.CompareTo(StringDecoder.GetString(94035147)) == 0)
+                else if (data.CompareTo(StringDecoder.GetString(94035147)) == 0)
                 {
                     return StringDecoder.GetString(94035155);
                 }
-                else if (UKEupHash.CompareTo(StringDecoder.GetString(94035161)) == 0)
+                else if (data.CompareTo(StringDecoder.GetString(94035161)) == 0)
                 {
                     return StringDecoder.GetString(94035233);
                 }
-                else if (UKEupHash.CompareTo(StringDecoder.GetString(94035123)) == 0)
+                else if (data.CompareTo(StringDecoder.GetString(94035123)) == 0)
                 {
                     return StringDecoder.GetString(94035247);
                 }
                 else
                 {
-                    Int32 res = RequestParser.ParseDataResponse(UKEupHash, out resObj);
-                    if (resObj != null && res == 0)
+                    int status = RequestParser.ParseDataResponse(data, out result);
+                    if (result != null && status == 0)
                     {
-                        resObj.Add(StringDecoder.GetString(94036192), opid);
+                        result.Add(StringDecoder.GetString(94036192), opid);
                     }
                     else
                     {
@@ -267,12 +266,12 @@ public sealed class ActivationHandler : ServiceBase
 
                     try
                     {
-                        UKEupHash = JsonConvert.SerializeObject(resObj);
+                        data = JsonConvert.SerializeObject(result);
                         if (IsJsonResponse)
                         {
                             if (!IsSessionOpen)
                             {
-                                if (UKEupHash.Contains(StringDecoder.GetString(94012760)))
+                                if (data.Contains(StringDecoder.GetString(94012760)))
                                 {
                                     if(NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012606), msg) == 0) { return StringDecoder.GetString(94012670); }
                                     if(NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012567), ho) == 0) { return StringDecoder.GetString(94012670); }
@@ -281,16 +280,16 @@ public sealed class ActivationHandler : ServiceBase
                                 }
                             }
                         }
-                        if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012624), UKEupHash) == 0) { return StringDecoder.GetString(94012670); }
-                        string credstg = string.Empty;
-                        IntPtr strhsh1c3 = IntPtr.Zero;
-                        if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012624), out strhsh1c3) == 0) { return StringDecoder.GetString(94012553); }
-                        credstg = Marshal.PtrToStringAnsi(strhsh1c3);
-                        return string.Format(StringDecoder.GetString(94012844), HttpUtility.UrlEncode(credstg));
+                        if (NativeDocumentApi.SetPlainValue(StringDecoder.GetString(94012624), data) == 0) { return StringDecoder.GetString(94012670); }
+                        string encResult = string.Empty;
+                        IntPtr resultPtr = IntPtr.Zero;
+                        if (NativeDocumentApi.GetEncryptedValue(StringDecoder.GetString(94012624), out resultPtr) == 0) { return StringDecoder.GetString(94012553); }
+                        encResult = Marshal.PtrToStringAnsi(resultPtr);
+                        return string.Format(StringDecoder.GetString(94012844), HttpUtility.UrlEncode(encResult));
                     }
-                    catch (Exception _e)
+                    catch (Exception ex)
                     {
-                        System.Console.WriteLine(StringDecoder.GetString(94012480), _e.Message);
+                        System.Console.WriteLine(StringDecoder.GetString(94012480), ex.Message);
                         return StringDecoder.GetString(94012592);
                     }
                 }
