@@ -401,9 +401,7 @@ internal sealed class PayloadParser : ServiceBase
         }
         foreach (KeyValuePair<string, JToken> pair in obj)
         {
-            string key = pair.Key;
-            object value = pair.Value;
-            map.SetOrAdd(key, value);
+            map.SetOrAdd(pair.Key, pair.Value);
         }
     }
 
@@ -491,8 +489,7 @@ internal sealed class PayloadParser : ServiceBase
                     {
                         if (key.Equals(StringDecoder.GetString(94032133)))
                         {
-                            string certValue = value.ToString();
-                            CertificateTools.GetCertName(certValue);
+                            CertificateTools.GetCertName(value.ToString());
                         }
                         else if (key.Equals(StringDecoder.GetString(94034601)))
                         {
@@ -731,7 +728,7 @@ internal sealed class PayloadParser : ServiceBase
                 rows.Add(row);
             }
             indexMap.SetOrAdd(serial, count);
-            ValueMap entry = new ValueMap
+            items.Add(new ValueMap
             {
                 {
                     StringDecoder.GetString(94040627),
@@ -741,8 +738,7 @@ internal sealed class PayloadParser : ServiceBase
                     StringDecoder.GetString(94040615),
                     serial
                 }
-            };
-            items.Add(entry);
+            });
             count++;
         }
         if (rows.Count <= 0)
@@ -869,9 +865,7 @@ internal sealed class PayloadParser : ServiceBase
                     {
                         return CreateMessageRecord(StringDecoder.GetString(94040133), StringDecoder.GetString(94043843), StringDecoder.GetString(94043094), code, serial, false);
                     }
-                    string name = MapMultiValueName(pair[0], string.Empty);
-                    string value = pair[1];
-                    current.SetOrAdd(name, value);
+                    current.SetOrAdd(MapMultiValueName(pair[0], string.Empty), pair[1]);
                 }
                 if (current != null)
                 {
