@@ -174,49 +174,49 @@ public sealed class LookupTables
         mreportview.Add(StringDecoder.GetString(94030176), StringDecoder.GetString(94030155));
 
         /*language模板文件夹*/
-        ValueMap tfld = new ValueMap(StringComparer.OrdinalIgnoreCase);
-        tfld.Add(StringDecoder.GetString(94030170), StringDecoder.GetString(94030250));
-        tfld.Add(StringDecoder.GetString(94030261), StringDecoder.GetString(94030213));
-        tfld.Add(StringDecoder.GetString(94034629), StringDecoder.GetString(94030228));
-        tfld.Add(StringDecoder.GetString(94030311), StringDecoder.GetString(94030335));
-        tfld.Add(StringDecoder.GetString(94034814), StringDecoder.GetString(94030286));
-        tfld.Add(StringDecoder.GetString(94034851), StringDecoder.GetString(94034768));
-        tfld.Add(StringDecoder.GetString(94030297), StringDecoder.GetString(94034885));
-        tfld.Add(StringDecoder.GetString(94034824), StringDecoder.GetString(94034865));
-        tfld.Add(StringDecoder.GetString(94034935), StringDecoder.GetString(94034844));
-        tfld.Add(StringDecoder.GetString(94041640), StringDecoder.GetString(94041662));
-        tfld.Add(StringDecoder.GetString(94041615), StringDecoder.GetString(94041699));
-        tfld.Add(StringDecoder.GetString(94033973), StringDecoder.GetString(94033956));
-        tfld.Add(StringDecoder.GetString(94041714), StringDecoder.GetString(94041664));
-        tfld.Add(StringDecoder.GetString(94041683), StringDecoder.GetString(94041693));
-        tfld.Add(StringDecoder.GetString(94029431), new List<string>() { StringDecoder.GetString(94041778), StringDecoder.GetString(94041791), StringDecoder.GetString(94041742), StringDecoder.GetString(94041757) });
-        tfld.Add(StringDecoder.GetString(94041836), new List<string>() { StringDecoder.GetString(94041850), StringDecoder.GetString(94041850), StringDecoder.GetString(94041850), StringDecoder.GetString(94041850) });
-        tfld.Add(StringDecoder.GetString(94041799), new List<string>() { StringDecoder.GetString(94041808), StringDecoder.GetString(94041823), StringDecoder.GetString(94041823), StringDecoder.GetString(94041900) });
-        tfld.Add(StringDecoder.GetString(94041919), new List<string>() { StringDecoder.GetString(94041869), StringDecoder.GetString(94041884), StringDecoder.GetString(94041965), StringDecoder.GetString(94041926) });
-        tfld.Add(StringDecoder.GetString(94041941), new List<string>() { StringDecoder.GetString(94029400), StringDecoder.GetString(94042031), StringDecoder.GetString(94041990), StringDecoder.GetString(94042007) });
-        tfld.Add(StringDecoder.GetString(94042084), new List<string>() { StringDecoder.GetString(94029378), StringDecoder.GetString(94041990), StringDecoder.GetString(94042104), StringDecoder.GetString(94042059) });
-        tfld.Add(StringDecoder.GetString(94042074), new List<string>() { StringDecoder.GetString(94029494), StringDecoder.GetString(94042104), string.Empty, string.Empty });
-        tfld.Add(StringDecoder.GetString(94041135), new List<string>() { StringDecoder.GetString(94041089), StringDecoder.GetString(94041104), string.Empty, string.Empty });
-        tfld.Add(StringDecoder.GetString(94041189), new List<string>() { string.Empty, StringDecoder.GetString(94041152), string.Empty, string.Empty });
-        tfld.Add(StringDecoder.GetString(94041177), new List<string>() { string.Empty, StringDecoder.GetString(94041869), string.Empty, string.Empty });
+        ValueMap multiValueMap = new ValueMap(StringComparer.OrdinalIgnoreCase);
+        multiValueMap.Add(StringDecoder.GetString(94030170), StringDecoder.GetString(94030250));
+        multiValueMap.Add(StringDecoder.GetString(94030261), StringDecoder.GetString(94030213));
+        multiValueMap.Add(StringDecoder.GetString(94034629), StringDecoder.GetString(94030228));
+        multiValueMap.Add(StringDecoder.GetString(94030311), StringDecoder.GetString(94030335));
+        multiValueMap.Add(StringDecoder.GetString(94034814), StringDecoder.GetString(94030286));
+        multiValueMap.Add(StringDecoder.GetString(94034851), StringDecoder.GetString(94034768));
+        multiValueMap.Add(StringDecoder.GetString(94030297), StringDecoder.GetString(94034885));
+        multiValueMap.Add(StringDecoder.GetString(94034824), StringDecoder.GetString(94034865));
+        multiValueMap.Add(StringDecoder.GetString(94034935), StringDecoder.GetString(94034844));
+        multiValueMap.Add(StringDecoder.GetString(94041640), StringDecoder.GetString(94041662));
+        multiValueMap.Add(StringDecoder.GetString(94041615), StringDecoder.GetString(94041699));
+        multiValueMap.Add(StringDecoder.GetString(94033973), StringDecoder.GetString(94033956));
+        multiValueMap.Add(StringDecoder.GetString(94041714), StringDecoder.GetString(94041664));
+        multiValueMap.Add(StringDecoder.GetString(94041683), StringDecoder.GetString(94041693));
+        multiValueMap.Add(StringDecoder.GetString(94029431), new List<string>() { StringDecoder.GetString(94041778), StringDecoder.GetString(94041791), StringDecoder.GetString(94041742), StringDecoder.GetString(94041757) });
+        multiValueMap.Add(StringDecoder.GetString(94041836), new List<string>() { StringDecoder.GetString(94041850), StringDecoder.GetString(94041850), StringDecoder.GetString(94041850), StringDecoder.GetString(94041850) });
+        multiValueMap.Add(StringDecoder.GetString(94041799), new List<string>() { StringDecoder.GetString(94041808), StringDecoder.GetString(94041823), StringDecoder.GetString(94041823), StringDecoder.GetString(94041900) });
+        multiValueMap.Add(StringDecoder.GetString(94041919), new List<string>() { StringDecoder.GetString(94041869), StringDecoder.GetString(94041884), StringDecoder.GetString(94041965), StringDecoder.GetString(94041926) });
+        multiValueMap.Add(StringDecoder.GetString(94041941), new List<string>() { StringDecoder.GetString(94029400), StringDecoder.GetString(94042031), StringDecoder.GetString(94041990), StringDecoder.GetString(94042007) });
+        multiValueMap.Add(StringDecoder.GetString(94042084), new List<string>() { StringDecoder.GetString(94029378), StringDecoder.GetString(94041990), StringDecoder.GetString(94042104), StringDecoder.GetString(94042059) });
+        multiValueMap.Add(StringDecoder.GetString(94042074), new List<string>() { StringDecoder.GetString(94029494), StringDecoder.GetString(94042104), string.Empty, string.Empty });
+        multiValueMap.Add(StringDecoder.GetString(94041135), new List<string>() { StringDecoder.GetString(94041089), StringDecoder.GetString(94041104), string.Empty, string.Empty });
+        multiValueMap.Add(StringDecoder.GetString(94041189), new List<string>() { string.Empty, StringDecoder.GetString(94041152), string.Empty, string.Empty });
+        multiValueMap.Add(StringDecoder.GetString(94041177), new List<string>() { string.Empty, StringDecoder.GetString(94041869), string.Empty, string.Empty });
 
         /*选票文件名*/
-        ValueMap tfln = new ValueMap(StringComparer.OrdinalIgnoreCase);
-        tfln.Add(StringDecoder.GetString(94041261), StringDecoder.GetString(94041224));
-        tfln.Add(StringDecoder.GetString(94041239), StringDecoder.GetString(94041224));
-        tfln.Add(StringDecoder.GetString(94041330), StringDecoder.GetString(94041224));
-        tfln.Add(StringDecoder.GetString(94041295), StringDecoder.GetString(94041224));
-        tfln.Add(StringDecoder.GetString(94041388), StringDecoder.GetString(94041224));
-        tfln.Add(StringDecoder.GetString(94041353), StringDecoder.GetString(94041444));
-        tfln.Add(StringDecoder.GetString(94041461), StringDecoder.GetString(94041444));
-        tfln.Add(StringDecoder.GetString(94041424), StringDecoder.GetString(94041444));
-        tfln.Add(StringDecoder.GetString(94041517), StringDecoder.GetString(94041444));
-        tfln.Add(StringDecoder.GetString(94041486), StringDecoder.GetString(94041444));
-        tfln.Add(StringDecoder.GetString(94041579), StringDecoder.GetString(94041540));
+        ValueMap extraMap = new ValueMap(StringComparer.OrdinalIgnoreCase);
+        extraMap.Add(StringDecoder.GetString(94041261), StringDecoder.GetString(94041224));
+        extraMap.Add(StringDecoder.GetString(94041239), StringDecoder.GetString(94041224));
+        extraMap.Add(StringDecoder.GetString(94041330), StringDecoder.GetString(94041224));
+        extraMap.Add(StringDecoder.GetString(94041295), StringDecoder.GetString(94041224));
+        extraMap.Add(StringDecoder.GetString(94041388), StringDecoder.GetString(94041224));
+        extraMap.Add(StringDecoder.GetString(94041353), StringDecoder.GetString(94041444));
+        extraMap.Add(StringDecoder.GetString(94041461), StringDecoder.GetString(94041444));
+        extraMap.Add(StringDecoder.GetString(94041424), StringDecoder.GetString(94041444));
+        extraMap.Add(StringDecoder.GetString(94041517), StringDecoder.GetString(94041444));
+        extraMap.Add(StringDecoder.GetString(94041486), StringDecoder.GetString(94041444));
+        extraMap.Add(StringDecoder.GetString(94041579), StringDecoder.GetString(94041540));
 
         DefaultMap = language;
         AlternateMap = mreportview;
-        MultiValueMap = tfld;
-        ExtraMap = tfln;
+        MultiValueMap = multiValueMap;
+        ExtraMap = extraMap;
     }
 }
