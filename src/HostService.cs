@@ -16,7 +16,7 @@ public sealed class HostService
 {
     // 요청마다 그 작업 스레드의 값
     [ThreadStatic] public static string SessionId;
-    [ThreadStatic] public static string PrimaryTarget;
+    [ThreadStatic] public static string Origin;
     [ThreadStatic] public static string RequestType;
 
     // 설정 파일: 실행 파일 옆의 Lannenia.ini
@@ -154,7 +154,7 @@ public sealed class HostService
     {
         string type = body.StartsWith("{") ? "application/json" : "text/plain";
         return "HTTP/1.1 " + status + "\r\nContent-Type: " + type + "; charset=utf-8\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body)
-            + (string.IsNullOrEmpty(PrimaryTarget) ? string.Empty : "\r\nAccess-Control-Allow-Origin: " + PrimaryTarget) + "\r\nConnection: close\r\n\r\n" + body;
+            + (string.IsNullOrEmpty(Origin) ? string.Empty : "\r\nAccess-Control-Allow-Origin: " + Origin) + "\r\nConnection: close\r\n\r\n" + body;
     }
 
     // 요청 원문 하나를 처리기로 보내고 HTTP 응답 원문을 돌려준다 (서버와 테스트가 함께 쓴다)
@@ -171,11 +171,11 @@ public sealed class HostService
         // 세션 상태: 요청 종류는 쿼리의 type (예: ResourceStrings.ProxyRequestType), 세션은 Referer, 키 대상은 Origin
         RequestType = System.Web.HttpUtility.UrlDecode(RequestParser.GetParameter(query, "type"));
         SessionId = parsed.GetString(StringDecoder.GetString(94019403));
-        PrimaryTarget = parsed.GetString(StringDecoder.GetString(94019419));
+        Origin = parsed.GetString(StringDecoder.GetString(94019419));
         // 브라우저의 요청은 [Server] Origins 에 있는 출처에서 온 것만 처리한다
-        if (PrimaryTarget != string.Empty && Array.IndexOf(ReadIniValue("Server", "Origins").Split(' '), PrimaryTarget) < 0)
+        if (Origin != string.Empty && Array.IndexOf(ReadIniValue("Server", "Origins").Split(' '), Origin) < 0)
         {
-            PrimaryTarget = string.Empty;
+            Origin = string.Empty;
             return Reply("403 Forbidden", string.Empty);
         }
         string success = StringDecoder.GetString(94032007);

@@ -157,7 +157,7 @@ public sealed class KeyExchange : ServiceBase
     {
         string encoded = string.Empty;
         SessionKey = NativeCertBridge.GenerateRandomKey();
-        encoded = NativeCertBridge.EncryptWithKitEx(SessionKey, HostService.PrimaryTarget);
+        encoded = NativeCertBridge.EncryptWithKitEx(SessionKey, HostService.Origin);
         encoded = HttpUtility.UrlEncode(encoded);
         return encoded;
     }
@@ -195,7 +195,7 @@ public sealed class KeyExchange : ServiceBase
                 else
                 {
                     pendingKeys.Add(keyId, randomKey);
-                    randomKey = NativeCertBridge.EncryptWithKitEx(randomKey, HostService.PrimaryTarget);
+                    randomKey = NativeCertBridge.EncryptWithKitEx(randomKey, HostService.Origin);
                     bool invalidEncrypted = randomKey == string.Empty || randomKey.Length == 1;
                     if (invalidEncrypted)
                     {

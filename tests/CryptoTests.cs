@@ -31,14 +31,14 @@ public class CryptoTests
     public void KeyExchange_SessionKeyAndBodyRoundTripThroughBTWCert()
     {
         HostService.SessionId = "session-1";
-        HostService.PrimaryTarget = "target-1";
+        HostService.Origin = "target-1";
         ValueMap keyInfo;
         Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.BeginExchange(out keyInfo));
         string key = KeyExchange.SessionKey;
         ValueMap keyReply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, StringDecoder.GetString(94018544), string.Empty, keyInfo));
         // 받는 쪽: target 용으로 암호화된 세션 키를 푼다.
         string sent = HttpUtility.UrlDecode(keyReply.GetString(StringDecoder.GetString(94013289)));
-        Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.PrimaryTarget));
+        Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.Origin));
 
         string keyId = keyReply.GetString(StringDecoder.GetString(94018494));
         Assert.Equal(StringDecoder.GetString(94013268), KeyExchange.ConsumeKey("keyId=" + StringDecoder.GetString(94013252)));
@@ -54,7 +54,7 @@ public class CryptoTests
         ValueMap values = new ValueMap();
         values.Add("name", "홍길동");
         ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, "DATA", string.Empty, values));
-        string sessionKey = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.PrimaryTarget);
+        string sessionKey = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.Origin);
         string body = NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), sessionKey);
         Assert.Equal("홍길동", JsonConvert.DeserializeObject<ValueMap>(body).GetString("name"));
     }

@@ -30,7 +30,7 @@ public class HostServiceTests : TempFolderTests
     static ValueMap Open(string response)
     {
         ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(Body(response));
-        string key = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.PrimaryTarget);
+        string key = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.Origin);
         return JsonConvert.DeserializeObject<ValueMap>(NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), key));
     }
 
