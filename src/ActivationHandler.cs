@@ -11,7 +11,7 @@ public sealed class ActivationHandler : ServiceBase
     public static readonly string LicensePath       = StringDecoder.GetString(94013342);
     public static readonly string ProductIdentifier = StringDecoder.GetString(94013417);
 
-    public static bool IsJsonResponse = false;
+    public static bool NeedsTsaSignature = false;
     public static bool IsSessionOpen = false;
 
     // 認証
@@ -104,13 +104,13 @@ public sealed class ActivationHandler : ServiceBase
 
             if (data.Contains(StringDecoder.GetString(94012507)))
             {
-                IsJsonResponse = true;
+                NeedsTsaSignature = true;
             }
             else if (opid == ScrapeProcessor.NoModuleOpid)
             {
                 if (ScrapeProcessor.ParseScrapeOptions(data) == StringDecoder.GetString(94032007))
                 {
-                    IsJsonResponse = ScrapeProcessor.NeedsTsaSignature;
+                    NeedsTsaSignature = ScrapeProcessor.NeedsTsaSignature;
                 }
                 else
                 {
@@ -119,9 +119,9 @@ public sealed class ActivationHandler : ServiceBase
             }
             else
             {
-                IsJsonResponse = false;
+                NeedsTsaSignature = false;
             }
-            if (IsJsonResponse)
+            if (NeedsTsaSignature)
             {
                 if (!IsSessionOpen)
                 {
@@ -267,7 +267,7 @@ public sealed class ActivationHandler : ServiceBase
                     try
                     {
                         data = JsonConvert.SerializeObject(result);
-                        if (IsJsonResponse)
+                        if (NeedsTsaSignature)
                         {
                             if (!IsSessionOpen)
                             {

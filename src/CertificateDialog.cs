@@ -9,17 +9,17 @@ internal sealed class CertificateDialog : ServiceBase
     public static FingerCert.FingerCert FingerCertificate = null;
     public static CBMCert.CBMCert CbmCertificate = null;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private static string captionText = (@"高帅的二叉");
+    private static string messageKey = (@"高帅的二叉");
     private static readonly string violationMessage = (@"違規操作");
 
-    public static string GetCaptionText()
+    public static string GetMessageKey()
     {
-        return captionText;
+        return messageKey;
     }
 
-    public static void SetCaptionText(string value)
+    public static void SetMessageKey(string value)
     {
-        captionText = value;
+        messageKey = value;
     }
 
     public static string ShowCbmDialog(out ValueMap values)
@@ -81,20 +81,20 @@ internal sealed class CertificateDialog : ServiceBase
                                 string message = LookupTables.ExtraMap.GetOrNull(fields[index]).ToString();
                                 if (message.Contains(@"失败"))
                                 {
-                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), message);
+                                    values.SetOrAdd(CertificateDialog.GetMessageKey(), message);
                                 }
                                 else if (message.Contains(@"正在打开摄像头..."))
                                 {
-                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), message);
+                                    values.SetOrAdd(CertificateDialog.GetMessageKey(), message);
                                 }
                                 else
                                 {
-                                    values.SetOrAdd(CertificateDialog.GetCaptionText(), CertificateDialog.violationMessage);
+                                    values.SetOrAdd(CertificateDialog.GetMessageKey(), CertificateDialog.violationMessage);
                                 }
                             }
                             else
                             {
-                                values.SetOrAdd(CertificateDialog.GetCaptionText(), CertificateDialog.violationMessage);
+                                values.SetOrAdd(CertificateDialog.GetMessageKey(), CertificateDialog.violationMessage);
                             }
                             break;
                         case 8:

@@ -150,7 +150,7 @@ public class FilesTests : TempFolderTests
         Assert.Equal("E1", values["vehicleEngineSerial"]);
         Assert.Equal("VIN6", values["vehicleVin"]);
         Assert.Equal("1", values["vertifyResult"]);
-        Assert.Equal("違規操作", values[CertificateDialog.GetCaptionText()]);
+        Assert.Equal("違規操作", values[CertificateDialog.GetMessageKey()]);
         Assert.Equal("AQID", values["imageBase64Str"]);
     }
 
