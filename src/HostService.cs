@@ -181,25 +181,25 @@ public sealed class HostService
         string success = StringDecoder.GetString(94032007);
         string status = success;
         ValueMap values = null;
-        // keyId 가 붙은 요청: 교환한 세션 키로 풀고, 응답은 BuildRequestBody 로 암호화
+        // keyId 가 붙은 요청: 교환한 세션 키로 풀고, 응답은 BuildResponseBody 로 암호화
         bool keyed = RequestParser.GetParameter(query, StringDecoder.GetString(94018494)) != string.Empty;
         if (keyed)
         {
             status = KeyExchange.ConsumeKey(query);
             if (status != success)
             {
-                return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, null));
+                return Reply("200 OK", KeyExchange.BuildResponseBody(query, path, status, null));
             }
         }
         string command = path.ToUpper();
         if (path == StringDecoder.GetString(94018544) || command == StringDecoder.GetString(94040114))
         {
             status = KeyExchange.BeginExchange(out values);
-            return Reply("200 OK", KeyExchange.BuildRequestBody(query, StringDecoder.GetString(94018544), status, values));
+            return Reply("200 OK", KeyExchange.BuildResponseBody(query, StringDecoder.GetString(94018544), status, values));
         }
         if (path == StringDecoder.GetString(94037671))
         {
-            return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, null));
+            return Reply("200 OK", KeyExchange.BuildResponseBody(query, path, status, null));
         }
         int itemCount;
         ValueMap header;
@@ -299,7 +299,7 @@ public sealed class HostService
         }
         if (keyed)
         {
-            return Reply("200 OK", KeyExchange.BuildRequestBody(query, path, status, values));
+            return Reply("200 OK", KeyExchange.BuildResponseBody(query, path, status, values));
         }
         return Reply("200 OK", values != null && values.Count > 0 ? JsonConvert.SerializeObject(values) : status);
     }

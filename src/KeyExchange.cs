@@ -14,7 +14,7 @@ public sealed class KeyExchange : ServiceBase
 
     //======================================================================
     // HTTP 응답 메세지
-    public static string BuildRequestBody(string request, string command, string status, ValueMap values)
+    public static string BuildResponseBody(string request, string command, string status, ValueMap values)
     {
         string body = string.Empty;
         bool isKeyCommand = command.CompareTo(StringDecoder.GetString(94018544)) == 0;

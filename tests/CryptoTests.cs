@@ -35,7 +35,7 @@ public class CryptoTests
         ValueMap keyInfo;
         Assert.Equal(StringDecoder.GetString(94032007), KeyExchange.BeginExchange(out keyInfo));
         string key = KeyExchange.SessionKey;
-        ValueMap keyReply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, StringDecoder.GetString(94018544), string.Empty, keyInfo));
+        ValueMap keyReply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildResponseBody(string.Empty, StringDecoder.GetString(94018544), string.Empty, keyInfo));
         // 받는 쪽: target 용으로 암호화된 세션 키를 푼다.
         string sent = HttpUtility.UrlDecode(keyReply.GetString(StringDecoder.GetString(94013289)));
         Assert.Equal(key, NativeCertBridge.DecryptWithKitEx(sent, string.Empty, HostService.Origin));
@@ -53,7 +53,7 @@ public class CryptoTests
         // 응답 본문: 새 세션 키로 암호화되고, 그 키는 target 용으로 함께 간다.
         ValueMap values = new ValueMap();
         values.Add("name", "홍길동");
-        ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildRequestBody(string.Empty, "DATA", string.Empty, values));
+        ValueMap reply = JsonConvert.DeserializeObject<ValueMap>(KeyExchange.BuildResponseBody(string.Empty, "DATA", string.Empty, values));
         string sessionKey = NativeCertBridge.DecryptWithKitEx(HttpUtility.UrlDecode(reply.GetString(StringDecoder.GetString(94013289))), string.Empty, HostService.Origin);
         string body = NativeCertBridge.DecryptWithKey(reply.GetString(StringDecoder.GetString(94013306)), sessionKey);
         Assert.Equal("홍길동", JsonConvert.DeserializeObject<ValueMap>(body).GetString("name"));
