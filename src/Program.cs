@@ -6,10 +6,9 @@ static class Program
     /// <summary>
     /// 应用程序的主入口点
     /// </summary>
-    [System.STAThreadAttribute()]
+    [STAThread]
     static void Main(string[] args)
     {
         HostService.Main(args);
-        return;
     }
 }
